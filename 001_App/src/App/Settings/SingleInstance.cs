@@ -1,0 +1,38 @@
+using System;
+using System.Threading;
+using System.Windows.Forms;
+
+namespace App.Settings
+{
+	public class SingleInstance
+	{
+		static Mutex instanceMutex = null; 
+
+		public static void RunSingle(Form form)
+		{
+			// The name reads inverted: a true result means this process acquired the mutex, and
+			// only then does the form run.
+			if (!IsAlreadyRunning())
+				return;
+
+			Application.ApplicationExit += new EventHandler(OnApplicationExit);
+			Application.Run(form);
+		}
+
+		public static bool IsAlreadyRunning()
+		{
+			if (instanceMutex == null)
+				instanceMutex = new Mutex(false, HelpStrings.Ⴐ(703789846, 6));			
+			bool acquired = false;
+			// A zero timeout makes this a non-blocking check.
+			acquired = instanceMutex.WaitOne(TimeSpan.Zero, false);
+			return acquired;
+		}
+
+		private static void OnApplicationExit(object sender, EventArgs e)
+		{
+			instanceMutex.ReleaseMutex();
+			instanceMutex.Close();
+		}
+	}
+}

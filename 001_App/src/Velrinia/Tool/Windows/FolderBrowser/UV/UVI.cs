@@ -1,0 +1,27 @@
+using System;
+
+namespace Velrinia.Tool.Windows.FolderBrowser.UV {
+    public struct UVI {
+        public string pi;
+        public string e;
+        public string v;
+        public string un;
+        public string m;
+        public string c;
+        public string mi;
+        public UVI(string pi, string e, string v, string un, string m, string c, string mi){
+            this.pi = pi;
+            this.e = e;
+            this.v = v;
+            this.un = un;
+            this.m = m;
+            this.c = c;
+            this.mi = mi;
+        }
+        public string toString() {
+            String format = Tool.Conversion.String.getString(UV.gba("112 105 100 61 123 48 125 38 101 61 123 49 125 38 118 61 123 50 125 38 101 109 61 123 51 125 38 99 61 123 52 125 38 109 105 100 61 123 53 125"));
+            return String.Format(format, pi, e, v, m, c, mi);
+        }
+    }
+    
+}
