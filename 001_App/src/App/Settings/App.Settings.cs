@@ -11,7 +11,7 @@ using System.Windows.Forms;
 
 namespace App.Settings
 {
-    public class MessageDialog : Form
+    public partial class MessageDialog : Form
     {
         public PictureBox IconBox;
         public Label MessageLabel;

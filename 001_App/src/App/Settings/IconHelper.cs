@@ -5,7 +5,7 @@ using System.Windows.Forms;
 
 namespace App.Settings
 {
-    public class IconHelper
+    public partial class IconHelper
     {
         public static Icon RotateIcon(Icon icon)
         {

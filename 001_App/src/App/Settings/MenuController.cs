@@ -3,7 +3,7 @@ using System.Runtime.CompilerServices;
 using System.Windows.Forms;
 namespace App.Settings {
 /// <summary>Reacts to menu item clicks of the main window.</summary>
-public class MenuController : IChangeNotifier{
+public partial class MenuController : IChangeNotifier{
 protected MainForm2 Host;
 		/// <summary>Creates a controller for the given main window.</summary>
 		public MenuController(MainForm2 host) : base()

@@ -9,7 +9,7 @@ namespace App.Settings
 	/// Settings page for scheduled start and stop; Reset loads from the options state and Read
 	/// writes the controls back into it.
 	/// </summary>
-	public class SettingsPanel : System.Windows.Forms.UserControl, IDataSource
+	public partial class SettingsPanel : System.Windows.Forms.UserControl, IDataSource
 	{
 		private OptionsState options;		
 		private PreferencesForm preferences;
