@@ -540,7 +540,7 @@ namespace Downloader
       }
 
       /// <summary>
-      /// A status of 299 or lower counts as reachable and the entry is dropped. Otherwise the size
+      /// A status above 299 marks a bad link and the entry is dropped (as the readable twin does). Otherwise the size
       /// and state are updated, and a final state starts recovery from the neighbouring entries on
       /// this same thread.
       /// </summary>
@@ -557,7 +557,7 @@ namespace Downloader
           reachable = false;
           if (response != null)
           {
-            if (((int)ListIndexer.ႥႠ(response, 87, 65)) <= 299)
+            if (((int)ListIndexer.ႥႠ(response, 87, 65)) > 299)
               reachable = true;
           }
           if (reachable)

@@ -8,7 +8,6 @@ using System.Drawing.Imaging;
 using Microsoft.Win32;
 using System.Text;
 using System.Diagnostics;
-using DamLinkHandler;
 
 namespace Downloader
 {

@@ -168,7 +168,7 @@ namespace Downloader
             {
                 // Drops the fractional seconds, so "14:03:27.1234567" becomes "14:03:27". If
                 // trimming fails, the full text is kept.
-                timeText = ComponentMissingDialog.Ⴃ(timeText, 0, FormLayout.LastIndexOfChar(timeText, '.', 85, 90), 147, 181);
+                timeText = ComponentMissingDialog.SubstringOrRemove(timeText, 0, FormLayout.LastIndexOfChar(timeText, '.', 85, 90), 147, 181);
             }
             catch (Exception)
             {

@@ -4,7 +4,7 @@ using System.Drawing;
 
 
 namespace Downloader {
-    public class MessageDialog : Form {
+    public partial class MessageDialog : Form {
         public PictureBox IconBox;
         public Label MessageLabel;
         public Label CaptionLabel;

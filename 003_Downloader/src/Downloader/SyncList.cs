@@ -6,7 +6,7 @@ using System.Management;
 
 namespace Downloader
 {
-   public class SyncList
+   public partial class SyncList
    {
       private ArrayList list;
       /// <summary>
@@ -124,7 +124,7 @@ namespace Downloader
                   continue;
                if (link.Item == null)
                   continue;
-               if (link.Item.ca != state)
+               if (link.Item.Kind != state)
                   continue;
                return index;
             }

@@ -125,7 +125,7 @@ namespace Downloader
 			int query = FormLayout.LastIndexOfChar(url, '?', 557, 546);
 			if (query != -1)
 			{
-				url = ComponentMissingDialog.SubstringRange(url, 0, query, 790, 816);
+				url = ComponentMissingDialog.SubstringOrRemove(url, 0, query, 790, 816);
 			}
 
 			// With no separator, LastIndexOfChar returns -1 and the +1 makes the name start at 0,
@@ -230,7 +230,7 @@ namespace Downloader
 			if (query != -1)
 			{
 				// The query is cut first so that a dot inside it is not taken as an extension.
-				url = ComponentMissingDialog.SubstringRange(url, 0, query, 294, 256);
+				url = ComponentMissingDialog.SubstringOrRemove(url, 0, query, 294, 256);
 			}
 
 			int slash = FormLayout.LastIndexOfChar(url, '/', 927, 912);
@@ -250,7 +250,7 @@ namespace Downloader
 			int query = FormLayout.LastIndexOfChar(url, '?', 691, 700);
 			if (query != -1)
 			{
-				url = ComponentMissingDialog.SubstringRange(url, 0, query, 678, 640);
+				url = ComponentMissingDialog.SubstringOrRemove(url, 0, query, 678, 640);
 			}
 
 			int slash = FormLayout.LastIndexOfChar(url, '/', 438, 441);

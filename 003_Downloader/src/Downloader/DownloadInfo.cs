@@ -1,19 +1,20 @@
 using System;
 using System.Windows.Forms;
 using System.Text;
-using Velrinia.Tool;
-using UriTool=Velrinia.Tool.Uri;
 
-namespace Velrinia.Application.MediaGrabber.Model
+namespace Downloader
 {
-	public class DownloadInfo
+	public partial class ResourceLocator
 	{
-		public string url;
-		public string referer;
-		public string cookie;
-		public string info;
-		public string size;
-		public string contentType;
+		public string Root;
+		public string Address;
+		public string Token;
+		public string Title;
+		public string Label;
+		public string Path;
+		// Read by SyncList.ContainsName and ToStringPairs; nothing in this version fills them.
+		public string i;
+		public string j;
 
 		// 文件的扩展名或完整文件名（null或者以“E:”开头表示扩展名，其他情况表示完整文件名）。
 		// 可能为”flv“、”mp3“、”wmv“、”exe“等等，用来类显存生成文件名。
@@ -24,21 +25,21 @@ namespace Velrinia.Application.MediaGrabber.Model
 		/// The fields are stored as given; only the extension is derived, from the URL and content
 		/// type.
 		/// </summary>
-		public DownloadInfo(string url,string referer,string cookie,string info,string size,string contentType)
+		public ResourceLocator(string url,string referer,string cookie,string info,string size,string contentType)
 		{
-			this.url=url;
-			this.referer=referer;
-			this.cookie=cookie;
-			this.info=info;
-			this.size=size;
-			this.contentType=contentType;
+			this.Root=url;
+			this.Address=referer;
+			this.Token=cookie;
+			this.Title=info;
+			this.Label=size;
+			this.Path=contentType;
 
 			setFileExtensionInfo(url, contentType);
 		}
 
 		public void setFileExtensionInfo(string url, string contentType)
 		{
-			string filename=UriTool.getFileName(url,'/');
+			string filename=UrlPaths.GetDecodedName(url,'/');
 			
 			// With no content type, a file named "videoplayback" or "get_video" is treated as flv
 			// so an extension can still be chosen.
@@ -54,7 +55,7 @@ namespace Velrinia.Application.MediaGrabber.Model
 				}
 			}
 
-			string ext = UriTool.getNeededFileExtension(filename,contentType);
+			string ext = GetNeededFileExtension(filename,contentType);
 			// The "E:" prefix marks an extension and "F:" a full file name; getFileExtension and
 			// getFileExtensionForDAM depend on these two prefixes.
 			fileExtension=(ext==null)?null:("E:"+ext);
@@ -65,7 +66,7 @@ namespace Velrinia.Application.MediaGrabber.Model
 			fileExtension=(filename==null)?null:("F:"+filename);
 		}
 
-		public string getFileExtension()
+		public string GetTrimmedPath()
 		{
 			if(fileExtension==null)
 				return null;
@@ -73,7 +74,7 @@ namespace Velrinia.Application.MediaGrabber.Model
 			if(fileExtension.StartsWith("E:"))
 				return fileExtension.Substring("E:".Length);
 			else
-				return UriTool.getFileExtension(fileExtension);
+				return UrlPaths.GetFileExtension(fileExtension);
 		}
 
 		/// <summary>
@@ -83,7 +84,7 @@ namespace Velrinia.Application.MediaGrabber.Model
 		/// <param name="mi">上下文中的MediaInfo对象</param>
 		/// <returns>可供DAM调用的字符串参数（“E:flv”等，F和E的含义表示是文件名还是文件扩展名；有 UserAgent 时追加“A:”字段。可能返回null，调用过的程序
 		/// 必须检查返回值是否为null）</returns>
-		public string getFileExtensionForDAM(MediaInfo mi)
+		public string BuildText(MediaLink mi)
 		{
 			string downInfo=null;
 
@@ -98,15 +99,32 @@ namespace Velrinia.Application.MediaGrabber.Model
 			}
 
 			// UserAgent字段为DAM自用字段，该程序取得后就直接传给DAM使用
-			if(mi.userAgent!=null&&!mi.userAgent.Equals(""))
+			if(mi.Header!=null&&!mi.Header.Equals(""))
 			{
 				// Character 7 separates fields; it is added only when an earlier field exists, so
 				// a lone user agent gives just "A:...".
 				string sepChar=""+(char)7;
-				downInfo=downInfo+((downInfo==null)?"":sepChar)+"A:"+mi.userAgent;
+				downInfo=downInfo+((downInfo==null)?"":sepChar)+"A:"+mi.Header;
 			}
 			
 			return downInfo;
+		}
+
+		/// <summary>
+		/// The extension a file name still needs: none when the name already has one, otherwise the
+		/// subtype of the content type ("video/x-flv" gives "flv"), or null when there is none.
+		/// </summary>
+		public static string GetNeededFileExtension(string filename,string contentType)
+		{
+			if(filename==null||UrlPaths.HasFileExtension(filename)||contentType==null)
+				return null;
+			int slash=contentType.IndexOf('/');
+			if(slash==-1)
+				return null;
+			string ext=contentType.Substring(slash+1).Split(';')[0].Trim();
+			if(ext.StartsWith("x-"))
+				ext=ext.Substring(2);
+			return ext.Equals("")?null:ext;
 		}
 
 		/// <summary>
