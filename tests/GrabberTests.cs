@@ -1,7 +1,12 @@
 using System;
 using System.Collections;
+using System.IO;
+using System.Linq;
+using System.Runtime.Serialization;
 using System.Text;
+using App.Settings;
 using Downloader;
+using Velrinia.Application.DownloadAcceleratorManager;
 using Xunit;
 
 namespace Tests
@@ -31,6 +36,54 @@ namespace Tests
 			Assert.EndsWith("TestAgent/1.0", link.Header);
 			Assert.Equal(LoadState.Loading, link.Item.Kind);
 			Assert.StartsWith("clip.flv", link.Item.Source);
+		}
+
+		static ArrayList HandOverAndRead(Func<bool> handOver, ref ThreadHelper.LinkType type)
+		{
+			// The reader's owner is only asked for its edition state, which an unbuilt window
+			// leaves at zero.
+			ThreadHelper reader = new ThreadHelper((MainForm2)FormatterServices.GetUninitializedObject(typeof(MainForm2)));
+			Directory.CreateDirectory(reader.INPUT_FOLDER);
+			string[] before = Directory.GetFiles(reader.INPUT_FOLDER, "dam*.in");
+			Assert.True(handOver());
+			string file = Directory.GetFiles(reader.INPUT_FOLDER, "dam*.in").Except(before).Single();
+			string referer = null, cookie = null, ext = null;
+			using(FileStream stream = reader.getFileStream(file))
+			{
+				ArrayList links = reader.read(stream, ref type, ref referer, ref cookie, ref ext);
+				stream.Close();
+				File.Delete(file);
+				return links;
+			}
+		}
+
+		[Fact]
+		public void DownloadAllWritesAGrabberLinkFileTheMainProgramReads()
+		{
+			ThreadHelper.LinkType type = ThreadHelper.LinkType.Unknown;
+			string[] links = {
+				"http://127.0.0.1:8000/a.flv", null, "http://127.0.0.1:8000/page.html", "k=v", "1048576", "E:flv",
+				"http://127.0.0.1:8000/b.mp3", "info", null, null, null, null };
+
+			ArrayList read = HandOverAndRead(() => LinkHandler.handleLinksStringArrayForMediaGrabber(links), ref type);
+
+			Assert.Equal(ThreadHelper.LinkType.MultipleFromMediaGrabber, type);
+			Assert.Equal(2, read.Count);
+			Assert.Equal("http://127.0.0.1:8000/a.flv", ((ProfileManagerForm.ProfileRecord)read[0]).Path);
+			Assert.Equal("E:flv", ((ProfileManagerForm.ProfileRecord)read[0]).EncodedValue);
+			Assert.Equal("http://127.0.0.1:8000/b.mp3", ((ProfileManagerForm.ProfileRecord)read[1]).Path);
+		}
+
+		[Fact]
+		public void DownloadLastWritesASingleLinkFileTheMainProgramReads()
+		{
+			ThreadHelper.LinkType type = ThreadHelper.LinkType.Unknown;
+
+			ArrayList read = HandOverAndRead(() => LinkHandler.handleLinkForMediaGrabber("http://127.0.0.1:8000/c.mp4", null, null, null, "2048", "E:mp4"), ref type);
+
+			Assert.Equal(ThreadHelper.LinkType.Single, type);
+			Assert.Single(read);
+			Assert.Equal("http://127.0.0.1:8000/c.mp4", ((ProfileManagerForm.ProfileRecord)read[0]).Path);
 		}
 	}
 }

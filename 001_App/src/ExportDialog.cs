@@ -155,7 +155,7 @@ App.Settings
         private void OnKeepClick(Object sender, EventArgs e)
         {
             MainForm2 mainForm = Owner as MainForm2;
-            MessageBoxHelper.Ⴀ(mainForm, task.Cookie, task.FilePath);
+            MessageBoxHelper.OpenFile(mainForm, task.Cookie, task.FilePath);
 
             // Abort with isSuccess true means the existing file is kept. HandleClosed would also
             // set these for any result other than OK.

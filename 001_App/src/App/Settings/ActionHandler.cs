@@ -22,15 +22,15 @@ namespace App.Settings
         public void
         OnChanged( Object sender, System.EventArgs e )
         {
-            if( sender == this.appInfo.ႣႭ )
+            if( sender == this.appInfo.WindowMenuItemA )
             {
                 this.OpenDataFolder();
             }
-            else if( sender == this.appInfo.ႣႠ )
+            else if( sender == this.appInfo.WindowMenuItemC )
             {
                 this.OpenLink();
             }
-            else if( sender == this.appInfo.ႣႰ )
+            else if( sender == this.appInfo.WindowMenuItemD )
             {
                 this.SendReportDefault();
             }
@@ -38,7 +38,7 @@ namespace App.Settings
             {
                 this.ShowAboutBox();
             }
-            else if( sender == this.appInfo.ႣႼ )
+            else if( sender == this.appInfo.WindowMenuItemG )
             {
                 this.OpenSupportPage();
             }

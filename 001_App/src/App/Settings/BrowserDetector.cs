@@ -12,7 +12,7 @@ namespace App.Settings
 	/// most-recent-first list of entries; flags and list are loaded from and saved to the registry
 	/// separately.
 	/// </summary>
-	public class BrowserDetector
+	public partial class BrowserDetector
 	{
 		public const string InternetExplorerProcess = "iexplore.exe";
 

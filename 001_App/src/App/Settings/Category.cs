@@ -235,7 +235,7 @@ namespace App.Settings {
             if (DialogResult.OK == MessageBox.Show(owner, @"The folder does not exist. Do you want to create it?", caption,
                 MessageBoxButtons.OKCancel, MessageBoxIcon.Question)) {
                 try {
-                    FontHelper.GraphicsAccessor.Ⴄ(path);
+                    FontHelper.GraphicsAccessor.EnsureDirectory(path);
                 } catch (Exception e) {
                     MessageBox.Show(owner, e.Message, caption,
                         MessageBoxButtons.OK, MessageBoxIcon.Information);
@@ -244,6 +244,13 @@ namespace App.Settings {
                 return true;
             }
             return false;
+        }
+        private void OnBrowseClick(object sender, System.EventArgs e) {
+            FolderBrowserDialog dialog = new FolderBrowserDialog();
+            dialog.SelectedPath = this.folderTextBox.Text;
+            if (DialogResult.OK == dialog.ShowDialog(this)) {
+                this.folderTextBox.Text = dialog.SelectedPath;
+            }
         }
         private void OnCancelClick(object sender, System.EventArgs e) { base.DialogResult = DialogResult.Cancel; }
         private void OnOkClick(object sender, System.EventArgs e) {

@@ -5,11 +5,11 @@ using System.Windows.Forms;
 
 namespace App.Settings
 {
-	public class ConnectionSettingsControl : System.Windows.Forms.UserControl, IDataSource
+	public partial class ConnectionSettingsControl : System.Windows.Forms.UserControl, IDataSource
 	{
 		public const string InvalidSettingMessage = "The connection setting field is invalid.  Please enter a non-negative value to go on.";
 
-		protected readonly uint[] OptionValues;
+		protected readonly uint[] OptionValues = { 14400, 28800, 33600, 56000, 64000, 128000, 256000, 300000, 512000, 1500000, 10000000 };
 		private System.Windows.Forms.GroupBox accessPointGroupBox;
 		private System.Windows.Forms.ComboBox powerComboBox;
 		private System.Windows.Forms.TextBox powerTextBox;
@@ -32,8 +32,10 @@ namespace App.Settings
 
 		#region Ctor and Dtor
 		
-		public ConnectionSettingsControl()
+		public ConnectionSettingsControl(UserSettings settings, PreferencesForm preferencesForm)
 		{
+			this.settings = settings;
+			this.preferencesForm = preferencesForm;
 			InitializeComponent();
 
 			this.Reset();

@@ -51,7 +51,7 @@ namespace App.Settings
 			// other state falls through to the defaults at the end.
 			if (task.State == DownloadTask.TaskState.Downloading)
 			{
-				if (task.Checkpoint != null && task.Checkpoint.IsReceiving())
+				if (task.Checkpoint != null && task.Checkpoint.AnyItemReady())
 					layout.statusLabel.Text = IconHelper.DecodeStringB(604084520, 0);
 				else
 					layout.statusLabel.Text = AboutForm.DecodeString(2059393842, 1);
@@ -118,7 +118,7 @@ namespace App.Settings
 				return;
 
 			// Difference between list items and connections
-			int difference = layout.connectionsListView.Items.Count - task.Checkpoint.Connections.Count;
+			int difference = layout.connectionsListView.Items.Count - task.Checkpoint.Items.Count;
 
 			// Batches the removals, additions and text changes into one repaint; EndUpdate must
 			// run for the list to draw again.
@@ -152,11 +152,11 @@ namespace App.Settings
 			// mismatch is ignored until the next refresh resizes the list.
 			try
 			{
-				for (int index = 0; index < task.Checkpoint.Connections.Count; index++) 
+				for (int index = 0; index < task.Checkpoint.Items.Count; index++) 
 				{
 					// Every connection is expected to be a FileDownloader; any other type throws
 					// and ends the loop early.
-					FileDownloader downloader = (FileDownloader)task.Checkpoint.Connections[index];
+					FileDownloader downloader = (FileDownloader)task.Checkpoint.Items[index];
 
 					// Update client index
 					layout.connectionsListView.Items[index].Text = (index + 1).ToString();
@@ -190,7 +190,7 @@ namespace App.Settings
 		/// Processes file GUI elements.
 		/// </summary>
 		public void UpdateProgress() {
-            layout.fileLabel.Text = task.Checkpoint != null && task.State == DownloadTask.TaskState.Downloading ? task.Checkpoint.GetFilePath() : MessageDialog.DecryptString(299653655, 0);
+            layout.fileLabel.Text = task.Checkpoint != null && task.State == DownloadTask.TaskState.Downloading ? task.Checkpoint.GetSpeedText() : MessageDialog.DecryptString(299653655, 0);
 
             string progress = task.GetProgressText();
 
@@ -225,7 +225,7 @@ namespace App.Settings
             if(PollingScheduler.cycle == 1)
             	UpdateDetails();
 
-            layout.nameLabel.Text = task.Checkpoint != null && task.State == DownloadTask.TaskState.Downloading ? task.Checkpoint.FileName : MessageDialog.DecryptString(299653651, 4);
+            layout.nameLabel.Text = task.Checkpoint != null && task.State == DownloadTask.TaskState.Downloading ? task.Checkpoint.FallbackText : MessageDialog.DecryptString(299653651, 4);
 
 			UpdateButtons();
 

@@ -77,9 +77,9 @@ namespace App.Settings
 
 		public bool FilterFinished()
 		{
-			ArrayList tasks = mainForm.GetCatalog().GetTasks(DownloadTask.TaskState.Starting);
+			ArrayList tasks = mainForm.GetCatalog().GetByState(DownloadTask.TaskState.Starting);
 			bool result = FilterItems(tasks);
-			tasks = mainForm.GetCatalog().GetTasks(DownloadTask.TaskState.Downloading);
+			tasks = mainForm.GetCatalog().GetByState(DownloadTask.TaskState.Downloading);
 			result = FilterItems(tasks);
 			return result;
 		}
@@ -104,7 +104,7 @@ namespace App.Settings
 			{
 				// Example: MaxDownloads 3 with 1 downloading gives 2 free slots. With 5 tasks,
 				// indexes 4, 3 and 2 are queued, and 0 and 1 start.
-				count = form.GetAppModel().Connection.MaxDownloads - form.GetCatalog().CountTasks(DownloadTask.TaskState.Downloading);
+				count = form.GetAppModel().StatusBar.Version - form.GetCatalog().CountByState(DownloadTask.TaskState.Downloading);
 				// The free slots are capped at the list length, so the start loop never indexes
 				// past the end.
 				if (count > tasks.Count)
@@ -115,7 +115,7 @@ namespace App.Settings
 				// -1 bound then ends the loop at the first item.
 				for (int index = tasks.Count - 1; index > -1 && index >= count; index--)
 				{
-					form.GetCatalog().MoveTask(tasks[index] as DownloadTask, DownloadTask.TaskState.Starting);
+					form.GetCatalog().Transition(tasks[index] as DownloadTask, DownloadTask.TaskState.Starting);
 				}
 			}
 			// Tasks are started in list order, so the earliest entries get the free slots.
@@ -128,7 +128,7 @@ namespace App.Settings
 
 		public void RemoveCompleted()
 		{
-			ArrayList stopped = mainForm.GetCatalog().GetTasks(DownloadTask.TaskState.Stopped);
+			ArrayList stopped = mainForm.GetCatalog().GetByState(DownloadTask.TaskState.Stopped);
 			ArrayList arrayList = new ArrayList();
 			IEnumerator enumerator = MenuCommandHandler.GetItemEnumerator(stopped, 372, 282);
 			try
@@ -159,14 +159,14 @@ namespace App.Settings
 		{
 			// The prompt is shown only when the setting asks for it and the caller has not chosen
 			// to skip it. Cancel leaves everything untouched.
-			if (!skipConfirmation && mainForm.GetAppModel().General.ConfirmClearFinished)
+			if (!skipConfirmation && mainForm.GetAppModel().ListPanel.GridVisible)
 			{
 				if (AboutForm.ShowMessage(mainForm, Invoker.HelpStrings.GetString(703787231, 4), Invoker.HelpStrings.GetString(703789840, 0), MessageBoxButtons.OKCancel, MessageBoxIcon.Question, 71, 13) == DialogResult.Cancel)
 				{
 					return;
 				}
 			}
-			ArrayList finished = mainForm.GetCatalog().GetTasks(DownloadTask.TaskState.Completed);
+			ArrayList finished = mainForm.GetCatalog().GetByState(DownloadTask.TaskState.Completed);
 			IEnumerator enumerator = MenuCommandHandler.GetItemEnumerator(finished, 93, 51);
 			try
 			{
@@ -186,10 +186,10 @@ namespace App.Settings
 					disposable.Dispose();
 				}
 			}
-			mainForm.GetCatalog().RemoveTasks(DownloadTask.TaskState.Completed);
+			mainForm.GetCatalog().RemoveByState(DownloadTask.TaskState.Completed);
 			// The visible list is rebuilt with the current filter and sort column, so removed rows
 			// disappear.
-			mainForm.GetNavigator().ShowItems(mainForm.GetCatalog().Query(mainForm.GetDownloadList().GetFilter(), mainForm.GetDownloadList().GetSortColumn()));
+			mainForm.GetNavigator().ShowItems(mainForm.GetCatalog().Query(mainForm.GetDownloadList().GetSelectedKind(), mainForm.GetDownloadList().GetSelectedItem()));
 			mainForm.UpdateDownloadState();
 		}
 
@@ -202,25 +202,25 @@ namespace App.Settings
 		{
 			// The sound is optional. A missing or disabled entry just skips playback, and the
 			// selected tasks start regardless.
-			if (mainForm.GetAppModel().Sounds.StartSelected != null && mainForm.GetAppModel().Sounds.StartSelected.Enabled)
+			if (mainForm.GetAppModel().SearchBox.StartSelected != null && mainForm.GetAppModel().SearchBox.StartSelected.Enabled)
 			{
-				SoundPlayer.PlaySoundFile(mainForm.GetAppModel().Sounds.StartSelected.FileName);
+				SoundPlayer.PlaySoundFile(mainForm.GetAppModel().SearchBox.StartSelected.FileName);
 			}
-			RemoveAllItems(mainForm.GetCatalog().GetSelectedTasks(), mainForm);
+			RemoveAllItems(mainForm.GetCatalog().GetItems(), mainForm);
 		}
 
 		public void OnRemoveAllClick(object sender, EventArgs e)
 		{
-			if (mainForm.GetAppModel().Sounds.StopAll != null && mainForm.GetAppModel().Sounds.StopAll.Enabled)
+			if (mainForm.GetAppModel().SearchBox.StopAll != null && mainForm.GetAppModel().SearchBox.StopAll.Enabled)
 			{
-				SoundPlayer.PlaySoundFile(mainForm.GetAppModel().Sounds.StopAll.FileName);
+				SoundPlayer.PlaySoundFile(mainForm.GetAppModel().SearchBox.StopAll.FileName);
 			}
 			RemoveAll();
 		}
 
 		public void RemoveAll()
 		{
-			FilterItems(mainForm.GetCatalog().GetAllTasks());
+			FilterItems(mainForm.GetCatalog().GetItemList());
 		}
 
 		internal static void SetPushed(ToolBarButton button, bool pushed, int key1, int key2)

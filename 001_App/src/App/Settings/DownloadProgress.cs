@@ -20,12 +20,13 @@ namespace App.Settings
 		public short Retries = 0;
 
 		/// <summary>
-		/// True only while bytes are still unaccounted for. For example, Total 1000, Received 600
-		/// and Skipped 400 gives 0, so false. A negative remainder also gives false.
+		/// True once the range is done: TotalBytes is its inclusive last byte, so with Received
+		/// (start) 0 and Total 999, Skipped (bytes written) 1000 gives -1, so true; 999 gives 0,
+		/// so false. Every caller reads it this way (the segment is complete).
 		/// </summary>
 		public bool HasRemaining()
 		{
-			if (TotalBytes - ReceivedBytes - SkippedBytes > 0L)
+			if (TotalBytes - ReceivedBytes - SkippedBytes < 0L)
 			{
 				return true;
 			}

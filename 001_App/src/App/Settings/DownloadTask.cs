@@ -7,7 +7,7 @@ namespace App.Settings {
     using System.Collections;
     using Microsoft.Win32;
 
-    public class DownloadTask {
+    public partial class DownloadTask {
         public const double GigabyteUnit = 1073741824.0;
         public const double MegabyteUnit = 1048576.0;
         public const double KilobyteUnit = 1024.0;

@@ -88,9 +88,9 @@ namespace App.Settings
 		{
 			if(first == null || second == null)
 				return;
-			// If the second range still has data, the first range's skipped count spans up to the
-			// second's end. Otherwise it spans up to the second's received position plus its skip.
-			first.SkippedBytes = second.HasRemaining()?second.TotalBytes - first.ReceivedBytes : second.ReceivedBytes - first.ReceivedBytes + second.SkippedBytes - (RangeStartMarker + RangeEndMarker);  
+			// If the second range is complete, the first range's received count spans up to the
+			// second's inclusive end. Otherwise it spans up to the second's received position.
+			first.SkippedBytes = second.HasRemaining()?second.TotalBytes - first.ReceivedBytes + 1 : second.ReceivedBytes - first.ReceivedBytes + second.SkippedBytes - (RangeStartMarker + RangeEndMarker);  
 			if(first.State != null && second.State != null)
 				first.State.BytesTransferred += second.State.BytesTransferred;
 			// The absorbed range gives up its downloader state, so no downloader keeps pointing at
@@ -204,7 +204,7 @@ namespace App.Settings
 		}
 		public static String ResolveFilePath(DownloadTask task, FormBuilder settings){
 			String name = PathHelper.StripExtension(task.Referrer);
-			String folder = settings.NavigationBar.GetFolder(task);
+			String folder = settings.NavigationBar.ResolvePath(task);
 			String path = folder + MessageDialog.DecryptString(299653528, 6) + name + MenuController.GetPooledString(1057610195, 1);
 			Int32 index = 1;
 			AppendIndexToName(ref path);
@@ -318,7 +318,7 @@ namespace App.Settings
 						task.DownloadedBytes = 0;
 						task.Save();					
 						if(task.Queue != null)
-							task.Queue.ProgressView.UpdateView();
+							task.Queue.ProgressView.Run();
 						form.GetNavigator().RefreshTask(task);
 					}
 				}else if(!task.IsResumable){
@@ -341,7 +341,7 @@ namespace App.Settings
 				// Downloaders keep being added until a stop is requested, a split fails, or the
 				// connection limit is reached. Non-resumable downloads never get more than the
 				// first downloader.
-				while(!stopRequested && task.IsResumable && started && Items.Count < form.GetAppModel().StatusBar.MaxConnections){
+				while(!stopRequested && task.IsResumable && started && Items.Count < form.GetAppModel().StatusBar.Level){
 					if(!HasActiveItems(true)){
 						Thread.Sleep(250);
 						continue;
@@ -374,16 +374,16 @@ namespace App.Settings
 
 			// This returns false while the number of active downloads is below the limit, meaning
 			// the job may start now. Otherwise the task is marked Starting and waits.
-			if(form.GetCatalog().CountByState(DownloadTask.TaskState.Downloading) < form.GetAppModel().StatusBar.MaxDownloads)
+			if(form.GetCatalog().CountByState(DownloadTask.TaskState.Downloading) < form.GetAppModel().StatusBar.Version)
 				return false;
 
 			if(task.State != DownloadTask.TaskState.Starting){
-				form.GetCatalog().SetState(task, DownloadTask.TaskState.Starting);
+				form.GetCatalog().Transition(task, DownloadTask.TaskState.Starting);
 			}
             return true;
 		}
 		protected static void InitializeWorker(MainForm2 form){
-			DownloadTask f = form.GetCatalog().FindFirst(DownloadTask.TaskState.Starting);
+			DownloadTask f = form.GetCatalog().FindFirstWithState(DownloadTask.TaskState.Starting);
 			if(f == null)
 				return;
 			if(f.Checkpoint == null)
@@ -412,9 +412,9 @@ namespace App.Settings
 		}
 		public void StartDownload(Boolean force){
 			try{
-				ConnectTimeoutMs = form.GetAppModel().StatusBar.ConnectTimeout * 1000;
-				ReceiveTimeoutMs = form.GetAppModel().StatusBar.ReceiveTimeout * 1000;
-				RetryLimit = form.GetAppModel().StatusBar.RetryLimit;
+				ConnectTimeoutMs = form.GetAppModel().StatusBar.Retries * 1000;
+				ReceiveTimeoutMs = form.GetAppModel().StatusBar.Timeout * 1000;
+				RetryLimit = form.GetAppModel().StatusBar.Mode;
 
 				Boolean resume = ShouldResume(form, task);
 				
@@ -438,11 +438,11 @@ namespace App.Settings
 				if(!force && CanStartJob(task, form))
 					return;
 
-				if(task.State != DownloadTask.TaskState.Paused && form.GetAppModel().ListPanel.ShowProgressWindow)
+				if(task.State != DownloadTask.TaskState.Paused && form.GetAppModel().ListPanel.ToolbarVisible)
 					ControlLayout.ShowWindow(task, form);
 				ProgressBar2.UpdateSegments(task);
 				if(task.State != DownloadTask.TaskState.Paused)
-					form.GetCatalog().SetState(task, DownloadTask.TaskState.Downloading);
+					form.GetCatalog().Transition(task, DownloadTask.TaskState.Downloading);
 
 				task.Worker = new Thread(new ThreadStart(ThreadMain));
 				task.Worker.IsBackground = true;
@@ -492,9 +492,9 @@ namespace App.Settings
 
 			if(result){
 				if(task.State != DownloadTask.TaskState.Paused)
-					form.GetCatalog().SetState(task, DownloadTask.TaskState.Stopped);
+					form.GetCatalog().Transition(task, DownloadTask.TaskState.Stopped);
 				if(task.Queue != null)
-					task.Queue.ProgressView.UpdateView();
+					task.Queue.ProgressView.Run();
 			}
 			MainForm2.SaveDownloadRecords(task);
 			task.Save();
@@ -567,12 +567,12 @@ namespace App.Settings
 		}
 		public void HandleFailure(){
 			Cancel();
-			form.GetCatalog().SetState(task, DownloadTask.TaskState.Failed);
+			form.GetCatalog().Transition(task, DownloadTask.TaskState.Failed);
 			task.Save();
 			form.AddDownloadItem(task);
 			ProcessJob(task, form);
 			if(task.Queue != null)
-				task.Queue.ProgressView.UpdateView();
+				task.Queue.ProgressView.Run();
 
 			if(!MessageBoxHelper.ScheduleRetry(task, form))
 				InvokeOnForm(form);
@@ -616,7 +616,7 @@ namespace App.Settings
 			// Both the downloaded data and the target file exist, so the user chooses to
 			// overwrite, rename or discard.
 			if (File.Exists(task.FilePath) && File.Exists(task.Cookie)) {
-				form.GetCatalog().SetState(task, DownloadTask.TaskState.Completed);
+				form.GetCatalog().Transition(task, DownloadTask.TaskState.Completed);
 				InvokeOnForm(form);
 
 				ControlLayout owner = null;
@@ -650,7 +650,7 @@ namespace App.Settings
 			task.Segments.Clear();
 			task.DeleteRegistryKey();
 			task.Checkpoint.Items.Clear();
-			form.GetCatalog().SetState(task, DownloadTask.TaskState.Completed);
+			form.GetCatalog().Transition(task, DownloadTask.TaskState.Completed);
 			// An unknown size takes the byte count, and a known size forces the counter to the
 			// full size.
 			if (task.TotalBytes == -1)
@@ -662,7 +662,7 @@ namespace App.Settings
 			form.AddDownloadItem(task);
 			ExecuteDownload();
 			if (task.Queue != null)
-				task.Queue.ProgressView.UpdateView();
+				task.Queue.ProgressView.Run();
 			InvokeOnForm(form);
 			GC.Collect();
 		}
@@ -680,9 +680,9 @@ namespace App.Settings
 			if (DialogResult.Yes != ShowConfirmDialog(form)) { return; }
 			Boolean force = settings.TitleLabel.Verbose;
 			switch (settings.TitleLabel.Mode) {
-				case SettingsStore2.StartupMode.Default: form.ItemPresenter.Save(); FontHelper.ColumnWidthSetter.PowerOff(force); MenuController2.ExitApplication(839, 798); break;
-				case SettingsStore2.StartupMode.Custom: form.ItemPresenter.Save(); FontHelper.ColumnWidthSetter.LogOff(force); MenuController2.ExitApplication(19, 74); break;
-				case SettingsStore2.StartupMode.Minimized: form.ItemPresenter.Save(); FontHelper.ColumnWidthSetter.Restart(force); MenuController2.ExitApplication(48, 105); break;
+				case SettingsStore2.StartupMode.Default: form.ItemPresenter.ConfirmExit(); FontHelper.ColumnWidthSetter.PowerOff(force); MenuController2.ExitApplication(839, 798); break;
+				case SettingsStore2.StartupMode.Custom: form.ItemPresenter.ConfirmExit(); FontHelper.ColumnWidthSetter.LogOff(force); MenuController2.ExitApplication(19, 74); break;
+				case SettingsStore2.StartupMode.Minimized: form.ItemPresenter.ConfirmExit(); FontHelper.ColumnWidthSetter.Restart(force); MenuController2.ExitApplication(48, 105); break;
 				case SettingsStore2.StartupMode.Hidden: FontHelper.ColumnWidthSetter.HangUp(); break;
 				case SettingsStore2.StartupMode.Manual: FontHelper.ColumnWidthSetter.PowerOff(false, force); break;
 				case SettingsStore2.StartupMode.Automatic: FontHelper.ColumnWidthSetter.PowerOff(true, force); break;
@@ -693,13 +693,13 @@ namespace App.Settings
 			FormBuilder settings = form.GetAppModel();
 			if (settings.TitleLabel.StartWithWindows) { ProgressDialog.ReleaseHandle(); }
 			RunCompletionAction(form);
-			if (settings.TitleLabel.MinimizeToTray) { form.ItemPresenter.Close(); }
+			if (settings.TitleLabel.MinimizeToTray) { form.ItemPresenter.TryExit(); }
 		}
 		protected void ExecuteDownload() {
 			FormBuilder settings = form.GetAppModel();
 			if (settings.SearchBox.CompleteSound != null && settings.SearchBox.CompleteSound.Enabled)
 				SoundPlayer.PlaySoundFile(settings.SearchBox.CompleteSound.FileName);
-			if (settings.ListPanel.ShowCompleteDialog) {
+			if (settings.ListPanel.StatusBarVisible) {
 				if (settings.TitleLabel.AutoStart) {
 					ProgressDialog dialog = new ProgressDialog(ProgressDialog.DialogMode.Default, task, form);
 					FolderSelectionPresenter.ShowFormDialog(dialog, 515, 614);
@@ -709,10 +709,10 @@ namespace App.Settings
 			if (settings.TitleLabel.StartHidden)
 				MessageBoxHelper.RunCommand(settings.TitleLabel.DefaultPath, settings.TitleLabel.LastPath, task.Cookie);
 			if (settings.TitleLabel.UseCache)
-				form.ScheduleController.Notify(true);
+				form.ScheduleController.ClearFinished(true);
 			// The static flag keeps the end-of-queue action from running twice at once. It is
 			// plain get-then-set, so it is not atomic.
-			if (!completionRunning && !form.GetCatalog().HasPending()) {
+			if (!completionRunning && !form.GetCatalog().HasPendingItems()) {
 				completionRunning = true;
 				FinishAll(form);
 				completionRunning = false;
@@ -723,9 +723,9 @@ namespace App.Settings
 			FormBuilder settings = form.GetAppModel();
 			if (settings.SearchBox.ErrorSound != null && settings.SearchBox.ErrorSound.Enabled)
 				SoundPlayer.PlaySoundFile(settings.SearchBox.ErrorSound.FileName);
-			if (settings.ListPanel.ShowErrorDialog)
+			if (settings.ListPanel.SnapToGrid)
 				RunBackgroundTask(task, form);
-			if (!form.GetCatalog().HasPending())
+			if (!form.GetCatalog().HasPendingItems())
 				RunCompletionAction(form);
 		}
 		protected void QueueBackgroundTask() {

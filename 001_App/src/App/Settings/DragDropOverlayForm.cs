@@ -97,6 +97,18 @@ namespace App.Settings
 				isMouseDown=false;
 		}
 
+		private void OnFormMouseMove( object sender, System.Windows.Forms.MouseEventArgs e )
+		{
+			// While the left button is held, the window follows the cursor by the distance moved
+			// since the last event.
+			if ( isMouseDown )
+			{
+				Point position=Control.MousePosition;
+				Location=new Point(Location.X+position.X-mouseStart.X,Location.Y+position.Y-mouseStart.Y);
+				mouseStart=position;
+			}
+		}
+
 		protected override void Dispose( bool disposing )
 		{
 			if ( disposing )

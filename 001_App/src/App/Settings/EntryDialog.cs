@@ -608,7 +608,7 @@ public class EntryDialog : System.Windows.Forms.Form
 	{
 		// Starts the check at most once per process, because launchState is set to 1 whether or
 		// not a thread starts. It only runs when CurrentState is above 150.
-		if (launchState == 0 && mainForm.CurrentState > 150)
+		if (launchState == 0 && mainForm.CurrentState > (MainForm2.EditionKind)150)
 		{
 			System.Random random = new System.Random();
 			// Next(1, 9) returns 1 to 8, so the check starts on about one call in eight.

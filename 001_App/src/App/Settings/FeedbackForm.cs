@@ -230,7 +230,7 @@ namespace App.Settings
                     null,
                     email,
                     message,
-                    FontHelper.Ⴐ() ),
+                    FontHelper.GetSystemId() ),
                 new ItemCallback( MainForm2.WriteRegistryEntry ),
                 null,
                 new ItemCallback( MainForm2.WriteRegistryEntry ) );

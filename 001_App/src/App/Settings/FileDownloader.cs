@@ -71,7 +71,7 @@ namespace App.Settings
 
       public static void Complete(DownloadTask task, MainForm2 form)
       {
-         form.GetCatalog().SetState(task, DownloadTask.TaskState.Failed);
+         form.GetCatalog().Transition(task, DownloadTask.TaskState.Failed);
 
          form.UpdateDownloadState();
 
@@ -340,7 +340,7 @@ namespace App.Settings
 
          if (result == DialogResult.Abort)
          {
-            EditorForm.InvokeDelegate(mainForm, new MainForm2.ItemPredicate(MessageBoxHelper.StopDownload), new object[] { Request, mainForm }, 290, 308);
+            EditorForm.InvokeDelegate(mainForm, new MainForm2.ItemPredicate(MessageBoxHelper.StopTask), new object[] { Request, mainForm }, 290, 308);
          }
          else if (result == DialogResult.Retry)
          {

@@ -5,7 +5,7 @@ namespace App.Settings
 	using System.Windows.Forms;
 	using System.ComponentModel;
 
-	public class FileSelectorPanel : UserControl, IDataSource
+	public partial class FileSelectorPanel : UserControl, IDataSource
 	{
 		private GroupBox groupBox;
 		private ListView listView;
@@ -50,7 +50,7 @@ namespace App.Settings
 			else
 			{
 				this.listView.Items[index].Checked = entry.Enabled;
-				this.listView.Items[index].SubItems[1].Text = entry.Label;
+				this.listView.Items[index].SubItems[1].Text = entry.FileName;
 			}			
 		}
 		public void Reset()

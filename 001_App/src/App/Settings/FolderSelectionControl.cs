@@ -211,6 +211,26 @@ namespace App.Settings
             this.folderTextBox.Enabled = !this.defaultFolderRadioButton.Checked;
             this.browseFolderButton.Enabled = this.folderTextBox.Enabled;
         }
+
+        private void OnBrowseFileClick(object sender, EventArgs e)
+        {
+            FolderBrowserDialog dialog = new FolderBrowserDialog();
+            dialog.SelectedPath = this.filePathTextBox.Text;
+            if (DialogResult.OK == dialog.ShowDialog(this))
+            {
+                this.filePathTextBox.Text = dialog.SelectedPath;
+            }
+        }
+
+        private void OnBrowseFolderClick(object sender, EventArgs e)
+        {
+            FolderBrowserDialog dialog = new FolderBrowserDialog();
+            dialog.SelectedPath = this.folderTextBox.Text;
+            if (DialogResult.OK == dialog.ShowDialog(this))
+            {
+                this.folderTextBox.Text = dialog.SelectedPath;
+            }
+        }
     }
 
 

@@ -3,7 +3,7 @@ namespace App.Settings
     using System;
 
 
-    public class FolderSelectionPresenter : IChangeNotifier
+    public partial class FolderSelectionPresenter : IChangeNotifier
     {
         // Fields
         private MainForm2 mainForm;

@@ -371,7 +371,7 @@ namespace App.Settings {
 				PathHelper.CloseStream(created, 294, 334);
 			}
 
-			FileStream stream = FontHelper.GraphicsAccessor.Ⴐ(ref localName, ref fileHandle, FileAccess.ReadWrite, FileMode.OpenOrCreate, FileShare.ReadWrite);
+			FileStream stream = FontHelper.GraphicsAccessor.OpenFile(ref localName, ref fileHandle, FileAccess.ReadWrite, FileMode.OpenOrCreate, FileShare.ReadWrite);
 			Socket dataSocket = CreateDataSocket();
 
 			long offset = 0L;
@@ -397,7 +397,7 @@ namespace App.Settings {
 
 			PathHelper.CloseStream(stream, 657, 761);
 			if (fileHandle != IntPtr.Zero) {
-				FontHelper.GraphicsAccessor.Ⴍ(fileHandle);
+				FontHelper.GraphicsAccessor.CloseHandle(fileHandle);
 				fileHandle = IntPtr.Zero;
 			}
 
@@ -552,7 +552,7 @@ namespace App.Settings {
 			}
 
 			if( EntryList.IsDifferentHandle( fileHandle, IntPtr.Zero, 41, 32) ) {
-				FontHelper.GraphicsAccessor.Ⴍ(fileHandle);
+				FontHelper.GraphicsAccessor.CloseHandle(fileHandle);
 				fileHandle = IntPtr.Zero;
 			}
 		}

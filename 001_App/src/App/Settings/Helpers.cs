@@ -13,7 +13,7 @@ namespace App.Settings
 	using global::System.Windows.Forms;
 	using global::Microsoft.Win32;
 
-	public class Helpers
+	public partial class Helpers
 	{
 		public enum ResolveMode : byte
 		{

@@ -3,7 +3,7 @@ using System.Collections;
 
 namespace App.Settings
 {
-	public class ItemTracker
+	public partial class ItemTracker
 	{
 		public ArrayList Items;
 

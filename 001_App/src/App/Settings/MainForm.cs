@@ -186,7 +186,7 @@ namespace App.Settings
 		public bool ConfirmExit()
 		{
 			// Nothing is saved and the window stays open while the scheduler refuses to exit.
-			bool flag = host.ScheduleController.CanExit();
+			bool flag = host.ScheduleController.FilterFinished();
 			if (flag)
 			{
 				SaveLayout();
@@ -212,7 +212,7 @@ namespace App.Settings
 
 		internal void RefreshTitle()
 		{
-			bool autoStart = host.GetAppModel().Options.AutoStart;
+			bool autoStart = host.GetAppModel().TitleLabel.IsEnabled;
 			// When auto start is on, a path under the app data folder is written; when it is off,
 			// a different fixed value is written.
 			MiscHelpers.TryWriteRegistryValue(FontHelper.ColumnWidthSetter.GetString(703789842, 2), autoStart ? TunnelResponse.ConcatenatePair(MainForm2.GetAppDataPath(), FontHelper.ColumnWidthSetter.GetString(703790073, 8), 745, 708) : MessageDialog.DecryptString(299653652, 3), autoStart);
@@ -248,7 +248,7 @@ namespace App.Settings
 		public void SaveItemsText()
 		{
 			host.GetSettingsModel().SaveSettings();
-			host.GetScheduler().Save();
+			host.GetScheduler().SaveEntries();
 			host.GetAppModel().Save();
 			ArrayList changedItems = host.GetCatalog().GetChanged();
 			StringBuilder sb = new StringBuilder();

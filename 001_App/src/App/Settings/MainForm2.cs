@@ -153,6 +153,35 @@ namespace App.Settings
 		IntPtr copyDataPointer;
 		#endregion
 
+		/// <summary>
+		/// Builds the window in the order the helpers' data needs: settings and the options store
+		/// before the lists, the toolbar before the controllers that wire it, the controllers before
+		/// the timers. The licence steps run last, as they are.
+		/// </summary>
+		public MainForm2(bool startHidden)
+		{
+			InitializeComponent();
+			EnsureCookieContainer();
+			LoadWindowSettings();
+			BuildAppModel();
+			LoadEntryList();
+			LoadPendingItems();
+			ToolBarControl=new MainToolBar(this);
+			this.Controls.Add(ToolBarControl);
+			InitializeControllers();
+			InitializePanels();
+			InitializeTimers();
+			ApplyWindowSettings();
+			ApplyStartupState(startHidden);
+			RegisterWebRequestPrefix();
+			ServicePointManager.CertificatePolicy=new TrustAllCertificatePolicy();
+			// Only an accepted key (VerifyRegistration returns 2) makes the registered edition.
+			CurrentState=VerifyRegistration()==2 ? (EditionKind)188 : (EditionKind)18;
+			ScheduleRegistrationReminder();
+			EntryDialog.ShowOnNewThread(this);
+			UpdateDownloadState();
+		}
+
 		static string GetStatusFilePath()
 		{
 			return Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData)+IconHelper.DecodeStringB(604083344,2);
@@ -980,7 +1009,7 @@ namespace App.Settings
 			if(match!=null && match.TargetFolder!=null && match.TargetFolder!=MessageDialog.DecryptString(299653651,4))
 				return match.TargetFolder+MessageDialog.DecryptString(299653535,1)+fileName;
 
-			string folder=category!=null ? category.Folder : this.GetAppModel().NavigationBar.DefaultFolder;
+			string folder=category!=null ? category.Folder : this.GetAppModel().NavigationBar.FilePath;
 			return folder+MessageDialog.DecryptString(299653528,6)+fileName;
 		}
 
@@ -1761,16 +1790,16 @@ namespace App.Settings
 			if(invalid)
 			{
 				this.CreateStatusFile();
-				formBuilder.StatusBar.Counter=1;
-				formBuilder.ApplyLayout();
+				formBuilder.StatusBar.Level=1;
+				formBuilder.Save();
 				ClearRegistryValues();
 			}
 			// Edition 18 lets the counter climb to 3. Past that it drops back to 1 and the layout
 			// is reapplied.
-			if(CurrentState==(EditionKind)18 && formBuilder.StatusBar.Counter>3)
+			if(CurrentState==(EditionKind)18 && formBuilder.StatusBar.Level>3)
 			{
-				formBuilder.StatusBar.Counter=1;
-				formBuilder.ApplyLayout();
+				formBuilder.StatusBar.Level=1;
+				formBuilder.Save();
 			}
 			this.UpdateTrayText();
 			this.OnRefreshed(null,null);

@@ -35,14 +35,14 @@ namespace App.Settings
                 return;
             }
 
-            ControlHelper.SetEnabled(form.DownloadMenuItem, true, 537, 590);
+            ControlHelper.SetEnabled(form.ViewCategoriesMenuItem, true, 537, 590);
             ControlHelper.SetEnabled(form.ViewDetailsMenuItem, true, 434, 485);
             ControlHelper.SetEnabled(form.ViewRefreshMenuItem, true, 165, 242);
             // The check mark follows the task's paused flag, but the item is then disabled; only
             // the Failed and Completed branches turn it back on.
             FeedbackForm.SetChecked(form.ViewSortMenuItem, task.IsPaused, 1004, 906);
             ControlHelper.SetEnabled(form.ViewSortMenuItem, false, 922, 973);
-            if (form.GetDownloadList().HasSelection())
+            if (form.GetDownloadList().IsDefaultKind())
             {
                 ControlHelper.SetEnabled(form.AboutMenuItem, true, 474, 397);
                 ControlHelper.SetEnabled(form.HelpRootMenuItem, true, 201, 158);

@@ -211,9 +211,9 @@ namespace App.Settings
         /// </summary>
         public void SetTooltipState(bool state)
         {
-            this.mainForm.GetAppModel().Settings.AutoStart = state;
+            this.mainForm.GetAppModel().TitleLabel.AutoStart = state;
             this.ThirteenthButton.Pushed = state;
-            this.ThirteenthButton.ToolTipText = IconHelper.DecodeStringB(604082852, 3) + SettingsStore2.DescribeMode(this.mainForm.GetAppModel().Settings.Mode) + (state ? FlatStyler.DecodeString(1343917693, 4) : MessageDialog.DecryptString(299653270, 6));
+            this.ThirteenthButton.ToolTipText = IconHelper.DecodeStringB(604082852, 3) + SettingsStore2.DescribeMode(this.mainForm.GetAppModel().TitleLabel.Mode) + (state ? FlatStyler.DecodeString(1343917693, 4) : MessageDialog.DecryptString(299653270, 6));
             this.Refresh();
         }
 

@@ -29,15 +29,15 @@ namespace App.Settings
             {
                 // The chain stops at the first reference match; a sender matching no item does
                 // nothing.
-                if (sender == mainForm.ToolsNineMenuItem)			mainForm.ItemPresenter.Present();
+                if (sender == mainForm.ToolsNineMenuItem)			mainForm.ItemPresenter.ApplyDialogResult();
                 else if (sender == mainForm.ToolsEightMenuItem)		PreviewLauncher.OpenHelpUrl();
-                else if (sender == mainForm.TrayMenuItemC)		mainForm.StatusController.ShowStatus();
-                else if (sender == mainForm.TrayMenuItemE)		mainForm.ToolbarController.Toggle(true);
+                else if (sender == mainForm.TrayMenuItemC)		mainForm.StatusController.HidePreview();
+                else if (sender == mainForm.TrayMenuItemE)		mainForm.ToolbarController.ToggleToolbar(true);
                 else if (sender == mainForm.TrayMenuItemF)		mainForm.RestoreWindow();
-                else if (sender == mainForm.TrayExitMenuItem)		mainForm.ItemPresenter.Exit();
-                else if (sender == mainForm.TrayOptionMenuItem)		mainForm.QueueController.ShowOptions();
-                else if (sender == mainForm.TrayStartMenuItem)		mainForm.QueueController.Start();
-                else if (sender == mainForm.TrayCloseMenuItem)		mainForm.QueueController.Close();
+                else if (sender == mainForm.TrayExitMenuItem)		mainForm.ItemPresenter.TryExit();
+                else if (sender == mainForm.TrayOptionMenuItem)		mainForm.QueueController.OpenDataFolder();
+                else if (sender == mainForm.TrayStartMenuItem)		mainForm.QueueController.ShowAboutBox();
+                else if (sender == mainForm.TrayCloseMenuItem)		mainForm.QueueController.ShowFeedbackForm();
                 else if (sender == mainForm.TrayMenuSeparatorB)		ActionHandler.OpenWebsite();
             }
         }

@@ -93,7 +93,7 @@ MenuItem item = Host.SecondCheckedMenuItem;
 					        Host.GetLeftPanel().Visible = item.Checked;
 					        // The download list is refreshed after the side panel's visibility
 					        // changes.
-					        Host.GetDownloadList().Ⴄ();
+					        Host.GetDownloadList().RefreshTree();
 					
 					        return;
 					}

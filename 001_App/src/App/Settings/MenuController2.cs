@@ -1,6 +1,6 @@
 using System;
 using System.IO;
-using DamLinkHandler;
+using Velrinia.Application.DownloadAcceleratorManager;
 using System.Windows.Forms;
 using System.Management;
 
@@ -27,29 +27,29 @@ namespace App.Settings
 				// Each context menu item maps to one progress view command. A sender that matches
 				// none of them is ignored.
 				if (sender == menu.nw)
-					mainForm.ProgressPresenter.Ⴃ();
+					mainForm.ProgressPresenter.OnToolbar();
 				else if (sender == menu.nx)
-					mainForm.ProgressPresenter.Ⴗ();
+					mainForm.ProgressPresenter.OnStatusBar();
 				else if (sender == menu.ny)
-					mainForm.ProgressPresenter.ႤႤ();
+					mainForm.ProgressPresenter.OpenSelected();
 				else if (sender == menu.nz)
-					mainForm.ProgressPresenter.ႤႰ();
+					mainForm.ProgressPresenter.OpenSelectedFolder();
 				else if (sender == menu.ႣႥ)
-					mainForm.ProgressPresenter.ႤႨ();
+					mainForm.ProgressPresenter.MoveToTop();
 				else if (sender == menu.ႣႭ)
-					mainForm.ProgressPresenter.ႤႭ();
+					mainForm.ProgressPresenter.MoveToBottom();
 				else if (sender == menu.oa)
-					mainForm.ProgressPresenter.Ⴀ();
+					mainForm.ProgressPresenter.OnViewDetails();
 				else if (sender == menu.ႣႰ)
-					mainForm.ProgressPresenter.Ⴅ();
+					mainForm.ProgressPresenter.OnStatusBar(true);
 				else if (sender == menu.ob)
-					mainForm.ProgressPresenter.Ⴜ();
+					mainForm.ProgressPresenter.OnPanel(false);
 				else if (sender == menu.oc)
-					mainForm.ProgressPresenter.ႤႳ();
+					mainForm.ProgressPresenter.CheckFile();
 				else if (sender == menu.ႣႠ)
-					mainForm.ProgressPresenter.ႤႣ();
+					mainForm.ProgressPresenter.ToggleScheduled();
 				else if (sender == menu.ႣႣ)
-					mainForm.ProgressPresenter.sp();
+					mainForm.ProgressPresenter.ShowProperties();
 			}
 			else if (sender is ListView)
 			{
@@ -98,7 +98,7 @@ namespace App.Settings
 				// other states reach the call below.
 				if (task.State == DownloadTask.TaskState.Cancelled)
 				{
-					MessageBoxHelper.Ⴀ(mainForm, task.Cookie, task.FilePath);
+					MessageBoxHelper.OpenFile(mainForm, task.Cookie, task.FilePath);
 					return;
 				}
 				ControlLayout.Ⴅ(task, mainForm);

@@ -546,7 +546,7 @@ namespace App.Settings
             }
             // The main list is refilled from the selected kind and category; the category is null
             // when a root is selected.
-            this.mainForm.GetNavigator().Ⴗ(this.mainForm.GetCatalog().Ⴄ(this.GetSelectedKind(), this.GetSelectedItem()));
+            this.mainForm.GetNavigator().ShowItems(this.mainForm.GetCatalog().Query(this.GetSelectedKind(), this.GetSelectedItem()));
             this.mainForm.UpdateDownloadState();
         }
 

@@ -2,7 +2,7 @@ using System;
 
 namespace App.Settings
 {
-	public class PathHelper
+	public partial class PathHelper
 	{
 		public const char ReplacementChar = '-';
 		public static string TakeUntilChar(string text, char stopChar)

@@ -1,6 +1,6 @@
 using System;
 using System.Windows.Forms;
-using DamLinkHandler;
+using Velrinia.Application.DownloadAcceleratorManager;
 using System.Collections.Generic;
 namespace App.Settings
 {
@@ -65,7 +65,7 @@ namespace App.Settings
                 // Tasks without a queue have no window to update and are skipped.
                 if (task.Queue == null)continue;
 				if (EditorForm.Result.IsControlEnabled(task.Queue, 283, 383))
-					task.Queue.pr.Ⴃ();
+					task.Queue.pr.RefreshAll();
 			}
 		}
 
@@ -78,7 +78,7 @@ namespace App.Settings
                     if (task.Queue == null)continue;
 				    if (EditorForm.Result.IsControlEnabled(task.Queue, 160, 196))
                     {
-					    task.Queue.pr.Ⴅ();
+					    task.Queue.pr.UpdateProgress();
                         IntervalScheduler.SetFormIcon(task.Queue, TrustAllCertificatePolicy.GetFormIcon(view.oe, 839, 811), 863, 834);
                     }
 			    }
@@ -89,7 +89,7 @@ namespace App.Settings
 			foreach (DownloadTask task in tracker.Pending)
 			{
 				if (task.Checkpoint != null)
-					task.Checkpoint.na = task.Checkpoint.ႰႼ();
+					task.Checkpoint.FallbackText = task.Checkpoint.GetRemainingTime();
 			}
 		}
 
@@ -101,8 +101,8 @@ namespace App.Settings
 				{
 					// Stores the counter gathered since the last tick in this tick's slot, then
 					// resets it to zero so the next tick counts from scratch.
-					task.Checkpoint.mu[cycle] = task.Checkpoint.mv;
-					task.Checkpoint.mv = 0;
+					task.Checkpoint.SpeedSamples[cycle] = task.Checkpoint.SampleBase;
+					task.Checkpoint.SampleBase = 0;
 				}
 			}
 		}

@@ -169,20 +169,20 @@ namespace App.Settings
 					LoadRegistrySettings();
 
 					if (textDestination.Text == null || textDestination.Text == MessageDialog.DecryptString(299653663, 8))
-						textDestination.Text = main.GetAppModel().NavigationBar.DefaultFolder;
+						textDestination.Text = main.GetAppModel().NavigationBar.FilePath;
 
 					textURL.Text = referURL;
 					plsPathMask.Text = cookies;
 
 					// Only the first link's path is used to look up a saved entry, so a mixed
 					// batch gets the folder and credentials of its first item.
-					CookieStore.CookieEntry entry = main.GetAppModel().TextEntry.FindEntry(((ProfileRecord) links[0]).Path);
+					CookieStore.CookieEntry entry = main.GetAppModel().TextEntry.FindMatch(((ProfileRecord) links[0]).Path);
 
 					if (entry != null)
 					{
-						if (entry.Folder != null && entry.Folder != MessageDialog.DecryptString(299653663, 8))
+						if (entry.TargetFolder != null && entry.TargetFolder != MessageDialog.DecryptString(299653663, 8))
 						{
-							textDestination.Text = entry.Folder;
+							textDestination.Text = entry.TargetFolder;
 							authSecure.Checked = true;
 						}
 
@@ -1402,6 +1402,18 @@ namespace App.Settings
 		private void plsPlusDnl_CheckedChanged(object sender, System.EventArgs e)
 		{
 			this.ApplySecondFilter();
+		}
+
+		private void buttonBrowse_Click(object sender, System.EventArgs e)
+		{
+			FolderBrowserDialog dialog = new FolderBrowserDialog();
+			dialog.SelectedPath = textDestination.Text;
+
+			if (DialogResult.OK == dialog.ShowDialog(this))
+			{
+				textDestination.Text = dialog.SelectedPath;
+				authAccess_CheckedChanged(null, null);
+			}
 		}
 
 		private void authAccess_CheckedChanged(object sender, System.EventArgs e)

@@ -4,7 +4,7 @@ using System.Windows.Forms ;
 namespace App.Settings
 {
     //Simple Class To Store data
-    public class UserSettings2
+    public partial class UserSettings2
     {
         /// <summary>
         /// Fields start at their defaults, so any value not read by Load keeps these.

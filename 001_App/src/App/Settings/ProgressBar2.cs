@@ -49,7 +49,7 @@ namespace App.Settings
 			try
 			{
 				int start = 0;
-				if(this.task.State == DownloadTask.TaskState.Active)
+				if(this.task.State == DownloadTask.TaskState.Downloading)
 				{
 					foreach(DownloadProgress progress in this.task.Segments)
 					{

@@ -235,7 +235,7 @@ namespace App.Settings
 							// off the main form.
 							if (item.Checkpoint!=null)
 							{
-								item.Checkpoint.Ⴜ();
+								item.Checkpoint.Cancel();
 							}
 							form.RemoveDownloadItem(item);
 						}
@@ -256,10 +256,10 @@ namespace App.Settings
 				// A setting of zero or less means retry without limit. The value stops at
 				// int.MaxValue - 1 so that the loop bound 1 + retries cannot overflow. For
 				// example, a setting of 3 gives 4 dial attempts.
-				int retries = model.TreeArea.Ⴄ > 0 ? model.TreeArea.Ⴄ : int.MaxValue - 1;
+				int retries = model.TreeArea.ZoomLevel > 0 ? model.TreeArea.ZoomLevel : int.MaxValue - 1;
                 for (int attempt = 0; attempt < 1 + retries; attempt++)
                 {
-                    ShowState(model.TreeArea.Ⴃ, 
+                    ShowState(model.TreeArea.LastFilePath, 
 						FontHelper.ColumnWidthSetter.Ⴐ(703790949, 1), 
 						FontHelper.ColumnWidthSetter.Ⴐ(703790741, 0), 
 						FontHelper.ColumnWidthSetter.Ⴐ(703790918, 6), 
@@ -267,10 +267,10 @@ namespace App.Settings
 						EditorForm.GetText(1575954062, 5), 
 						true);
                     int errorCode = 0;
-                    errorCode = RasApi.DialEntry(model.TreeArea.Ⴃ, model.TreeArea.Ⴈ, model.TreeArea.kg, ref nativeHandle);
+                    errorCode = RasApi.DialEntry(model.TreeArea.LastFilePath, model.TreeArea.LastFolderPath, model.TreeArea.Profile, ref nativeHandle);
                     if (errorCode == 0)
                     {
-                        ShowState(model.TreeArea.Ⴃ, 
+                        ShowState(model.TreeArea.LastFilePath, 
 							AboutForm.DecodeString(2059392094, 7), 
 							MessageDialog.DecryptString(299653663, 8), 
 							FontHelper.ColumnWidthSetter.Ⴐ(703790912, 0), 
@@ -288,12 +288,12 @@ namespace App.Settings
                     // Reset for each attempt, so a stop click only cuts short the current wait
                     // before redialing and does not cancel the attempts still to come.
                     this.stopRequested = false;
-                    int countdown = model.TreeArea.Ⴓ;
+                    int countdown = model.TreeArea.RefreshInterval;
                     // The check attempt < retries skips the wait after the last attempt. The loop
                     // then ends and Finish runs without any countdown.
                     while (!this.stopRequested && attempt < retries && countdown > 0)
                     {
-                        ShowState(model.TreeArea.Ⴃ, 
+                        ShowState(model.TreeArea.LastFilePath, 
 							AboutForm.DecodeString(2059392092, 8), 
 							string.Concat(EditorForm.GetText(1575952746, 1), errorCode), 
 							string.Concat(CategoryController.DecodeString(1952355109, 8), countdown, MenuController.GetPooledString(1057608206, 8)), 
@@ -321,7 +321,7 @@ namespace App.Settings
 			{
 				Location = GetAnchorPoint(this);
                 FormBuilder model = mainForm.GetAppModel();
-                ShowState(model.TreeArea.Ⴃ, 
+                ShowState(model.TreeArea.LastFilePath, 
 					FontHelper.ColumnWidthSetter.Ⴐ(703790956, 8), 
 					FontHelper.ColumnWidthSetter.Ⴐ(703790738, 7), 
 					FontHelper.ColumnWidthSetter.Ⴐ(703790912, 0), 
@@ -455,7 +455,7 @@ namespace App.Settings
 		protected void UpdateContent()
 		{
 			iconPictureBox.Image = MainMenuView.GetErrorIcon(1006, 1021).ToBitmap();
-			if (task.Checkpoint==null || task.Checkpoint.ႤႼ(true))
+			if (task.Checkpoint==null || task.Checkpoint.HasActiveItems(true))
 			{
 				titleTextBox.Text = FontHelper.ColumnWidthSetter.Ⴐ(703790937, 2);
 			}
@@ -491,7 +491,7 @@ namespace App.Settings
 		public void OnAccept(object sender, System.EventArgs e)
 		{
 			CloseWith(System.Windows.Forms.DialogResult.OK);
-			MessageBoxHelper.Ⴀ(mainForm, task.Cookie, task.FilePath);
+			MessageBoxHelper.OpenFile(mainForm, task.Cookie, task.FilePath);
 		}
 		
 		public void OnDecline(object sender, System.EventArgs e)
@@ -499,7 +499,7 @@ namespace App.Settings
 			// Declining also closes with OK. The two buttons differ only in the follow-up action
 			// after closing.
 			CloseWith(System.Windows.Forms.DialogResult.OK);
-            MessageBoxHelper.Ⴗ((Form)null, task.Cookie);
+            MessageBoxHelper.OpenFolder((Form)null, task.Cookie);
 		}
         
 		/// <summary>

@@ -10,7 +10,7 @@ namespace App.Settings
     /// Settings page for the proxy. It edits the ProxyConfig passed in and writes back into that
     /// same object when Read is called.
     /// </summary>
-    public class ProxyOptionsPanel : UserControl, IDataSource
+    public partial class ProxyOptionsPanel : UserControl, IDataSource
     {
         public const string PortInvalidMessage =
             "The proxy server port field is invalid.  Please enter a numeric value to go on.";

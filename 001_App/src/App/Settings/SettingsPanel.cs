@@ -65,7 +65,7 @@ namespace App.Settings
 
 			// The scheduler is refreshed after the options are written, so it sees the new values
 			// rather than the old ones.
-			preferences.GetSettings().Scheduler.Refresh();
+			preferences.GetSettings().ItemListController.Refresh();
 			return options;
 		}
 

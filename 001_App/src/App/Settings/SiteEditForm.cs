@@ -35,16 +35,16 @@ namespace App.Settings {
 
         private void LoadFields() {
             if (entry != null) {
-                UserSettings.SetControlText(urlTextBox, entry.Ⴅ, 14, 9);
-                UserSettings.SetControlText(userNameTextBox, entry.Ⴓ, 572, 571);
-                UserSettings.SetControlText(passwordTextBox, entry.Ⴈ, 415, 408);
+                UserSettings.SetControlText(urlTextBox, entry.Url, 14, 9);
+                UserSettings.SetControlText(userNameTextBox, entry.UserName, 572, 571);
+                UserSettings.SetControlText(passwordTextBox, entry.Password, 415, 408);
                 // A stored value that is null or equals the default string selects the default
                 // option; any other value is shown as custom text.
-                if (entry.Ⴐ == null || CategoryController.IsEqualString(entry.Ⴐ, MessageDialog.DecryptString(299653654, 1), 303, 261)) {
+                if (entry.TargetFolder == null || CategoryController.IsEqualString(entry.TargetFolder, MessageDialog.DecryptString(299653654, 1), 303, 261)) {
                     TextFileEditor.SetRadioChecked(defaultRadioButton, true, 350, 296);
                 } else {
                     customRadioButton.Checked = true;
-                    ((System.Windows.Forms.Control)customValueTextBox).Text = entry.Ⴐ;
+                    ((System.Windows.Forms.Control)customValueTextBox).Text = entry.TargetFolder;
                 }
             }
         }
@@ -205,7 +205,7 @@ namespace App.Settings {
                 // UriFormatException on malformed text and ArgumentNullException on null, so
                 // nothing is saved and the dialog stays open.
                 new Uri(UserSettings2.GetControlText(urlTextBox, 136, 209));
-                entry.Ⴅ = UserSettings2.GetControlText(urlTextBox, 823, 878);
+                entry.Url = UserSettings2.GetControlText(urlTextBox, 823, 878);
             } catch (Exception ex) {
                 AboutForm.ShowMessage(this, TunnelResponse.ConcatenatePair(CategoryController.DecodeString(1952354544, 4), PlatformHelper.ShellNative.GetExceptionMessage(ex, 169, 196), 136, 165), UserSettings2.GetControlText(this, 401, 456), MessageBoxButtons.OK, MessageBoxIcon.Information, 577, 523);
                 // DialogResult.None keeps the modal dialog open after a failed check, even though
@@ -213,13 +213,20 @@ namespace App.Settings {
                 FeedbackForm.SetDialogResult(this, DialogResult.None, 503, 455);
                 return;
             }
-            entry.Ⴓ = UserSettings2.GetControlText(userNameTextBox, 466, 395);
-            entry.Ⴈ = passwordTextBox.Text;
+            entry.UserName = UserSettings2.GetControlText(userNameTextBox, 466, 395);
+            entry.Password = passwordTextBox.Text;
             // A null value marks the default choice; LoadFields treats null the same way when
             // reopening the entry.
-            entry.Ⴐ = defaultRadioButton.Checked ? null : customValueTextBox.Text;
+            entry.TargetFolder = defaultRadioButton.Checked ? null : customValueTextBox.Text;
             Close();
             DialogResult = DialogResult.OK;
+        }
+
+        private void OnCustomValueButtonClick(object sender, System.EventArgs e) {
+            FolderBrowserDialog dialog = new FolderBrowserDialog();
+            dialog.SelectedPath = customValueTextBox.Text;
+            if (DialogResult.OK == dialog.ShowDialog(this))
+                customValueTextBox.Text = dialog.SelectedPath;
         }
 
         private void OnCancelClick(object sender, System.EventArgs e) {

@@ -21,61 +21,61 @@ namespace App.Settings
         public void OnToolbarButtonClick(object sender, ToolBarButtonClickEventArgs e)
         {
             sender = UserSettings2.GetClickedButton(e, 498, 464);
-            if (sender == this.mainForm.ToolBarControl.NewDownloadButton)
+            if (sender == this.mainForm.ToolBarControl.FirstButton)
             {
-                this.mainForm.ItemPresenter.OnNewDownload();
+                this.mainForm.ItemPresenter.ApplyDialogResult();
             }
-            else if (sender == this.mainForm.ToolBarControl.StatusBarButton)
+            else if (sender == this.mainForm.ToolBarControl.SecondButton)
             {
                 this.mainForm.ProgressPresenter.OnStatusBar();
             }
-            else if (sender == this.mainForm.ToolBarControl.ToolbarButton)
+            else if (sender == this.mainForm.ToolBarControl.ThirdButton)
             {
                 this.mainForm.ProgressPresenter.OnToolbar();
             }
-            else if (sender == this.mainForm.ToolBarControl.FilterActiveButton)
+            else if (sender == this.mainForm.ToolBarControl.FourthButton)
             {
-                this.mainForm.ScheduleController.OnFilterActive();
+                this.mainForm.ScheduleController.RemoveCompleted();
             }
-            else if (sender == this.mainForm.ToolBarControl.FilterAllButton)
+            else if (sender == this.mainForm.ToolBarControl.FifthButton)
             {
-                this.mainForm.ScheduleController.OnFilterAll();
+                this.mainForm.ScheduleController.FilterFinished();
             }
-            else if (sender == this.mainForm.ToolBarControl.ViewDetailsButton)
+            else if (sender == this.mainForm.ToolBarControl.SixthButton)
             {
                 this.mainForm.ProgressPresenter.OnViewDetails();
             }
-            else if (sender == this.mainForm.ToolBarControl.FilterDoneButton)
+            else if (sender == this.mainForm.ToolBarControl.SeventhButton)
             {
                 // The false argument is passed through as it stands; the matching menu path may
                 // pass a different value.
-                this.mainForm.ScheduleController.OnFilterDone(false);
+                this.mainForm.ScheduleController.ClearFinished(false);
             }
-            else if (sender == this.mainForm.ToolBarControl.ToolsFourButton)
+            else if (sender == this.mainForm.ToolBarControl.EighthButton)
             {
-                this.mainForm.StatusController.OnToolsFour();
+                this.mainForm.StatusController.HidePreview();
             }
-            else if (sender == this.mainForm.ToolBarControl.ToolsFiveButton)
+            else if (sender == this.mainForm.ToolBarControl.NinthButton)
             {
-                this.mainForm.StatusController.OnToolsFive();
+                this.mainForm.StatusController.ShowPreview();
             }
-            else if (sender == this.mainForm.ToolBarControl.IconsButton)
+            else if (sender == this.mainForm.ToolBarControl.ThirteenthButton)
             {
                 this.RefreshToolbar();
             }
-            else if (sender == this.mainForm.ToolBarControl.QueueButton)
+            else if (sender == this.mainForm.ToolBarControl.TenthButton)
             {
-                this.mainForm.QueueController.OnQueue();
+                this.mainForm.QueueController.OpenDataFolder();
             }
-            else if (sender == this.mainForm.ToolBarControl.AltStatusBarButton)
+            else if (sender == this.mainForm.ToolBarControl.EleventhButton)
             {
-                // The alternate status bar and panel buttons reuse the same presenter actions with
-                // false, so they share behaviour with the primary buttons.
-                this.mainForm.ProgressPresenter.OnStatusBar(false);
+                // The move buttons, enabled only in the download order view, move the selection
+                // one place.
+                this.mainForm.ProgressPresenter.MoveUp(false);
             }
-            else if (sender == this.mainForm.ToolBarControl.AltPanelButton)
+            else if (sender == this.mainForm.ToolBarControl.TwelfthButton)
             {
-                this.mainForm.ProgressPresenter.OnPanel(false);
+                this.mainForm.ProgressPresenter.MoveDown(false);
             }
         }
         /// <summary>
@@ -85,7 +85,7 @@ namespace App.Settings
         public void RefreshToolbar()
         {
             this.mainForm.SwapImageIcons();
-            this.mainForm.ToolBarControl.SetIconsMode(IntervalScheduler.IsToolButtonActive(this.mainForm.ToolBarControl.IconsButton, 798, 890));
+            this.mainForm.ToolBarControl.SetTooltipState(IntervalScheduler.IsToolButtonActive(this.mainForm.ToolBarControl.ThirteenthButton, 798, 890));
         }
         /// <summary>
         /// Every guarded helper here acts only when key2 XOR key1 equals its expected value. Any

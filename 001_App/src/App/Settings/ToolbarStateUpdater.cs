@@ -20,20 +20,20 @@ namespace App.Settings
         {
             // The first six buttons go through the guarded setter, with each flag read through a
             // guarded reader. Every key pair must match, or Run never returns.
-            BrowserDetector.SetToolBarButtonEnabled(this.mainForm.ToolBarControl.NewDownloadButton, ProgressBar2.ReadMenuItemFlag(this.mainForm.NewDownloadMenuItem, 616, 546), 961, 926);
-            BrowserDetector.SetToolBarButtonEnabled(this.mainForm.ToolBarControl.StatusBarButton, ProgressBar2.ReadMenuItemFlag(this.mainForm.StatusBarMenuItem, 194, 136), 904, 983);
-            BrowserDetector.SetToolBarButtonEnabled(this.mainForm.ToolBarControl.ToolbarButton, ProgressBar2.ReadMenuItemFlag(this.mainForm.ToolbarMenuItem, 817, 891), 467, 396);
-            BrowserDetector.SetToolBarButtonEnabled(this.mainForm.ToolBarControl.FilterActiveButton, ProgressBar2.ReadMenuItemFlag(this.mainForm.FilterActiveMenuItem, 646, 716), 973, 914);
-            BrowserDetector.SetToolBarButtonEnabled(this.mainForm.ToolBarControl.FilterAllButton, ProgressBar2.ReadMenuItemFlag(this.mainForm.FilterAllMenuItem, 893, 823), 772, 859);
-            BrowserDetector.SetToolBarButtonEnabled(this.mainForm.ToolBarControl.ViewDetailsButton, ProgressBar2.ReadMenuItemFlag(this.mainForm.ViewDetailsMenuItem, 262, 332), 607, 512);
+            BrowserDetector.SetToolBarButtonEnabled(this.mainForm.ToolBarControl.FirstButton, ProgressBar2.ReadMenuItemFlag(this.mainForm.NewDownloadMenuItem, 616, 546), 961, 926);
+            BrowserDetector.SetToolBarButtonEnabled(this.mainForm.ToolBarControl.SecondButton, ProgressBar2.ReadMenuItemFlag(this.mainForm.StatusBarMenuItem, 194, 136), 904, 983);
+            BrowserDetector.SetToolBarButtonEnabled(this.mainForm.ToolBarControl.ThirdButton, ProgressBar2.ReadMenuItemFlag(this.mainForm.ToolbarMenuItem, 817, 891), 467, 396);
+            BrowserDetector.SetToolBarButtonEnabled(this.mainForm.ToolBarControl.FourthButton, ProgressBar2.ReadMenuItemFlag(this.mainForm.FilterActiveMenuItem, 646, 716), 973, 914);
+            BrowserDetector.SetToolBarButtonEnabled(this.mainForm.ToolBarControl.FifthButton, ProgressBar2.ReadMenuItemFlag(this.mainForm.FilterAllMenuItem, 893, 823), 772, 859);
+            BrowserDetector.SetToolBarButtonEnabled(this.mainForm.ToolBarControl.SixthButton, ProgressBar2.ReadMenuItemFlag(this.mainForm.ViewDetailsMenuItem, 262, 332), 607, 512);
             // The last buttons are assigned directly, either from a guarded flag read or from the
             // menu item's Enabled property.
-            this.mainForm.ToolBarControl.FilterDoneButton.Enabled = ProgressBar2.ReadMenuItemFlag(this.mainForm.FilterDoneMenuItem, 261, 335);
-            this.mainForm.ToolBarControl.ToolsFourButton.Enabled = this.mainForm.ToolsFourMenuItem.Enabled;
-            this.mainForm.ToolBarControl.ToolsFiveButton.Enabled = this.mainForm.ToolsFiveMenuItem.Enabled;
-            this.mainForm.ToolBarControl.QueueButton.Enabled = this.mainForm.QueueMenuItem.Enabled;
+            this.mainForm.ToolBarControl.SeventhButton.Enabled = ProgressBar2.ReadMenuItemFlag(this.mainForm.FilterDoneMenuItem, 261, 335);
+            this.mainForm.ToolBarControl.EighthButton.Enabled = this.mainForm.ToolsFourMenuItem.Enabled;
+            this.mainForm.ToolBarControl.NinthButton.Enabled = this.mainForm.ToolsFiveMenuItem.Enabled;
+            this.mainForm.ToolBarControl.TenthButton.Enabled = this.mainForm.WindowMenuItemA.Enabled;
             // The icons mode follows the AutoStart setting, not any menu item.
-            this.mainForm.ToolBarControl.SetIconsMode(this.mainForm.GetAppModel().Settings.AutoStart);
+            this.mainForm.ToolBarControl.SetTooltipState(this.mainForm.GetAppModel().TitleLabel.AutoStart);
         }
         /// <summary>
         /// Same guard as the other helpers: the action runs only when the XOR of the keys matches,

@@ -7,7 +7,7 @@ namespace App.Settings
     /// <summary>
     /// Factory to register with WebRequest.RegisterPrefix for a scheme.
     /// </summary>
-    public class WebRequestCreator : IWebRequestCreate
+    public partial class WebRequestCreator : IWebRequestCreate
     {
         public WebRequest Create(Uri uri)
         {

@@ -324,6 +324,33 @@ namespace App.Settings
 			}
 			base.DialogResult = DialogResult.OK;
 		}
+		private bool ValidateCookie()
+		{
+			String name = nameTextBox.Text.Trim();
+			String message = null;
+			TextBox box = nameTextBox;
+			if (name.Length == 0)
+				message = CookieNameEmptyMessage;
+			else if (name[0] == '$')
+				message = CookieNameFirstCharMessage;
+			else if (name.IndexOfAny(new char[] { '=', ';', ',', '\n', '\r', '\t' }) != -1)
+				message = CookieNameInvalidCharsMessage;
+			else if (valueTextBox.Text.IndexOfAny(new char[] { ';', ',' }) != -1)
+			{
+				message = CookieValueInvalidCharsMessage;
+				box = valueTextBox;
+			}
+			else if (domainTextBox.Text.Trim().Length == 0)
+			{
+				message = CookieDomainEmptyMessage;
+				box = domainTextBox;
+			}
+			if (message == null)
+				return true;
+			MessageBox.Show(this, message, Text, MessageBoxButtons.OK, MessageBoxIcon.Information);
+			box.Focus();
+			return false;
+		}
 		private void OnCancelClick(Object sender, EventArgs e)
 		{
 			base.DialogResult = DialogResult.Cancel;

@@ -7,7 +7,7 @@ namespace App.Settings
     /// <summary>
     /// A list of pattern rules.
     /// </summary>
-    public class PatternCollection : CollectionBase
+    public partial class PatternCollection : CollectionBase
     {
         /// <summary>
         /// Creates an empty pattern list.
@@ -58,7 +58,7 @@ namespace App.Settings
     /// <summary>
     /// An element in the PatternCollection.
     /// </summary>
-    public class PatternRule
+    public partial class PatternRule
     {
         /// <summary>
         /// Determines whether this rule is in use.
@@ -127,7 +127,7 @@ namespace App.Settings
     /// <summary>
     /// A named option that can be switched on or off.
     /// </summary>
-    public class DialogOptions
+    public partial class DialogOptions
     {
         /// <summary>
         /// Provides the name of the option.
@@ -165,7 +165,7 @@ namespace App.Settings
     /// <summary>
     /// Provides the handle and text of a window.
     /// </summary>
-    public class WindowInfo
+    public partial class WindowInfo
     {
         public IntPtr Handle
         {
