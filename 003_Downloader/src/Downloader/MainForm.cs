@@ -23,9 +23,10 @@ namespace Downloader
 		public static RegistryKey SettingsKey = Registry.CurrentUser.CreateSubKey(@"Software\Downloader");
 
 		/// <summary>
-		/// Loopback port on which captured HTTP messages are taken in.
+		/// Loopback port on which captured HTTP messages are taken in: the setting "capturePort" in
+		/// SettingsKey, 17831 when it is not set.
 		/// </summary>
-		public static int CapturePort = 17831;
+		public static int CapturePort = (int)SettingsKey.GetValue("capturePort", 17831);
 
 		// Tray menu
 		public MenuItem helpMenuItem;

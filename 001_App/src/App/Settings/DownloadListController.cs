@@ -128,7 +128,7 @@ namespace App.Settings
 
 		public void RemoveCompleted()
 		{
-			ArrayList stopped = mainForm.GetCatalog().GetByState(DownloadTask.TaskState.Stopped);
+			ArrayList stopped = mainForm.GetCatalog().GetByState(DownloadTask.TaskState.Completed);
 			ArrayList arrayList = new ArrayList();
 			IEnumerator enumerator = MenuCommandHandler.GetItemEnumerator(stopped, 372, 282);
 			try
@@ -166,7 +166,7 @@ namespace App.Settings
 					return;
 				}
 			}
-			ArrayList finished = mainForm.GetCatalog().GetByState(DownloadTask.TaskState.Completed);
+			ArrayList finished = mainForm.GetCatalog().GetByState(DownloadTask.TaskState.Cancelled);
 			IEnumerator enumerator = MenuCommandHandler.GetItemEnumerator(finished, 93, 51);
 			try
 			{
@@ -186,7 +186,7 @@ namespace App.Settings
 					disposable.Dispose();
 				}
 			}
-			mainForm.GetCatalog().RemoveByState(DownloadTask.TaskState.Completed);
+			mainForm.GetCatalog().RemoveByState(DownloadTask.TaskState.Cancelled);
 			// The visible list is rebuilt with the current filter and sort column, so removed rows
 			// disappear.
 			mainForm.GetNavigator().ShowItems(mainForm.GetCatalog().Query(mainForm.GetDownloadList().GetSelectedKind(), mainForm.GetDownloadList().GetSelectedItem()));

@@ -492,7 +492,7 @@ namespace App.Settings
 
 			if(result){
 				if(task.State != DownloadTask.TaskState.Paused)
-					form.GetCatalog().Transition(task, DownloadTask.TaskState.Stopped);
+					form.GetCatalog().Transition(task, DownloadTask.TaskState.Completed);
 				if(task.Queue != null)
 					task.Queue.ProgressView.Run();
 			}
@@ -616,7 +616,7 @@ namespace App.Settings
 			// Both the downloaded data and the target file exist, so the user chooses to
 			// overwrite, rename or discard.
 			if (File.Exists(task.FilePath) && File.Exists(task.Cookie)) {
-				form.GetCatalog().Transition(task, DownloadTask.TaskState.Completed);
+				form.GetCatalog().Transition(task, DownloadTask.TaskState.Paused);
 				InvokeOnForm(form);
 
 				ControlLayout owner = null;
@@ -650,7 +650,7 @@ namespace App.Settings
 			task.Segments.Clear();
 			task.DeleteRegistryKey();
 			task.Checkpoint.Items.Clear();
-			form.GetCatalog().Transition(task, DownloadTask.TaskState.Completed);
+			form.GetCatalog().Transition(task, DownloadTask.TaskState.Cancelled);
 			// An unknown size takes the byte count, and a known size forces the counter to the
 			// full size.
 			if (task.TotalBytes == -1)

@@ -431,7 +431,7 @@ namespace App.Settings
 			{
 				// CountByState runs while this lock is held; Monitor locks can be re-entered by
 				// the same thread, so this does not block.
-				if (ControlUtilities.GetListCount(Pending, 932, 944) != 0 || CountByState(DownloadTask.TaskState.Stopped) > 0)
+				if (ControlUtilities.GetListCount(Pending, 932, 944) != 0 || CountByState(DownloadTask.TaskState.Starting) > 0)
 				{
 					result = true;
 				}

@@ -1555,6 +1555,7 @@ namespace App.Settings
 			this.Name=MessageDialog.DecryptString(299651721,4);
 			this.ShowInTaskbar=false;
 			this.StartPosition=FormStartPosition.Manual;
+			this.Text=FontHelper.ColumnWidthSetter.DecodeString(703787588,1);
 			this.Load+=new EventHandler(this.OnFormLoad);
 			this.mainPanel.ResumeLayout(false);
 			this.ResumeLayout(false);

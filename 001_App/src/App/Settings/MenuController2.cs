@@ -107,7 +107,9 @@ namespace App.Settings
 
 		internal static void ExitApplication(int key1, int key2)
 		{
-			Application.Exit();
+			// Closes the windows without their Closing event, which .NET's Application.Exit does
+			// not raise either; Mono's does, and MainForm2.OnClosing then cancels the exit.
+			Application.ExitThread();
 		}
 
 		internal static string[] GetFileList(string path, int key1, int key2)

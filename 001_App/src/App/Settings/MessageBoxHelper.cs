@@ -13,7 +13,7 @@ namespace App.Settings
 	/// Properties), the same commands from the list's context menu and the toolbar, and the
 	/// start and stop of one download that the other controllers use.
 	/// States as this program uses them: Starting is queued, Downloading running, Paused moving
-	/// the finished data, Stopped stopped by the user, Failed failed, Cancelled finished.
+	/// the finished data, Completed stopped by the user, Failed failed, Cancelled finished.
 	/// </summary>
 	public partial class MessageBoxHelper : IChangeNotifier
 	{
@@ -235,16 +235,15 @@ namespace App.Settings
 		}
 
 		/// <summary>
-		/// Starts or resumes one download. Without force it waits in the queue when the limit of
-		/// downloads at once is reached; with force it starts now. A running, moving or finished
-		/// download is left alone, and so is a queued one unless forced.
+		/// Starts or resumes one download (a queued one too: the new-download dialog queues it
+		/// before starting it). Without force it waits in the queue when the limit of downloads at
+		/// once is reached; with force it starts now. A running, moving or finished download is
+		/// left alone.
 		/// </summary>
 		public static void StartTask(DownloadTask task, MainForm2 form, bool force)
 		{
 			if (task.State == DownloadTask.TaskState.Downloading || task.State == DownloadTask.TaskState.Connecting
 				|| task.State == DownloadTask.TaskState.Paused || task.State == DownloadTask.TaskState.Cancelled)
-				return;
-			if (task.State == DownloadTask.TaskState.Starting && !force)
 				return;
 			if (task.Checkpoint == null)
 				new DownloadWorker(task, form);
@@ -268,7 +267,7 @@ namespace App.Settings
 		{
 			if (task.State == DownloadTask.TaskState.Starting)
 			{
-				form.GetCatalog().Transition(task, DownloadTask.TaskState.Stopped);
+				form.GetCatalog().Transition(task, DownloadTask.TaskState.Completed);
 				return true;
 			}
 			if (task.Checkpoint == null || (task.State != DownloadTask.TaskState.Downloading && task.State != DownloadTask.TaskState.Connecting))
@@ -298,7 +297,7 @@ namespace App.Settings
 		/// </summary>
 		static void Restart(DownloadTask task, MainForm2 form)
 		{
-			form.GetCatalog().Transition(task, DownloadTask.TaskState.Stopped);
+			form.GetCatalog().Transition(task, DownloadTask.TaskState.Completed);
 			task.Reset();
 			task.Save();
 			form.GetNavigator().RefreshTask(task);

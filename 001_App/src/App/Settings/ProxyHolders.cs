@@ -20,11 +20,11 @@ namespace App.Settings
 	{
 		/// <summary>
 		/// Runs after the menu's state branches: the item stays enabled only while the task's file
-		/// (fileName, or the task's own FilePath when fileName is null) exists on disk.
+		/// (fileName, or the task's target file when fileName is null) exists on disk.
 		/// </summary>
 		internal static void ApplyTaskState(MenuItem item, string fileName, DownloadTask task)
 		{
-			string path = fileName != null ? fileName : task.FilePath;
+			string path = fileName != null ? fileName : task.Cookie;
 			item.Enabled = item.Enabled && path != null && File.Exists(path);
 		}
 	}

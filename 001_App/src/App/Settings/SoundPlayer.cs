@@ -21,8 +21,12 @@ namespace App.Settings
             }
             try
             {
-                // Play returns before playback ends; the path is read as a file name.
-                new System.Media.SoundPlayer(path).Play();
+                // Play returns before playback ends; the path is read as a file name. Mono reads the
+                // file on a pool thread during Play, where a missing file would end the process, so
+                // it is loaded here first.
+                System.Media.SoundPlayer player = new System.Media.SoundPlayer(path);
+                player.Load();
+                player.Play();
             }
             catch
             {

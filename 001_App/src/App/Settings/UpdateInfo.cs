@@ -35,6 +35,10 @@ namespace App.Settings
 			{
 				return Availability.OtherEditionAvailable;
 			}
+			else if (statusStr.Equals("3"))
+			{
+				return Availability.OtherProductAvailable;
+			}
 			else
 			{
 				throw new Exception("Unhandled status: " + statusStr);

@@ -388,7 +388,7 @@ namespace App.Settings
 
 				// A reversed preview drops slot 1 before the final reversal, so that pass yields
 				// three entries.
-				if (reversed && result.Length==4) {
+				if (preview && reversed && result.Length==4) {
 					string[] compact = new string[3];
 					compact[0] = result[0];
 					compact[1] = result[2];

@@ -1,0 +1,159 @@
+using System;
+using System.Drawing;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.NetworkInformation;
+using System.Net.Sockets;
+using System.Reflection;
+using System.Text;
+using System.Threading;
+using System.Windows.Forms;
+using App.Settings;
+using Xunit;
+
+namespace Tests
+{
+	// Jobs that reach a Windows call: through stubs/winapi.c (gdi32, wininet, rasapi32) or the
+	// managed code that stands for it (System.Media for the sounds).
+	public class WindowsCallsTests
+	{
+		static T Field<T>(object owner, string name)
+		{
+			return (T)owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
+		}
+
+		static void CloseAllForms()
+		{
+			foreach (Form form in Application.OpenForms.Cast<Form>().ToArray())
+				form.Dispose();
+		}
+
+		// The drop area's menu item shows its window, cut to the region CreateRoundRectRgn
+		// makes: the rectangle of the window's size.
+		[Fact]
+		public void DropAreaMenuItemOpensItsWindowWithARegion()
+		{
+			MainForm2 form = new MainForm2(false);
+			bool wasChecked = form.LanguageEnglishMenuItem.Checked;
+			try
+			{
+				form.Show();
+				if (wasChecked)
+					form.LanguageEnglishMenuItem.PerformClick();
+
+				form.LanguageEnglishMenuItem.PerformClick();
+
+				DragDropOverlayForm dropArea = form.SearchPanelControl;
+				Assert.True(dropArea.Visible);
+				Assert.NotNull(dropArea.Region);
+				using (Graphics graphics = dropArea.CreateGraphics())
+					Assert.Equal(new RectangleF(0, 0, dropArea.ClientSize.Width, dropArea.ClientSize.Height), dropArea.Region.GetBounds(graphics));
+			}
+			finally
+			{
+				if (form.LanguageEnglishMenuItem.Checked != wasChecked)
+					form.LanguageEnglishMenuItem.PerformClick();
+				CloseAllForms();
+			}
+		}
+
+		// The update check asks wininet whether the machine is connected: it asks the update
+		// server (APP_UPDATE_URL) when a network interface other than loopback is up, and not
+		// otherwise. The silent check shows nothing for "no update".
+		[Fact]
+		public void UpdateCheckAsksTheServerOnlyWhenTheMachineIsConnected()
+		{
+			bool connected = NetworkInterface.GetAllNetworkInterfaces().Any(n =>
+				n.OperationalStatus == OperationalStatus.Up && n.NetworkInterfaceType != NetworkInterfaceType.Loopback);
+			TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+			probe.Start();
+			int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+			probe.Stop();
+			string prefix = "http://127.0.0.1:" + port + "/";
+			string oldUrl = Environment.GetEnvironmentVariable("APP_UPDATE_URL");
+			Environment.SetEnvironmentVariable("APP_UPDATE_URL", prefix + "?");
+			HttpListener server = new HttpListener();
+			server.Prefixes.Add(prefix);
+			server.Start();
+			string query = null;
+			ManualResetEvent asked = new ManualResetEvent(false);
+			server.BeginGetContext(result =>
+			{
+				try
+				{
+					HttpListenerContext context = server.EndGetContext(result);
+					query = context.Request.Url.Query;
+					byte[] body = Encoding.ASCII.GetBytes("0\n");
+					context.Response.OutputStream.Write(body, 0, body.Length);
+					context.Response.Close();
+					asked.Set();
+				}
+				catch (Exception)
+				{
+				}
+			}, null);
+			MainForm2 form = new MainForm2(false);
+			try
+			{
+				form.QueueController.SendReport(true);
+
+				Assert.Equal(connected, asked.WaitOne(connected ? 10000 : 2000));
+				if (connected)
+					Assert.Contains("pid=", query);
+			}
+			finally
+			{
+				server.Close();
+				Environment.SetEnvironmentVariable("APP_UPDATE_URL", oldUrl);
+				CloseAllForms();
+			}
+		}
+
+		// Options, dial-up page: the entry list comes from RasEnumEntries; this machine has no
+		// phonebook, so the list is empty and the page still opens.
+		[Fact]
+		public void DialUpPageListsNoEntriesWithoutAPhonebook()
+		{
+			NumberInputPanel page = new NumberInputPanel(new UserSettings2(), null);
+
+			Assert.Empty(Field<ComboBox>(page, "entryComboBox").Items);
+			Assert.False(Field<CheckBox>(page, "useDialUpCheckBox").Checked);
+			page.Dispose();
+		}
+
+		// Options, sounds page: Play on a sound whose file is missing is skipped (Mono reads the
+		// file on a pool thread during Play, where the error would escape unhandled).
+		[Fact]
+		public void SoundsPagePlaySkipsAMissingFile()
+		{
+			string missing = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"), "done.wav");
+			SettingsStore store = new SettingsStore();
+			store.SetEntry(SettingsStore.Slot.Primary, new SettingsStore.Entry(SettingsStore.Slot.Primary, true, missing));
+			FileSelectorPanel page = new FileSelectorPanel(store);
+			Form form = new Form();
+			form.Controls.Add(page);
+			object escaped = null;
+			UnhandledExceptionEventHandler watch = (s, e) => escaped = e.ExceptionObject;
+			AppDomain.CurrentDomain.UnhandledException += watch;
+			try
+			{
+				form.Show();
+				ListView list = Field<ListView>(page, "listView");
+				list.Items[0].Selected = true;
+
+				Field<Button>(page, "playButton").PerformClick();
+				Thread.Sleep(1000);
+				Application.DoEvents();
+
+				Assert.Null(escaped);
+				Assert.Equal(missing, list.Items[0].SubItems[1].Text);
+			}
+			finally
+			{
+				AppDomain.CurrentDomain.UnhandledException -= watch;
+				CloseAllForms();
+			}
+		}
+	}
+}
