@@ -259,6 +259,10 @@ namespace Tests
 
 					window.Run(() => MessageBoxHelper.StopTask(task, window.Main), () => CloseDialogs(DialogResult.Yes));
 					Assert.NotEqual(DownloadTask.TaskState.Downloading, task.State);
+					// The stopped download's threads save its record as they end: let them end
+					// before the record is removed.
+					for (DateTime settle = DateTime.Now.AddSeconds(2); DateTime.Now < settle; Thread.Sleep(50))
+						Application.DoEvents();
 					task.Cleanup();
 				}
 			}
