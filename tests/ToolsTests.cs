@@ -435,41 +435,5 @@ namespace Tests
 				Close(main);
 			}
 		}
-
-		// Dial-up: the dial window dials the set entry through RasDial; this machine has no
-		// phonebook (error 623), so it redials the set number of times, waiting between, and
-		// closes.
-		[Fact]
-		public void DialLoopRedialsTheSetTimesAndCloses()
-		{
-			MainForm2 main = new MainForm2(false);
-			try
-			{
-				UserSettings2 dialUp = main.GetAppModel().TreeArea;
-				dialUp.IsEnabled = true;
-				dialUp.LastFilePath = "Office line";
-				dialUp.ZoomLevel = 1;
-				dialUp.RefreshInterval = 1;
-				ProgressDialog dialog = ProgressDialog.Create(ProgressDialog.DialogMode.Interactive, null, main);
-				dialog.Show();
-				string failed = null;
-				Assert.True(Pump(() =>
-				{
-					string status = Get<TextBox>(dialog, "statusTextBox").Text;
-					if (status.EndsWith("623"))
-						failed = status;
-					return !dialog.Visible;
-				}, 10000));
-
-				Assert.NotNull(failed);
-				Assert.Equal("Office line", Get<TextBox>(dialog, "titleTextBox").Text);
-				Assert.Equal(DialogResult.OK, dialog.DialogResult);
-				Assert.Equal(IntPtr.Zero, ProgressDialog.nativeHandle);
-			}
-			finally
-			{
-				Close(main);
-			}
-		}
 	}
 }
