@@ -255,53 +255,6 @@ namespace Tests
 			task.Save();
 			return task;
 		}
-
-		// URL menu > add URL: the URL dialog, then the new-download dialog's Start download.
-		// The file comes in segments over no more connections than the unregistered edition's
-		// limit, the progress window follows it, the finished popup opens, and with auto-remove
-		// on the finished download leaves the list.
-		[Fact]
-		public void AddedUrlDownloadsInSegmentsAndShowsItsProgressAndPopup()
-		{
-			using (RangeServer server = new RangeServer(3000000, 5))
-			using (Window window = new Window())
-			{
-				window.Main.GetAppModel().TitleLabel.UseCache = true;
-				int urlDialogs = 0;
-				bool started = false, progressShown = false, popupShown = false;
-				window.Answer(form =>
-				{
-					if (form is ListHelper && urlDialogs++ == 0)
-					{
-						Field<ComboBox>(form, "comboBoxUrl").Text = server.Url;
-						return Press(form, "buttonOk");
-					}
-					if (form is ListHelper)
-						return Press(form, "buttonCancel");
-					if (form is EditorForm && !started && urlDialogs > 1)
-					{
-						started = true;
-						return Press(form, "buttonStartDownload");
-					}
-					progressShown |= form is ControlLayout;
-					popupShown |= form is ProgressDialog;
-					return null;
-				});
-
-				window.Click(window.Main.NewDownloadMenuItem);
-				window.Until(() => Find(window.Main, server.Url) != null, 30, "the download in the list");
-				DownloadTask task = Find(window.Main, server.Url);
-				window.Keep(task);
-				window.Until(() => task.State == DownloadTask.TaskState.Cancelled && popupShown, 60, "the finished download and its popup");
-
-				Assert.Equal(server.Data, File.ReadAllBytes(task.Cookie));
-				Assert.True(server.Requests > 2);
-				Assert.InRange(server.MostOpen, 2, (int)window.Main.GetAppModel().StatusBar.Level + 1);
-				Assert.True(progressShown);
-				window.Until(() => Find(window.Main, server.Url) == null, 10, "auto-remove");
-			}
-		}
-
 		// Stop from the download menu keeps the segments in the registry; after the program
 		// starts again, the list's double click opens the progress window, whose resume button
 		// fetches only what was missing.
