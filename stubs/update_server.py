@@ -1,17 +1,22 @@
 #!/usr/bin/env python3
 # Stand-in for the product's update server, for tests and local runs only: it is not the
 # vendor's server and knows no real releases. It listens on 127.0.0.1 (port from argv[1],
-# 0 = any free port, printed on stdout as "port N") and answers every GET in the reply format
-# UpdateInfo.parse reads: a first line with the availability code (0 none, 1 update,
-# 2 other edition, 3 other product), then name=, version=, edition=, homepage=, msg= lines.
-# The reply is fixed by argv[2] (default "0"); "\n" in it stands for a line break.
-# Each request line (path and query) is appended to the file named by argv[3], if given.
-# Point the program at it with APP_UPDATE_URL=http://127.0.0.1:N/?
+# 0 = any free port, printed on stdout as "port N") and knows one release, given on its
+# command line: argv[2] name, argv[3] version, argv[4] notes. For each GET it compares the
+# version the program sends (v=) with that release's and answers in the reply format
+# UpdateInfo.parse reads: "1" with name=, version=, msg= lines when the release is newer,
+# else "0". Each request line (path and query) is appended to the file named by argv[5],
+# if given. Point the program at it with APP_UPDATE_URL=http://127.0.0.1:N/?
 import sys
 from http.server import BaseHTTPRequestHandler, HTTPServer
+from urllib.parse import parse_qs, urlsplit
 
-REPLY = (sys.argv[2] if len(sys.argv) > 2 else "0").replace("\\n", "\n")
-LOG = sys.argv[3] if len(sys.argv) > 3 else None
+NAME, VERSION, NOTES = (sys.argv[2:5] + ["", "0", ""][len(sys.argv[2:5]):])
+LOG = sys.argv[5] if len(sys.argv) > 5 else None
+
+
+def numbers(version):
+    return [int(part) if part.isdigit() else 0 for part in version.split(".")]
 
 
 class Handler(BaseHTTPRequestHandler):
@@ -19,7 +24,11 @@ class Handler(BaseHTTPRequestHandler):
         if LOG:
             with open(LOG, "a") as log:
                 log.write(self.path + "\n")
-        body = REPLY.encode("ascii")
+        asked = parse_qs(urlsplit(self.path).query).get("v", ["0"])[0]
+        reply = "0"
+        if numbers(VERSION) > numbers(asked):
+            reply = "1\nname=%s\nversion=%s\nmsg=%s" % (NAME, VERSION, NOTES)
+        body = reply.encode("ascii")
         self.send_response(200)
         self.send_header("Content-Type", "text/plain")
         self.send_header("Content-Length", str(len(body)))

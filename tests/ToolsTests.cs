@@ -250,13 +250,13 @@ namespace Tests
 		}
 
 		// Help > Check for update asks the stand-in update server (APP_UPDATE_URL) for this
-		// product, version and edition, and shows the update it announces.
+		// product, version and edition, and shows the newer release it announces.
 		[Fact]
 		public void UpdateCheckAsksTheServerAndShowsTheAnnouncedUpdate()
 		{
 			string log = Path.GetTempFileName();
 			int port;
-			Process server = StartStub("update_server.py", "\"1\\nname=Tester\\nversion=9.9\\nmsg=Faster segments\" \"" + log + "\"", out port);
+			Process server = StartStub("update_server.py", "Tester 999.0 \"Faster segments\" \"" + log + "\"", out port);
 			string previous = Environment.GetEnvironmentVariable("APP_UPDATE_URL");
 			Environment.SetEnvironmentVariable("APP_UPDATE_URL", "http://127.0.0.1:" + port + "/?");
 			MainForm2 main = new MainForm2(false);
