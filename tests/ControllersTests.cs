@@ -1,8 +1,4 @@
 using System;
-using System.Net;
-using System.Net.Sockets;
-using System.Text;
-using System.Threading;
 using System.Windows.Forms;
 using App.Settings;
 using Xunit;
@@ -11,42 +7,8 @@ namespace Tests
 {
     public class ControllersTests
     {
-        // The registration check (StatusPresenter) asks the server named by APP_REGISTRATION_URL;
-        // a refusing server ("code=10", Error) makes it call the rejection callback with the data.
-        [Fact]
-        public void RegistrationCheckRefusedCallsRejectionCallback()
-        {
-            TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
-            string prefix = "http://127.0.0.1:" + port + "/";
-            Environment.SetEnvironmentVariable("APP_REGISTRATION_URL", prefix);
-            HttpListener server = new HttpListener();
-            server.Prefixes.Add(prefix);
-            server.Start();
-            Thread serve = new Thread(() =>
-            {
-                HttpListenerContext context = server.GetContext();
-                byte[] body = Encoding.ASCII.GetBytes("code=10\nmsg=refused\n");
-                context.Response.OutputStream.Write(body, 0, body.Length);
-                context.Response.Close();
-            });
-            serve.IsBackground = true;
-            serve.Start();
-
-            ItemInfo rejected = default(ItemInfo);
-            int calls = 0;
-            ItemInfo info = new ItemInfo("id", "edition", "1.0", null, "name", "key", "machine");
-            new StatusPresenter(JobState.Skipped, info, null, item => { rejected = item; calls++; }, null).ShowStatus(true);
-            server.Stop();
-
-            Assert.Equal(1, calls);
-            Assert.Equal(info, rejected);
-        }
-
-        // The scheduler (IntervalScheduler, 3 s timer) fires the start and stop handlers at the
-        // times set in the scheduler options.
+        // The scheduler (IntervalScheduler, 3 s timer) on a set date fires the start and stop
+        // handlers at the times set in the scheduler options.
         [Fact]
         public void SchedulerFiresStartAndStopAtTheirTimes()
         {

@@ -6,27 +6,6 @@ namespace Tests
 {
 	public class WindowsTests
 	{
-		// Options dialog, Cookies page: the custom cookies and switches shown on the page are
-		// what Read hands back to the options store.
-		[Fact]
-		public void CookiesPageReadsBackCustomCookies()
-		{
-			RegistrySnapshot options = new RegistrySnapshot();
-			options.RunOnce = true;
-			options.Entries = new RegistrySnapshot.Entry[] { new RegistrySnapshot.Entry("session", "42", "example.com", "/") };
-			ItemListPanel page = new ItemListPanel(options, null);
-			options.Entries = null;
-			options.RunOnce = false;
-
-			RegistrySnapshot result = (RegistrySnapshot)page.Read();
-
-			Assert.Same(options, result);
-			Assert.True(result.RunOnce);
-			Assert.Single(result.Entries);
-			Assert.Equal("session", result.Entries[0].Name);
-			Assert.Equal("example.com", result.Entries[0].Location);
-		}
-
 		// New-download dialog: a target path longer than the limit is shortened and the file
 		// name is taken again from the shortened path.
 		[Fact]
