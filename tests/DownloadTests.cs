@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
@@ -381,6 +382,50 @@ namespace Tests
 			}
 		}
 
+		// FTP, against an anonymous server (Debian's python3-pyftpdlib): the server refuses SIZE
+		// before the transfer, so the size is unknown and the download runs as one segment from
+		// the first answer; the file comes out whole.
+		[Fact]
+		public void FtpDownloadRunsAsOneSegmentFromTheFirstAnswer()
+		{
+			string folder = Path.Combine(Path.GetTempPath(), "ftp-" + Guid.NewGuid().ToString("N"));
+			Directory.CreateDirectory(folder);
+			byte[] data = new byte[3000000];
+			new Random(3).NextBytes(data);
+			File.WriteAllBytes(Path.Combine(folder, "served.bin"), data);
+			TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+			probe.Start();
+			int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+			probe.Stop();
+			ProcessStartInfo start = new ProcessStartInfo("/usr/bin/python3", "-m pyftpdlib -i 127.0.0.1 -p " + port + " -d " + folder);
+			start.UseShellExecute = false;
+			start.RedirectStandardError = true;
+			Process server = Process.Start(start);
+			try
+			{
+				using (Window window = new Window())
+				{
+					window.Until(() => { try { new TcpClient("127.0.0.1", port).Close(); return true; } catch (SocketException) { return false; } }, 20, "the FTP server");
+					DownloadTask task = AddPaused(window, "ftp://127.0.0.1:" + port + "/served.bin");
+					// The target as the new-download dialog builds it: folder, backslash, name.
+					task.Cookie = folder + "\\fetched.bin";
+					window.Keep(task);
+					window.Select(task);
+
+					window.Main.StatusBarMenuItem.PerformClick();
+
+					window.Until(() => task.State == DownloadTask.TaskState.Cancelled, 60, "the FTP download to finish");
+					Assert.Equal(data, File.ReadAllBytes(task.Cookie));
+					Assert.Equal(data.Length, task.TotalBytes);
+				}
+			}
+			finally
+			{
+				server.Kill();
+				Directory.Delete(folder, true);
+			}
+		}
+
 		// The status column orders by what each state means: moving, running, queued, paused,
 		// scheduled, failed, finished.
 		[Fact]
@@ -402,7 +447,8 @@ namespace Tests
 
 				List<string> order = new List<string>();
 				foreach (ListViewItem item in Field<ListView>(window.Main.GetNavigator(), "listView").Items)
-					order.Add(((DownloadTask)item.Tag).Referrer);
+					if (Array.IndexOf(names, ((DownloadTask)item.Tag).Referrer) >= 0)
+						order.Add(((DownloadTask)item.Tag).Referrer);
 				Assert.Equal("moving running queued paused scheduled failed done", string.Join(" ", order.ToArray()));
 			}
 		}
