@@ -11,6 +11,7 @@ using System.Windows.Forms;
 using App.Settings;
 using Microsoft.Win32;
 using Xunit;
+using static Tests.Shared;
 
 namespace Tests
 {
@@ -36,10 +37,7 @@ namespace Tests
 			{
 				Data = new byte[size];
 				new Random(size).NextBytes(Data);
-				TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-				probe.Start();
-				string prefix = "http://127.0.0.1:" + ((IPEndPoint)probe.LocalEndpoint).Port + "/";
-				probe.Stop();
+				string prefix = "http://127.0.0.1:" + FreePort() + "/";
 				Url = prefix + "data" + size + ".bin";
 				listener.Prefixes.Add(prefix);
 				listener.Start();
@@ -205,11 +203,6 @@ namespace Tests
 					if (file != null && File.Exists(file))
 						File.Delete(file);
 			}
-		}
-
-		static T Field<T>(object owner, string name)
-		{
-			return (T)owner.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(owner);
 		}
 
 		static List<DownloadTask> Tasks(MainForm2 main)
@@ -393,10 +386,7 @@ namespace Tests
 			byte[] data = new byte[3000000];
 			new Random(3).NextBytes(data);
 			File.WriteAllBytes(Path.Combine(folder, "served.bin"), data);
-			TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-			probe.Start();
-			int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-			probe.Stop();
+			int port = FreePort();
 			ProcessStartInfo start = new ProcessStartInfo("/usr/bin/python3", "-m pyftpdlib -i 127.0.0.1 -p " + port + " -d " + folder);
 			start.UseShellExecute = false;
 			start.RedirectStandardError = true;

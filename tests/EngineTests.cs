@@ -6,20 +6,12 @@ using System.Net.Sockets;
 using System.Threading;
 using App.Settings;
 using Xunit;
+using static Tests.Shared;
 
 namespace Tests
 {
     public class EngineTests
     {
-        static int FreePort()
-        {
-            TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
-            return port;
-        }
-
         // The first request of a download, against python's http.server (which ignores Range):
         // it learns the size and the file name, finds the server cannot resume (200, not 206) and
         // keeps the answer, which holds the whole file, for the first segment.

@@ -14,6 +14,7 @@ using Velrinia.Application.DownloadAcceleratorManager;
 using Xunit;
 using MainForm = Downloader.MainForm;
 using SettingsPanel = Downloader.SettingsPanel;
+using static Tests.Shared;
 
 namespace Tests
 {
@@ -112,15 +113,6 @@ namespace Tests
 			Assert.EndsWith("300000", answered.Details.Label);
 			Assert.EndsWith("video/mp4", answered.Details.Path);
 			Assert.Equal("E:mp4", answered.Details.BuildText(new MediaLink()));
-		}
-
-		static int FreePort()
-		{
-			TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-			probe.Start();
-			int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-			probe.Stop();
-			return port;
 		}
 
 		static void WaitFor(Func<bool> done)

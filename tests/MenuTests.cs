@@ -10,6 +10,7 @@ using System.Windows.Forms;
 using App.Settings;
 using Microsoft.Win32;
 using Xunit;
+using static Tests.Shared;
 
 namespace Tests
 {
@@ -112,11 +113,6 @@ namespace Tests
 			throw new Exception(typeName + " is not open");
 		}
 
-		static T Field<T>(object owner, string name)
-		{
-			return (T)owner.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(owner);
-		}
-
 		static DownloadTask AddTask(MainForm2 main, string name, long size)
 		{
 			DownloadTask task = new DownloadTask();
@@ -208,10 +204,7 @@ namespace Tests
 		[Fact]
 		public void ExitIsRefusedWhileADownloadRuns()
 		{
-			TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-			probe.Start();
-			string prefix = "http://127.0.0.1:" + ((IPEndPoint)probe.LocalEndpoint).Port + "/";
-			probe.Stop();
+			string prefix = "http://127.0.0.1:" + FreePort() + "/";
 			HttpListener server = new HttpListener();
 			server.Prefixes.Add(prefix);
 			server.Start();

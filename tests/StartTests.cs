@@ -8,6 +8,7 @@ using System.Threading;
 using System.Windows.Forms;
 using App.Settings;
 using Xunit;
+using static Tests.Shared;
 
 namespace Tests
 {
@@ -30,12 +31,6 @@ namespace Tests
 					unwired.Add(item.Text);
 				CollectUnwired(item.MenuItems, unwired, ref wired);
 			}
-		}
-
-		static void CloseAllForms()
-		{
-			foreach (Form form in Application.OpenForms.Cast<Form>().ToArray())
-				form.Dispose();
 		}
 
 		// Start: the window Main builds has its menus wired to their controllers (only the

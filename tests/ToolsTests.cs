@@ -8,6 +8,7 @@ using System.Threading;
 using System.Windows.Forms;
 using App.Settings;
 using Xunit;
+using static Tests.Shared;
 
 namespace Tests
 {
@@ -16,11 +17,6 @@ namespace Tests
 	// open further dialogs are posted, so the timer never waits inside one.
 	public class ToolsTests
 	{
-		static T Get<T>(object owner, string name)
-		{
-			return (T)owner.GetType().GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(owner);
-		}
-
 		static System.Windows.Forms.Timer Answer(Func<Form, bool> match, Action<Form> act)
 		{
 			List<Form> seen = new List<Form>();
@@ -89,19 +85,19 @@ namespace Tests
 				bool history = !main.GetAppModel().HeaderPanel.WriteEnabled;
 				answer = Answer(f => f is PreferencesForm, f =>
 				{
-					Control[] pages = Get<Control[]>(f, "pages");
-					Get<CheckBox>(pages[0], "historyCheckBox").Checked = history;
-					Get<CheckBox>(pages[3], "autoSaveCheckBox").Checked = true;
-					Get<CheckBox>(pages[3], "hideStatusBarCheckBox").Checked = true;
-					Get<CheckBox>(pages[3], "gridVisibleCheckBox").Checked = false;
-					Get<CheckBox>(pages[6], "useDialUpCheckBox").Checked = true;
-					Get<TextBox>(pages[6], "userNameTextBox").Text = "dialer";
-					Get<TextBox>(pages[6], "zoomLevelTextBox").Text = "4";
-					Get<TextBox>(pages[6], "refreshIntervalTextBox").Text = "30";
-					Get<CheckBox>(pages[10], "useProxyCheckBox").Checked = true;
-					Get<TextBox>(pages[10], "proxyServer").Text = "127.0.0.1";
-					Get<TextBox>(pages[10], "proxyPort").Text = "3128";
-					Get<TextBox>(pages[10], "username").Text = "proxyuser";
+					Control[] pages = Field<Control[]>(f, "pages");
+					Field<CheckBox>(pages[0], "historyCheckBox").Checked = history;
+					Field<CheckBox>(pages[3], "autoSaveCheckBox").Checked = true;
+					Field<CheckBox>(pages[3], "hideStatusBarCheckBox").Checked = true;
+					Field<CheckBox>(pages[3], "gridVisibleCheckBox").Checked = false;
+					Field<CheckBox>(pages[6], "useDialUpCheckBox").Checked = true;
+					Field<TextBox>(pages[6], "userNameTextBox").Text = "dialer";
+					Field<TextBox>(pages[6], "zoomLevelTextBox").Text = "4";
+					Field<TextBox>(pages[6], "refreshIntervalTextBox").Text = "30";
+					Field<CheckBox>(pages[10], "useProxyCheckBox").Checked = true;
+					Field<TextBox>(pages[10], "proxyServer").Text = "127.0.0.1";
+					Field<TextBox>(pages[10], "proxyPort").Text = "3128";
+					Field<TextBox>(pages[10], "username").Text = "proxyuser";
 					f.AcceptButton.PerformClick();
 				});
 				main.ToolsFourMenuItem.PerformClick();
@@ -113,25 +109,25 @@ namespace Tests
 				Control[] shown = null;
 				answer = Answer(f => f is PreferencesForm, f =>
 				{
-					shown = Get<Control[]>(f, "pages");
-					Get<Button>(f, "cancelButton").PerformClick();
+					shown = Field<Control[]>(f, "pages");
+					Field<Button>(f, "cancelButton").PerformClick();
 				});
 				again.ToolsFourMenuItem.PerformClick();
 
-				Assert.Equal(history, Get<CheckBox>(shown[0], "historyCheckBox").Checked);
-				Assert.True(Get<CheckBox>(shown[3], "autoSaveCheckBox").Checked);
-				Assert.True(Get<CheckBox>(shown[3], "hideStatusBarCheckBox").Checked);
-				Assert.False(Get<CheckBox>(shown[3], "gridVisibleCheckBox").Checked);
-				Assert.True(Get<CheckBox>(shown[6], "useDialUpCheckBox").Checked);
+				Assert.Equal(history, Field<CheckBox>(shown[0], "historyCheckBox").Checked);
+				Assert.True(Field<CheckBox>(shown[3], "autoSaveCheckBox").Checked);
+				Assert.True(Field<CheckBox>(shown[3], "hideStatusBarCheckBox").Checked);
+				Assert.False(Field<CheckBox>(shown[3], "gridVisibleCheckBox").Checked);
+				Assert.True(Field<CheckBox>(shown[6], "useDialUpCheckBox").Checked);
 				// This machine has no phonebook: there is no entry to pick.
-				Assert.Empty(Get<ComboBox>(shown[6], "entryComboBox").Items);
-				Assert.Equal("dialer", Get<TextBox>(shown[6], "userNameTextBox").Text);
-				Assert.Equal("4", Get<TextBox>(shown[6], "zoomLevelTextBox").Text);
-				Assert.Equal("30", Get<TextBox>(shown[6], "refreshIntervalTextBox").Text);
-				Assert.True(Get<CheckBox>(shown[10], "useProxyCheckBox").Checked);
-				Assert.Equal("127.0.0.1", Get<TextBox>(shown[10], "proxyServer").Text);
-				Assert.Equal("3128", Get<TextBox>(shown[10], "proxyPort").Text);
-				Assert.Equal("proxyuser", Get<TextBox>(shown[10], "username").Text);
+				Assert.Empty(Field<ComboBox>(shown[6], "entryComboBox").Items);
+				Assert.Equal("dialer", Field<TextBox>(shown[6], "userNameTextBox").Text);
+				Assert.Equal("4", Field<TextBox>(shown[6], "zoomLevelTextBox").Text);
+				Assert.Equal("30", Field<TextBox>(shown[6], "refreshIntervalTextBox").Text);
+				Assert.True(Field<CheckBox>(shown[10], "useProxyCheckBox").Checked);
+				Assert.Equal("127.0.0.1", Field<TextBox>(shown[10], "proxyServer").Text);
+				Assert.Equal("3128", Field<TextBox>(shown[10], "proxyPort").Text);
+				Assert.Equal("proxyuser", Field<TextBox>(shown[10], "username").Text);
 			}
 			finally
 			{
@@ -164,14 +160,14 @@ namespace Tests
 				Control page = null;
 				answer = Answer(f => f is PreferencesForm, f =>
 				{
-					page = Get<Control[]>(f, "pages").First(p => p.Visible);
-					Get<CheckBox>(page, "startCheckBox").Checked = true;
-					Get<RadioButton>(page, "weekdaysRadio").Checked = true;
+					page = Field<Control[]>(f, "pages").First(p => p.Visible);
+					Field<CheckBox>(page, "startCheckBox").Checked = true;
+					Field<RadioButton>(page, "weekdaysRadio").Checked = true;
 					for (int day = 0; day < 7; day++)
-						Get<CheckBox>(page, days[day]).Checked = day == (int)now.DayOfWeek;
-					Get<DateTimePicker>(page, "startTimePicker").Value = now.AddSeconds(2);
-					Get<CheckBox>(page, "stopCheckBox").Checked = true;
-					Get<DateTimePicker>(page, "stopTimePicker").Value = now.AddSeconds(7);
+						Field<CheckBox>(page, days[day]).Checked = day == (int)now.DayOfWeek;
+					Field<DateTimePicker>(page, "startTimePicker").Value = now.AddSeconds(2);
+					Field<CheckBox>(page, "stopCheckBox").Checked = true;
+					Field<DateTimePicker>(page, "stopTimePicker").Value = now.AddSeconds(7);
 					f.AcceptButton.PerformClick();
 				});
 				main.ToolsFiveMenuItem.PerformClick();
@@ -230,8 +226,8 @@ namespace Tests
 			System.Windows.Forms.Timer answer = Answer(f => f is AboutForm, f =>
 			{
 				title = f.Text;
-				name = Get<Label>(f, "nameLabel").Text;
-				version = Get<Label>(f, "versionLabel").Text;
+				name = Field<Label>(f, "nameLabel").Text;
+				version = Field<Label>(f, "versionLabel").Text;
 				f.Close();
 			});
 			try
@@ -321,12 +317,12 @@ namespace Tests
 				main.Show();
 				answers.Add(Answer(f => f is FeedbackForm, f =>
 				{
-					Get<TextBox>(f, "textBoxEmail").Text = "user.example.org";
-					Get<TextBox>(f, "textBoxMessage").Text = "ABCD-EFGH-1234";
+					Field<TextBox>(f, "textBoxEmail").Text = "user.example.org";
+					Field<TextBox>(f, "textBoxMessage").Text = "ABCD-EFGH-1234";
 					f.BeginInvoke((MethodInvoker)(() =>
 					{
-						Get<Button>(f, "buttonApply").PerformClick();
-						Get<Button>(f, "buttonCancel").PerformClick();
+						Field<Button>(f, "buttonApply").PerformClick();
+						Field<Button>(f, "buttonCancel").PerformClick();
 					}));
 				}));
 				answers.Add(Answer(f => f.GetType().Name == "MessageBoxForm", f =>
@@ -334,11 +330,11 @@ namespace Tests
 					refused = true;
 					f.Close();
 				}));
-				Get<MenuItem>(main, "ExitMenuItem").PerformClick();
+				Field<MenuItem>(main, "ExitMenuItem").PerformClick();
 
 				Assert.True(refused);
 				Assert.Equal("", File.ReadAllText(log));
-				Assert.Equal((MainForm2.EditionKind)18, Get<MainForm2.EditionKind>(main, "CurrentState"));
+				Assert.Equal((MainForm2.EditionKind)18, Field<MainForm2.EditionKind>(main, "CurrentState"));
 				Assert.Contains(main.ListOptionsMenuItem, main.Menu.MenuItems.Cast<MenuItem>());
 			}
 			finally
@@ -375,7 +371,7 @@ namespace Tests
 				Assert.Null(stored[0]);
 				Assert.Null(stored[1]);
 				main = new MainForm2(false);
-				Assert.Equal((MainForm2.EditionKind)18, Get<MainForm2.EditionKind>(main, "CurrentState"));
+				Assert.Equal((MainForm2.EditionKind)18, Field<MainForm2.EditionKind>(main, "CurrentState"));
 			}
 			finally
 			{
@@ -415,7 +411,7 @@ namespace Tests
 					answer = Answer(f => f is MessageDialog, f =>
 					{
 						caption = f.Text;
-						seconds = Get<int>(f, "countdownSeconds");
+						seconds = Field<int>(f, "countdownSeconds");
 						((MessageDialog)f).CancelButton.PerformClick();
 					});
 					finish.Invoke(worker, null);

@@ -11,6 +11,7 @@ using System.Threading;
 using System.Windows.Forms;
 using App.Settings;
 using Xunit;
+using static Tests.Shared;
 
 namespace Tests
 {
@@ -18,17 +19,6 @@ namespace Tests
 	// managed code that stands for it (System.Media for the sounds).
 	public class WindowsCallsTests
 	{
-		static T Field<T>(object owner, string name)
-		{
-			return (T)owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
-		}
-
-		static void CloseAllForms()
-		{
-			foreach (Form form in Application.OpenForms.Cast<Form>().ToArray())
-				form.Dispose();
-		}
-
 		// The drop area's menu item shows its window, cut to the region CreateRoundRectRgn
 		// makes: the rectangle of the window's size.
 		[Fact]
@@ -66,10 +56,7 @@ namespace Tests
 		{
 			bool connected = NetworkInterface.GetAllNetworkInterfaces().Any(n =>
 				n.OperationalStatus == OperationalStatus.Up && n.NetworkInterfaceType != NetworkInterfaceType.Loopback);
-			TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-			probe.Start();
-			int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-			probe.Stop();
+			int port = FreePort();
 			string prefix = "http://127.0.0.1:" + port + "/";
 			string oldUrl = Environment.GetEnvironmentVariable("APP_UPDATE_URL");
 			Environment.SetEnvironmentVariable("APP_UPDATE_URL", prefix + "?");
