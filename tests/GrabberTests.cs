@@ -24,7 +24,6 @@ namespace Tests
 	{
 		// Header names are hidden strings; the stand-in gives each the token "s" + hex(id ^ salt),
 		// so a captured request is written with those tokens where the real header names stand.
-		static string Token(int id, int salt) { return "s" + (id ^ salt).ToString("x"); }
 
 		static string Request(string path)
 		{

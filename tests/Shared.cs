@@ -15,6 +15,13 @@ namespace Tests
 			return (T)owner.GetType().GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(owner);
 		}
 
+		// The token the hidden-string stand-ins give for (id, salt): how a test names a switch,
+		// header or registry value whose text is hidden.
+		public static string Token(int id, int salt)
+		{
+			return "s" + (id ^ salt).ToString("x");
+		}
+
 		// A free loopback port for a server the test starts.
 		public static int FreePort()
 		{

@@ -7,6 +7,7 @@ using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using App.Settings;
+using Microsoft.Win32;
 using Xunit;
 using static Tests.Shared;
 
@@ -94,6 +95,23 @@ namespace Tests
 					MainForm2.AppRegistryKey.SetValue("fq", firstRun);
 				CloseAllForms();
 			}
+		}
+
+		// Component switch: Main sets the named browser component's switch under the machine's
+		// key (1 is the second component), on for any value but the off one, and returns
+		// without building a window.
+		[Fact]
+		public void ComponentSwitchSetsTheNamedComponentWithoutAWindow()
+		{
+			string key = Token(1952355583, 4) + Token(1575953207, 1), value = Token(299654460, 6);
+
+			MainForm2.Main(new[] { Token(1343916039, 6), "1", "on" });
+			using (RegistryKey written = Registry.LocalMachine.OpenSubKey(key))
+				Assert.Equal(1, written.GetValue(value));
+			MainForm2.Main(new[] { Token(1343916039, 6), "1", Token(1343917140, 5) });
+			using (RegistryKey written = Registry.LocalMachine.OpenSubKey(key))
+				Assert.Equal(0, written.GetValue(value));
+			Assert.Empty(Application.OpenForms);
 		}
 
 		// Second start (driven in one process, as Mono shares no named mutex between processes):
