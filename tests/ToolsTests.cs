@@ -226,8 +226,8 @@ namespace Tests
 			System.Windows.Forms.Timer answer = Answer(f => f is AboutForm, f =>
 			{
 				title = f.Text;
-				name = Field<Label>(f, "nameLabel").Text;
-				version = Field<Label>(f, "versionLabel").Text;
+				name = Field<Label>(f, "MessageLabel").Text;
+				version = Field<Label>(f, "DetailLabel").Text;
 				f.Close();
 			});
 			try
