@@ -362,6 +362,177 @@ namespace Downloader
         return null;
       }
 
+      public static readonly char[] SPACE_CHARS = {'\r', '\n', ' ', '\t'};
+
+      /// <summary>
+      /// Scans raw page bytes for a title element and meta tags, then decodes the title with the
+      /// page's declared charset or language. Returns null for short pages, or when no meta whose
+      /// first word starts with 'n' was met.
+      /// </summary>
+      public static string ParseLink(ref ArrayList pageSrc)
+      {
+        if (pageSrc.Count < 5120)
+          return null;
+	  
+		int titleStart = -1;
+	    bool mataFound = false;
+		bool langFound = false;
+		byte[] title = null;
+		string pageCharSet = null;
+		string pageLang = null;
+
+		for (int i = 0; i < pageSrc.Count; i++)
+		{
+		  // Once the title is captured, scanning stops only after that meta, a charset and a
+		  // content language have all been seen.
+		  if (mataFound)
+		    if (langFound && pageCharSet != null && pageLang != null)
+		      break;
+
+          // '<' = 60
+		  if ((byte)pageSrc[i] == 60)
+		  {
+		    if (!mataFound)
+            {
+              // 'title' = {116, 105, 116, 108, 101}
+              // 'TITLE' = {84, 73, 84, 76, 69}
+		      if (titleStart != -1)
+		      {
+                // The first tag opened after the title start ends the title; for
+                // "<title>Hi</title>" the start is 7 bytes past '<', so len is 2.
+                if (i + 1 < pageSrc.Count && (byte)pageSrc[i + 1] == 47)
+                {
+                  // Title end found
+			      int len = i - titleStart;
+			      title = new byte[len];
+			      for (int j = 0; j < len; j++)
+			      {
+			        byte ch = (byte)pageSrc[titleStart];
+			        title[j] = ch;
+			        ++titleStart;
+			      }
+          	      mataFound = true;
+			      continue; // continue outer for loop
+				}
+              }
+              else if (i + 7 < pageSrc.Count
+			      && (((byte)pageSrc[i + 1] == 116 && (byte)pageSrc[i + 2] == 105 && (byte)pageSrc[i + 3] == 116 && (byte)pageSrc[i + 4] == 108 && (byte)pageSrc[i + 5] == 101)
+                      || ((byte)pageSrc[i + 1] == 84  && (byte)pageSrc[i + 2] == 73  && (byte)pageSrc[i + 3] == 84  && (byte)pageSrc[i + 4] == 76  && (byte)pageSrc[i + 5] == 69)
+			         )
+			     )
+			  {
+                // Title start found
+                titleStart = i + 7;
+			    continue; // continue outer for loop
+			  }
+			}
+
+            // 'meta' = {109, 101, 116, 97}
+            // 'META' = {77,  69,  84,  65}
+            if (i + 15 < pageSrc.Count
+				&& (((byte)pageSrc[i + 1] == 109 && (byte)pageSrc[i + 2] == 101 && (byte)pageSrc[i + 3] == 116 && (byte)pageSrc[i + 4] == 97)
+				    ||((byte)pageSrc[i + 1] == 77  && (byte)pageSrc[i + 2] == 69  && (byte)pageSrc[i + 3] == 84  && (byte)pageSrc[i + 4] == 65)
+				   )
+			   )
+			{
+			  int j = i + 5;
+
+			  SplitCookieHeader(ref pageSrc, ref j, SPACE_CHARS);
+
+			  // A meta whose name starts with 'n' only sets langFound; the content language itself
+			  // comes from an http-equiv meta below.
+			  if (!langFound
+			      && j < pageSrc.Count
+				  // 'n' = 110
+				  && (byte)pageSrc[j] == 110
+				 )
+			  {
+			    langFound = true;
+				continue;  // continue outer for loop
+			  }
+              // 'charset' = {99, 104, 97, 114, 115, 101, 116}
+              // 'CHARSET' = {67, 72, 65, 82, 83, 69, 84}
+              else if (j + 7 < pageSrc.Count
+			      && (((byte)pageSrc[j] == 99 && (byte)pageSrc[j + 1] == 104 && (byte)pageSrc[j + 3] == 114 && (byte)pageSrc[j + 4] == 115 && (byte)pageSrc[j + 6] == 116)
+			         ||((byte)pageSrc[j] == 67 && (byte)pageSrc[j + 1] == 72 && (byte)pageSrc[j + 3] == 82 && (byte)pageSrc[j + 4] == 83 && (byte)pageSrc[j + 6] == 84)
+					 )
+				 ) // charset found
+			  {
+			    // Everything up to the next '>' is kept, then '=', quotes and a closing slash are
+			    // trimmed; for charset="utf-8" this leaves utf-8.
+			    int k = j + 7;
+
+                string rest = "";
+                for (; k < pageSrc.Count; k++)
+                {
+                  char ch = (char)(byte)pageSrc[k];
+                  if (ch == '>')
+                    break;
+                  rest += ch;
+                }
+				if(rest.Equals(""))
+				  continue; // continue outer for loop
+
+                pageCharSet = rest.Trim(new char[] {'=', '\'', '"', '/', ' ', '\r', '\n', '\t'});
+
+				continue; // continue outer for loop
+              }
+              // 'http-equiv' = {104, 116, 116, 112, 45, 101, 113, 117, 105, 118}
+              // 'HTTP-EQUIV' = {72,  84,  84,  80,  45,  69,  81,  85,  73,  86}
+              else if (j + 5 < pageSrc.Count
+			      && (((byte)pageSrc[j] == 104 && (byte)pageSrc[j + 2] == 116 && (byte)pageSrc[j + 3] == 112 && (byte)pageSrc[j + 5] == 101)
+			        ||((byte)pageSrc[j] == 72 && (byte)pageSrc[j + 2] == 84 && (byte)pageSrc[j + 3] == 80 && (byte)pageSrc[j + 5] == 69)
+				   )
+                 ) // HTTP-EQUIV found
+			  {
+			    int k = j + 10;
+                string rest = "";
+                for (; k < pageSrc.Count; k++)
+                {
+                  char ch = (char)(byte)pageSrc[k];
+                  if (ch == '>')
+                    break;
+                  rest += ch;
+                }
+
+			    if (!rest.Equals(""))
+				{
+                  string rest_lower = rest.ToLower();
+
+				  // Searched in lower case, but the value is cut from the original text so the
+				  // charset name keeps its case.
+				  int m = rest_lower.IndexOf("charset=");
+
+				  if (m != -1) // 'charset=' found
+                    pageCharSet = rest.Substring(m + 8).Trim(new char[] {'\'', '"', '/', ' ', '\r', '\n', '\t'});
+				  else
+				  {
+					m = rest_lower.IndexOf("content=");
+					if (m != -1 && rest_lower.IndexOf("content-language") != -1)
+                      pageLang = rest.Substring(m + 8).Trim(new char[] {'\'', '"', '/', ' ', '\r', '\n', '\t'});
+				  }
+				}
+
+				continue; // continue outer for loop
+			  }
+			}
+		  }
+		}
+
+		// Without that meta, null is returned even when a title was found.
+		if (!langFound)
+		  return null;
+
+		string pageTitle = null;
+		Encoding pageEncoding = ResolveEncoding(pageCharSet, pageLang);
+		pageTitle = pageEncoding.GetString(title);
+
+		if (pageTitle != null)
+		  return pageTitle;
+
+		return null;
+      }
+
       /// <summary>
       /// Returns true only when a new URL is parsed and stored. On any failure it marks the link
       /// and prefixes its Source, so a second call on the same link prefixes it again.
