@@ -245,6 +245,18 @@ namespace App.Settings
 			if (task.State == DownloadTask.TaskState.Downloading || task.State == DownloadTask.TaskState.Connecting
 				|| task.State == DownloadTask.TaskState.Paused || task.State == DownloadTask.TaskState.Cancelled)
 				return;
+			// Offline with dial-up on: the download waits for the dial window, which dials and redials.
+			int flags = 0, error = 0;
+			if (form.GetAppModel().TreeArea.IsEnabled && !WinInet.EnsureConnected(ref flags, ref error))
+			{
+				ProgressDialog.AddToList(task);
+				if (!ProgressDialog.isRunning)
+				{
+					ProgressDialog.isRunning = true;
+					EditorForm.InvokeDelegate(form, new MainForm2.ItemFactory(ProgressDialog.Create), new object[]{ ProgressDialog.DialogMode.Interactive, task, form }, 697, 687);
+				}
+				return;
+			}
 			if (task.Checkpoint == null)
 				new DownloadWorker(task, form);
 			task.Checkpoint.StartDownload(force);
