@@ -1,15 +1,18 @@
 /*
  * Stand-in for the Windows DLL calls that stand on the main program's job paths (gdi32,
- * user32, wininet, rasapi32), for running under Mono on Linux. It is not the Windows API:
- * App.exe.config maps those DLL names to this library with <dllmap>, and the build compiles it
- * with gcc next to App.exe. It does the real work where Linux can (a region, the machine's
- * connection state) and otherwise answers as the Windows call answers when it fails, which
- * the program already handles.
+ * user32, wininet, rasapi32, winmm), for running under Mono on Linux. It is not the Windows
+ * API: App.exe.config maps those DLL names to this library with <dllmap>, and the build compiles
+ * it with gcc next to App.exe. It does the real work where Linux can (a region, the machine's
+ * connection state, a sound file handed to the machine's player) and otherwise answers as the
+ * Windows call answers when it fails, which the program already handles.
  */
 #include <dlfcn.h>
 #include <ifaddrs.h>
 #include <net/if.h>
+#include <spawn.h>
 #include <stddef.h>
+#include <sys/wait.h>
+#include <unistd.h>
 
 #define ERROR_SUCCESS 0
 #define ERROR_INVALID_HANDLE 6
@@ -99,4 +102,24 @@ unsigned int RasEnumEntries(const char *reserved, const char *phonebook, void *e
 {
 	*entryCount = 0;
 	return ERROR_SUCCESS;
+}
+
+/* winmm: no sound device is rebuilt here. The file goes to the machine's player (aplay, when
+   there is one), started by a short-lived child so that the call returns without waiting, as
+   SND_ASYNC does, and leaves no process behind. TRUE when the file exists and the player
+   started, else FALSE. */
+int PlaySound(const char *sound, void *module, unsigned int flags)
+{
+	extern char **environ;
+	char *argv[] = { "aplay", "-q", (char *)sound, NULL };
+	pid_t child, player;
+	int status;
+	if (!sound || access(sound, R_OK) != 0)
+		return 0;
+	child = fork();
+	if (child == 0)
+		_exit(posix_spawnp(&player, "aplay", NULL, NULL, argv, environ) != 0);
+	if (child < 0 || waitpid(child, &status, 0) != child)
+		return 0;
+	return WIFEXITED(status) && WEXITSTATUS(status) == 0;
 }

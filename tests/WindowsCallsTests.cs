@@ -15,8 +15,7 @@ using static Tests.Shared;
 
 namespace Tests
 {
-	// Jobs that reach a Windows call: through stubs/winapi.c (gdi32, wininet, rasapi32) or the
-	// managed code that stands for it (System.Media for the sounds).
+	// Jobs that reach a Windows call through stubs/winapi.c (gdi32, wininet, rasapi32, winmm).
 	public class WindowsCallsTests
 	{
 		// The drop area's menu item shows its window, cut to the region CreateRoundRectRgn
@@ -109,14 +108,23 @@ namespace Tests
 			page.Dispose();
 		}
 
-		// Options, sounds page: Play on a sound whose file is missing is skipped (Mono reads the
-		// file on a pool thread during Play, where the error would escape unhandled).
+		// Options, sounds page: Play hands the selected file to the machine's player through the
+		// PlaySound stand-in (here an aplay on PATH that notes its arguments); a missing file is
+		// not handed over, and nothing escapes.
 		[Fact]
-		public void SoundsPagePlaySkipsAMissingFile()
+		public void SoundsPagePlayHandsTheFileToThePlayer()
 		{
-			string missing = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"), "done.wav");
+			string folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+			string sound = Path.Combine(folder, "done.wav"), missing = Path.Combine(folder, "error.wav"), played = Path.Combine(folder, "played");
+			Directory.CreateDirectory(folder);
+			File.WriteAllBytes(sound, new byte[44]);
+			File.WriteAllText(Path.Combine(folder, "aplay"), "#!/bin/sh\necho \"$@\" >> '" + played + "'\n");
+			System.Diagnostics.Process.Start("chmod", "+x '" + Path.Combine(folder, "aplay") + "'").WaitForExit();
+			string path = Environment.GetEnvironmentVariable("PATH");
+			Environment.SetEnvironmentVariable("PATH", folder + ":" + path);
 			SettingsStore store = new SettingsStore();
-			store.SetEntry(SettingsStore.Slot.Primary, new SettingsStore.Entry(SettingsStore.Slot.Primary, true, missing));
+			store.SetEntry(SettingsStore.Slot.Primary, new SettingsStore.Entry(SettingsStore.Slot.Primary, true, sound));
+			store.SetEntry(SettingsStore.Slot.Secondary, new SettingsStore.Entry(SettingsStore.Slot.Secondary, true, missing));
 			FileSelectorPanel page = new FileSelectorPanel(store);
 			Form form = new Form();
 			form.Controls.Add(page);
@@ -127,19 +135,24 @@ namespace Tests
 			{
 				form.Show();
 				ListView list = Field<ListView>(page, "listView");
-				list.Items[0].Selected = true;
-
-				Field<Button>(page, "playButton").PerformClick();
+				foreach (int row in new[] { 0, 1 })
+				{
+					list.SelectedItems.Clear();
+					list.Items[row].Selected = true;
+					Field<Button>(page, "playButton").PerformClick();
+				}
 				Thread.Sleep(1000);
 				Application.DoEvents();
 
 				Assert.Null(escaped);
-				Assert.Equal(missing, list.Items[0].SubItems[1].Text);
+				Assert.Equal("-q " + sound + "\n", File.ReadAllText(played));
 			}
 			finally
 			{
+				Environment.SetEnvironmentVariable("PATH", path);
 				AppDomain.CurrentDomain.UnhandledException -= watch;
 				CloseAllForms();
+				Directory.Delete(folder, true);
 			}
 		}
 	}

@@ -116,12 +116,13 @@ namespace App.Settings
 		}
 
 		/// <summary>
-		/// The machine id: each Environment value packed into a number (each character code times
-		/// its position, summed), joined by dashes.
+		/// The machine id: the hardware fingerprint's ids (cpu, bios, disk, base board, video, mac)
+		/// each packed into a number, joined by dashes. Where WMI answers nothing (Mono) each part
+		/// is empty.
 		/// </summary>
 		public static string GetSystemId()
 		{
-			return Pack(Environment.MachineName) + "-" + Pack(Environment.ProcessorCount.ToString()) + "-" + Pack(Environment.OSVersion.VersionString) + "-" + Pack(Environment.UserName);
+			return HardwareFingerPrint.pack(HardwareFingerPrint.cpuId()) + "-" + HardwareFingerPrint.pack(HardwareFingerPrint.biosId()) + "-" + HardwareFingerPrint.pack(HardwareFingerPrint.diskId()) + "-" + HardwareFingerPrint.pack(HardwareFingerPrint.baseId()) + "-" + HardwareFingerPrint.pack(HardwareFingerPrint.videoId()) + "-" + HardwareFingerPrint.pack(HardwareFingerPrint.macId());
 		}
 
 		/// <summary>
@@ -130,18 +131,6 @@ namespace App.Settings
 		public static string GetIdentity()
 		{
 			return GetSystemId();
-		}
-
-		static string Pack(string text)
-		{
-			int value = 0;
-			int position = 0;
-			foreach (char c in text.Trim())
-			{
-				position++;
-				value += c * position;
-			}
-			return value.ToString();
 		}
 
 		/// <summary>

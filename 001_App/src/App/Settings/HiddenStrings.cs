@@ -40,4 +40,11 @@ namespace App.Settings
 	}
 	public partial class ColumnWidthSetter { internal static string DecodeString(int id, int salt) { return HiddenStrings.Get(id, salt); } }
 	public partial class HelpStrings { internal static string Ⴐ(int id, int salt) { return HiddenStrings.Get(id, salt); } }
+	public partial class ResourceLookup2 { internal static string ႤႨ(int id, int salt) { return HiddenStrings.Get(id, salt); } }
+	public partial class AsyncWebOperation
+	{
+		internal static string LookupString(int id, int salt) { return HiddenStrings.Get(id, salt); }
+		internal static string LookupSecondaryString(int id, int salt) { return HiddenStrings.Get(id, salt); }
+	}
+	public partial class DialogStrings { internal static string Ⴈ(int id, int salt) { return HiddenStrings.Get(id, salt); } }
 }

@@ -302,6 +302,11 @@ namespace App.Settings
 		{
 			internal static Color DefaultColor(int key1, int key2) { return SystemColors.ActiveBorder; }
 		}
+
+		public partial class SettingEntry
+		{
+			internal static int GetNativeWordOrError(int key1, int key2) { return System.Runtime.InteropServices.Marshal.GetLastWin32Error(); }
+		}
 	}
 
 	public partial class SettingsStore2

@@ -16,6 +16,11 @@ namespace App.Settings
 		internal static Menu.MenuItemCollection GetMenuItems(Menu menu, int key1, int key2) { return menu.MenuItems; }
 	}
 
+	public partial class Concatenator
+	{
+		internal static string Ⴐ(string first, string second, int key1, int key2) { return string.Concat(first, second); }
+	}
+
 	public partial class ContainerHelpers
 	{
 		/// <summary>
@@ -142,5 +147,15 @@ namespace App.Settings
 		internal static IntPtr GetIconHandle(System.Drawing.Bitmap bitmap, int key1, int key2) { return bitmap.GetHicon(); }
 		internal static string[] GetSubKeyNames(RegistryKey key, int key1, int key2) { return key.GetSubKeyNames(); }
 		internal static void SetRegistryValue(RegistryKey key, string name, object value, int key1, int key2) { key.SetValue(name, value); }
+	}
+
+	public partial class ResourceLookup2
+	{
+		internal static bool ႤႣ(string first, string second, int key1, int key2) { return first == second; }
+	}
+
+	public partial class Trace
+	{
+		internal static void ႳႭ(string message, int key1, int key2) { System.Diagnostics.Trace.WriteLine(message); }
 	}
 }

@@ -3,7 +3,7 @@ using System.Windows.Forms;
 using System.Management;
 
 
-namespace Velrinia.Tool.Windows
+namespace App.Settings
 {
 		public class HardwareFingerPrint
 		{
