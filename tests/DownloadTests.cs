@@ -442,5 +442,28 @@ namespace Tests
 				Assert.Equal("moving running queued paused scheduled failed done", string.Join(" ", order.ToArray()));
 			}
 		}
+
+		// Downloads menu, start scheduled: of two stopped downloads, only the one marked
+		// scheduled from the download menu starts.
+		[Fact]
+		public void StartScheduledStartsOnlyTheScheduledDownload()
+		{
+			using (RangeServer server = new RangeServer(100000, 0))
+			using (Window window = new Window())
+			{
+				DownloadTask scheduled = AddPaused(window, server.Url);
+				DownloadTask other = AddPaused(window, server.Url + "?other");
+				scheduled.Cookie = Path.GetTempPath() + "\\scheduled.bin";
+				window.Keep(scheduled);
+				window.Keep(other);
+				window.Select(scheduled);
+				window.Main.ViewSortMenuItem.PerformClick();
+
+				window.Main.ToolsRootMenuItem.PerformClick();
+
+				window.Until(() => scheduled.State == DownloadTask.TaskState.Cancelled, 30, "the scheduled download to finish");
+				Assert.Equal(DownloadTask.TaskState.Completed, other.State);
+			}
+		}
 	}
 }

@@ -535,5 +535,41 @@ namespace Tests
 			Assert.False(EntryList.MatchesExtension("photo.jpeg", category));
 			Assert.False(EntryList.MatchesExtension("jpg", category));
 		}
+
+		// Categories: Add with the name left empty shows the message and keeps the dialog open,
+		// so Cancel leaves no category.
+		[Fact]
+		public void CategoryWithAnEmptyNameIsNotAdded()
+		{
+			using (Window window = new Window())
+			{
+				MainForm2 main = window.Main;
+				int count = main.GetScheduler().Entries.Count;
+				window.Run(() => main.GetDownloadList().GetPageTree().ContextMenu.MenuItems[4].PerformClick(), () =>
+				{
+					Form form = OpenForm("CategoryForm");
+					Field<TextBox>(form, "extensionsTextBox").Text = "jpg";
+					Field<TextBox>(form, "folderTextBox").Text = Path.GetTempPath();
+					Field<Button>(form, "okButton").PerformClick();
+				});
+				Assert.Equal(count, main.GetScheduler().Entries.Count);
+			}
+		}
+
+		// Tools menu, Options opened a second time (the kept form, shown modeless): Cancel hides it.
+		[Fact]
+		public void OptionsOpenedAgainIsHiddenByCancel()
+		{
+			using (Window window = new Window())
+			{
+				Func<Button> cancel = () => Field<Button>(OpenForm("PreferencesForm"), "cancelButton");
+				window.Run(() => window.Main.ToolsFourMenuItem.PerformClick(), () => cancel().PerformClick());
+				window.Main.ToolsFourMenuItem.PerformClick();
+				Assert.True(OpenForm("PreferencesForm").Visible);
+				cancel().PerformClick();
+				Assert.False(OpenForm("PreferencesForm").Visible);
+				OpenForm("PreferencesForm").Dispose();
+			}
+		}
 	}
 }

@@ -254,14 +254,12 @@ namespace App.Settings {
         }
         private void OnCancelClick(object sender, System.EventArgs e) { base.DialogResult = DialogResult.Cancel; }
         private void OnOkClick(object sender, System.EventArgs e) {
-            // A trimmed string never equals a single space, so this check and the extension check
-            // below never stop an empty entry.
-            if (this.nameTextBox.Text.Trim() == @" ") {
+            if (this.nameTextBox.Text.Trim() == @"") {
                 MessageBox.Show(this.mainForm, @"Please enter a category name.", FontHelper.ColumnWidthSetter.Ⴐ(703789848, 8), MessageBoxButtons.OK,
                     MessageBoxIcon.Information);
                 return;
             }
-            if (this.extensionsTextBox.Text.Trim() == @" ") {
+            if (this.extensionsTextBox.Text.Trim() == @"") {
                 MessageBox.Show(this.mainForm, @"Please enter at least one associated file extension for this category.",
                     FontHelper.ColumnWidthSetter.Ⴐ(703789844, 4), MessageBoxButtons.OK, MessageBoxIcon.Information);
                 return;

@@ -26,7 +26,7 @@ namespace App.Settings
 			}
 			foreach (DownloadTask item in source)
 			{
-				if (item.IsPaused)
+				if (!item.IsPaused)
 				{
 					continue;
 				}
@@ -35,7 +35,7 @@ namespace App.Settings
 		}
 
 		/// <summary>
-		/// Returns the tasks that are not paused; when every task is paused or Items is empty, all
+		/// Returns the tasks marked scheduled (IsPaused); when none is marked or Items is empty, all
 		/// of Items is returned instead.
 		/// </summary>
 		public ArrayList GetItems()

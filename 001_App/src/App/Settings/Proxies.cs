@@ -275,7 +275,7 @@ namespace App.Settings
 	public partial class ProxyOptionsPanel
 	{
 		internal static int GetRectangleWidth(ref Rectangle rectangle, int key1, int key2) { return rectangle.Width; }
-		internal static DialogResult ShowFormDialog(Form form, IWin32Window owner, int key1, int key2) { return form.ShowDialog(owner); }
+		internal static DialogResult ShowFormDialog(Form form, IWin32Window owner, int key1, int key2) { Form before = form.Owner; try { return form.ShowDialog(owner); } finally { form.Owner = before; } }
 	}
 
 	public partial class RegistrySnapshot
