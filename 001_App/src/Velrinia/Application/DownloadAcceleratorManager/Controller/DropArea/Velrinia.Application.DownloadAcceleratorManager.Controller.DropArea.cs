@@ -7,25 +7,10 @@ using System.Web;
 using System.Windows.Forms;
 using Microsoft.Win32;
 using Velrinia.Application.DownloadAcceleratorManager.Controller;
-using Velrinia.Application.DownloadAcceleratorManager.Model.Captcha;
-using Velrinia.Application.DownloadAcceleratorManager.Model.Category;
-using Velrinia.Application.DownloadAcceleratorManager.Model.DownloadList;
 using Velrinia.Application.DownloadAcceleratorManager.Model.Option;
-using Velrinia.Application.DownloadAcceleratorManager.Model.Scheduler;
-using Velrinia.Application.DownloadAcceleratorManager.Persistant;
-using Velrinia.Application.DownloadAcceleratorManager.Util;
-using Velrinia.Application.DownloadAcceleratorManager.View.About;
-using Velrinia.Application.DownloadAcceleratorManager.View.Add;
-using Velrinia.Application.DownloadAcceleratorManager.View.CaptchaInput;
-using Velrinia.Application.DownloadAcceleratorManager.View.Category;
-using Velrinia.Application.DownloadAcceleratorManager.View.Main;
 using Velrinia.Application.DownloadAcceleratorManager.View.Option;
-using Velrinia.Application.DownloadAcceleratorManager.View.Property;
-using Velrinia.Application.DownloadAcceleratorManager.View.RefererPage;
-using Velrinia.Application.DownloadAcceleratorManager.View.Replace;
-using Velrinia.Application.DownloadAcceleratorManager.View.ScheduleTime;
-using Velrinia.Application.DownloadAcceleratorManager.View.Video;
 using Velrinia.Tool.Windows;
+using App.Settings;
 
 #endregion Using Directives
 
@@ -35,10 +20,10 @@ namespace Velrinia.Application.DownloadAcceleratorManager.Controller.DropArea
 	/// EventHandler for DropArea
 	/// </summary>
 
-    public class DropAreaEventHandler : IEventHandler
+    public class DropAreaEventHandler : IChangeNotifier
 	{
-        private DownloadAcceleratorManager mainApp;
-        public DropAreaEventHandler(DownloadAcceleratorManager mainApp)
+        private MainForm2 mainApp;
+        public DropAreaEventHandler(MainForm2 mainApp)
         {
             this.mainApp = mainApp;            
         }
@@ -46,6 +31,7 @@ namespace Velrinia.Application.DownloadAcceleratorManager.Controller.DropArea
         public void handleEvent(object sender, EventArgs args)
         {
         }
+        void IChangeNotifier.OnChanged(object sender, EventArgs args) { handleEvent(sender, args); }
 
         public void handleDragDropEvent(object sender, DragEventArgs args)
         {

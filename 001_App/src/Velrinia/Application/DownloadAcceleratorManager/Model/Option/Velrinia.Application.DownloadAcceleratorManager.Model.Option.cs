@@ -25,7 +25,7 @@ namespace Velrinia.Application.DownloadAcceleratorManager.Model.Option
         {
             try
             {
-                freeDiskSpaceLimit = ulong.Parse((string)DownloadAcceleratorManager.registryKeyApp.GetValue("freeSpaceLimit", "52428800"));
+                freeDiskSpaceLimit = ulong.Parse((string)App.Settings.MainForm2.AppRegistryKey.GetValue("freeSpaceLimit", "52428800"));
                 return true;
             }
             catch (Exception e)
@@ -40,7 +40,7 @@ namespace Velrinia.Application.DownloadAcceleratorManager.Model.Option
         {
             try 
             {
-                DownloadAcceleratorManager.registryKeyApp.SetValue("freeSpaceLimit", freeDiskSpaceLimit);
+                App.Settings.MainForm2.AppRegistryKey.SetValue("freeSpaceLimit", freeDiskSpaceLimit);
                 return true;
             } 
             catch (Exception e) 

@@ -5,6 +5,7 @@ using System.Drawing;
 using System.Windows.Forms;
 using Velrinia.Application.DownloadAcceleratorManager.Model.Option;
 using Velrinia.Tool.Windows;
+using App.Settings;
 
 #endregion Using Directives
 
@@ -13,7 +14,7 @@ namespace Velrinia.Application.DownloadAcceleratorManager.View.Option
 	/// <summary>
 	/// Summary description for System Options.
 	/// </summary>
-	public class SystemOptionControl : System.Windows.Forms.UserControl, IOptionControl
+	public class SystemOptionControl : System.Windows.Forms.UserControl, IDataSource
 	{
 		#region Constants & Delegates
 
@@ -37,7 +38,7 @@ namespace Velrinia.Application.DownloadAcceleratorManager.View.Option
         #region Private Attributes
 		
 		private SystemOption systemOption = null;
-        OptionForm optionForm = null;
+        PreferencesForm optionForm = null;
 
 		/// <summary>
 		/// Required designer variable.
@@ -51,7 +52,7 @@ namespace Velrinia.Application.DownloadAcceleratorManager.View.Option
 		/// <summary>
 		/// Constructor
 		/// </summary>
-		public SystemOptionControl(SystemOption so, OptionForm of)
+		public SystemOptionControl(SystemOption so, PreferencesForm of)
 		{
             systemOption = so;
             optionForm = of;
@@ -60,7 +61,7 @@ namespace Velrinia.Application.DownloadAcceleratorManager.View.Option
 
 			init();
 
-			WinXPControlStyle.apply(this.Controls);
+			FlatStyler.ApplyFlatStyleToControls(this.Controls);
 
 			GC.Collect();
 		}
@@ -92,6 +93,8 @@ namespace Velrinia.Application.DownloadAcceleratorManager.View.Option
 		{
 			init();
 		}
+		void IDataSource.Reset() { fromOptionModel(); }
+		object IDataSource.Read() { return toOptionModel(); }
 
 
 		public object toOptionModel() 
