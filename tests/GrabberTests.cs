@@ -66,31 +66,35 @@ namespace Tests
 			}
 		}
 
-		// Link-file format, written by the link handler and read by the main program's link
-		// monitor: six strings per link, a link without url left out, null fields left out, and a
-		// value that holds '=' kept whole.
+		// A link handed over as the media grabber's Download does it (002's LinkHandler writes a
+		// link file) is taken by the running main program on its timer: the file is gone and the
+		// new-download dialog opens with the link; a cookie value that holds '=' is kept whole.
 		[Fact]
-		public void DownloadAllWritesAGrabberLinkFileTheMainProgramReads()
+		public void HandedLinkOpensTheNewDownloadDialogOfTheRunningMainProgram()
 		{
-			ThreadHelper.LinkType type = ThreadHelper.LinkType.Unknown;
-			string[] links = {
-				"http://127.0.0.1:8000/a.flv", null, "http://127.0.0.1:8000/page.html", "k=v", "1048576", "E:flv",
-				null, "no url", null, null, null, null,
-				"http://127.0.0.1:8000/b.mp3", "info", null, null, null, null };
+			Assert.True(LinkHandler.handleLinkForMediaGrabber("http://127.0.0.1:9/media/clip.flv", "Clip", "http://127.0.0.1:9/page.html", "k=v", "1048576", null));
+			string file = Directory.GetFiles(LinkHandler.LinkFolder, "dam*.in").Single();
+			MainForm2 main = new MainForm2(false);
+			try
+			{
+				main.Show();
+				Form editor = null;
+				WaitFor(() => (editor = Application.OpenForms.OfType<EditorForm>().FirstOrDefault()) != null && Field<TextBox>(editor, "textBoxUrl").Text != "");
 
-			ArrayList read = HandOverAndRead(() => LinkHandler.handleLinksStringArrayForMediaGrabber(links), ref type);
-
-			Assert.Equal(ThreadHelper.LinkType.MultipleFromMediaGrabber, type);
-			Assert.Equal(2, read.Count);
-			ProfileManagerForm.ProfileRecord first = (ProfileManagerForm.ProfileRecord)read[0], second = (ProfileManagerForm.ProfileRecord)read[1];
-			Assert.Equal("http://127.0.0.1:8000/a.flv", first.Path);
-			Assert.Null(first.Password);
-			Assert.Equal("http://127.0.0.1:8000/page.html", first.ProxyAddress);
-			Assert.Equal("k=v", first.UserName);
-			Assert.Equal("1048576", first.SizeText);
-			Assert.Equal("E:flv", first.EncodedValue);
-			Assert.Equal("http://127.0.0.1:8000/b.mp3", second.Path);
-			Assert.Equal("info", second.Password);
+				Assert.False(File.Exists(file));
+				Assert.Equal("http://127.0.0.1:9/media/clip.flv", Field<TextBox>(editor, "textBoxUrl").Text);
+				Assert.Equal("Clip", Field<TextBox>(editor, "textBoxFileInfo").Text);
+				Assert.Equal("k=v", Field<DownloadTask>(editor, "download").Identifier);
+				Thread worker = Field<DownloadTask>(editor, "download").Worker;
+				while(worker != null && !worker.Join(100))
+					Application.DoEvents();
+			}
+			finally
+			{
+				main.ItemListController.stopMonitoring();
+				main.RefreshTimer.Stop();
+				CloseAllForms();
+			}
 		}
 
 		// A response is parsed for its status and never becomes a link; response headers that

@@ -523,6 +523,16 @@ namespace Tests
 			Assert.Null(UrlRangeForm.ExpandPattern("http://h/a.jpg", '*', true, 1, 3, 1, 'a', 'a', false));
 		}
 
+		// Batch URL letter expansion: each letter of the range goes through the pattern builder
+		// (the MiscHelpers.ReplaceText proxy); a reversed range comes back in reversed order.
+		[Fact]
+		public void BatchUrlLetterExpansion()
+		{
+			string[] urls = UrlRangeForm.ExpandPattern("http://127.0.0.1/file-*.zip", '*', false, 0, 0, 0, 'c', 'a', false);
+
+			Assert.Equal(new[] { "http://127.0.0.1/file-c.zip", "http://127.0.0.1/file-b.zip", "http://127.0.0.1/file-a.zip" }, urls);
+		}
+
 		// Category matching by file type: the extension is taken lowercased without the query,
 		// and the category's entries are trimmed and lowercased before comparing.
 		[Fact]

@@ -187,15 +187,20 @@ namespace Tests
 		}
 
 		// The weekday rule: the next start is today while today's time is ahead, else the next
-		// ticked day (a week on when only today is ticked); no ticked day means never.
+		// ticked day (a week on when only today is ticked); no ticked day means never. On a set
+		// date, the start is that date at the set time. Its times are the first and last second
+		// of a day, so they are passed or ahead on any clock (the last seconds of a day are
+		// waited out).
 		[Fact]
 		public void SchedulerStartIsTheNextTickedWeekday()
 		{
 			OptionsState options = new OptionsState();
 			options.StartEnabled = true;
 			options.StartOnDate = false;
-			DateTime now = DateTime.Now;
-			int today = (int)now.DayOfWeek;
+			if (DateTime.Now.TimeOfDay > new TimeSpan(23, 59, 55))
+				Thread.Sleep(6000);
+			DateTime date = DateTime.Today;
+			int today = (int)date.DayOfWeek;
 			Func<DateTime, int[], DateTime> next = (time, ticked) =>
 			{
 				options.StartTime = time;
@@ -206,15 +211,16 @@ namespace Tests
 				scheduler.stopMonitoring();
 				return scheduler.computeStartDateTime();
 			};
-			DateTime later = now.AddMinutes(1), earlier = now.AddMinutes(-1);
-			if (later.Date != now.Date || earlier.Date != now.Date)
-				return;
+			DateTime later = date.AddSeconds(86399), earlier = date;
 
-			Assert.Equal(later.Date, next(later, new[] { today }).Date);
-			Assert.Equal(now.Date.AddDays(7), next(earlier, new[] { today }).Date);
-			Assert.Equal(now.Date.AddDays(1), next(earlier, new[] { today, (today + 1) % 7 }).Date);
-			Assert.Equal(now.Date.AddDays(6), next(later, new[] { (today + 6) % 7 }).Date);
+			Assert.Equal(later, next(later, new[] { today }));
+			Assert.Equal(date.AddDays(7), next(earlier, new[] { today }));
+			Assert.Equal(date.AddDays(1), next(earlier, new[] { today, (today + 1) % 7 }));
+			Assert.Equal(later.AddDays(6), next(later, new[] { (today + 6) % 7 }));
 			Assert.Equal(DateTime.MinValue, next(later, new int[0]));
+			options.StartOnDate = true;
+			options.StartDate = new DateTime(2031, 5, 6);
+			Assert.Equal(new DateTime(2031, 5, 6, 7, 8, 9), next(new DateTime(2030, 1, 1, 7, 8, 9), new int[0]));
 		}
 
 		// Help > About shows the program's name and version.
@@ -299,43 +305,50 @@ namespace Tests
 			Assert.Throws<Exception>(() => UpdateInfo.parse("7\nname=Broken"));
 		}
 
-		// Register > Enter code: the dialog refuses an address without '@' itself, before asking
-		// any server; the program stays the unregistered edition with its Register menu.
+		// Register > Enter code: the dialog refuses an address without '@' itself, asking no
+		// server; a well-formed address and a code go to the activation server, whose refusal
+		// the dialog shows. Nothing is stored: a new start is the unregistered edition with its
+		// Register menu. (OK then restarts the program: here the test host, which exits at once
+		// without its arguments.)
 		[Fact]
-		public void EnterCodeRefusesAnAddressWithoutAtSign()
+		public void EnterCodeIsRefusedByTheActivationServerAndStoresNothing()
 		{
 			string log = Path.GetTempFileName();
 			int port;
 			Process server = StartStub("activation_server.py", "\"" + log + "\"", out port);
 			string previous = Environment.GetEnvironmentVariable("APP_REGISTRATION_URL");
 			Environment.SetEnvironmentVariable("APP_REGISTRATION_URL", "http://127.0.0.1:" + port + "/");
-			MainForm2 main = new MainForm2(false);
-			bool refused = false;
+			MainForm2 main = new MainForm2(false), again = null;
+			string askedBefore = null;
+			List<string> shown = new List<string>();
 			List<System.Windows.Forms.Timer> answers = new List<System.Windows.Forms.Timer>();
 			try
 			{
 				main.Show();
 				answers.Add(Answer(f => f is FeedbackForm, f =>
 				{
-					Field<TextBox>(f, "textBoxEmail").Text = "user.example.org";
 					Field<TextBox>(f, "textBoxMessage").Text = "ABCD-EFGH-1234";
-					f.BeginInvoke((MethodInvoker)(() =>
-					{
-						Field<Button>(f, "buttonApply").PerformClick();
-						Field<Button>(f, "buttonCancel").PerformClick();
-					}));
+					Field<TextBox>(f, "textBoxEmail").Text = "user.example.org";
+					Field<Button>(f, "buttonApply").PerformClick();
+					askedBefore = File.ReadAllText(log);
+					Field<TextBox>(f, "textBoxEmail").Text = "user@example.org";
+					Field<Button>(f, "buttonApply").PerformClick();
 				}));
 				answers.Add(Answer(f => f.GetType().Name == "MessageBoxForm", f =>
 				{
-					refused = true;
+					shown.Add(Field<string>(f, "msgbox_text"));
 					f.Close();
 				}));
 				Field<MenuItem>(main, "ExitMenuItem").PerformClick();
 
-				Assert.True(refused);
-				Assert.Equal("", File.ReadAllText(log));
-				Assert.Equal((MainForm2.EditionKind)18, Field<MainForm2.EditionKind>(main, "CurrentState"));
-				Assert.Contains(main.ListOptionsMenuItem, main.Menu.MenuItems.Cast<MenuItem>());
+				Assert.Equal("", askedBefore);
+				Assert.Contains("user@example.org", File.ReadAllText(log));
+				Assert.Contains("Registration refused by the local stand-in server.", shown);
+				Assert.Null(MainForm2.AppRegistryKey.GetValue(Token(299651622, 6)));
+				Assert.Null(MainForm2.AppRegistryKey.GetValue(Token(604083335, 0)));
+				again = new MainForm2(false);
+				Assert.Equal((MainForm2.EditionKind)18, Field<MainForm2.EditionKind>(again, "CurrentState"));
+				Assert.Contains(again.ListOptionsMenuItem, again.Menu.MenuItems.Cast<MenuItem>());
 			}
 			finally
 			{
@@ -344,41 +357,7 @@ namespace Tests
 				server.Kill();
 				File.Delete(log);
 				Close(main);
-			}
-		}
-
-		// The check the registration dialog sends (its callbacks store name and code) is refused
-		// by the stand-in activation server: nothing is stored, and a new start is unregistered.
-		[Fact]
-		public void RefusedActivationStoresNothing()
-		{
-			string log = Path.GetTempFileName();
-			int port;
-			Process server = StartStub("activation_server.py", "\"" + log + "\"", out port);
-			string previous = Environment.GetEnvironmentVariable("APP_REGISTRATION_URL");
-			Environment.SetEnvironmentVariable("APP_REGISTRATION_URL", "http://127.0.0.1:" + port + "/");
-			MainForm2 main = null;
-			try
-			{
-				ItemInfo info = new ItemInfo("product", "edition", "1.0", null, "user@example.org", "ABCD-EFGH-1234", FontHelper.GetSystemId());
-				BindingFlags statics = BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public;
-				ItemCallback store = (ItemCallback)Delegate.CreateDelegate(typeof(ItemCallback), typeof(MainForm2).GetMethod("WriteRegistryEntry", statics));
-				new StatusPresenter(JobState.Failed, info, store, null, store).ShowStatus(true);
-
-				Assert.Contains("user@example.org", File.ReadAllText(log));
-				object[] stored = new object[2];
-				typeof(MainForm2).GetMethod("ReadRegistryBinaries", statics).Invoke(null, stored);
-				Assert.Null(stored[0]);
-				Assert.Null(stored[1]);
-				main = new MainForm2(false);
-				Assert.Equal((MainForm2.EditionKind)18, Field<MainForm2.EditionKind>(main, "CurrentState"));
-			}
-			finally
-			{
-				Environment.SetEnvironmentVariable("APP_REGISTRATION_URL", previous);
-				server.Kill();
-				File.Delete(log);
-				if (main != null) Close(main);
+				if (again != null) Close(again);
 			}
 		}
 

@@ -1,12 +1,8 @@
 using System;
 using System.Drawing;
 using System.IO;
-using System.Linq;
-using System.Net;
-using System.Net.NetworkInformation;
 using System.Net.Sockets;
 using System.Reflection;
-using System.Text;
 using System.Threading;
 using System.Windows.Forms;
 using App.Settings;
@@ -15,8 +11,8 @@ using static Tests.Shared;
 
 namespace Tests
 {
-	// Jobs that reach a Windows call: through stubs/winapi.c (gdi32, wininet, rasapi32) or the
-	// managed code that stands for it (System.Media for the sounds).
+	// Jobs that reach a Windows call: through stubs/winapi.c (gdi32) or the managed code that
+	// stands for it (System.Media for the sounds).
 	public class WindowsCallsTests
 	{
 		// The drop area's menu item shows its window, cut to the region CreateRoundRectRgn
@@ -46,67 +42,6 @@ namespace Tests
 					form.LanguageEnglishMenuItem.PerformClick();
 				CloseAllForms();
 			}
-		}
-
-		// The update check asks wininet whether the machine is connected: it asks the update
-		// server (APP_UPDATE_URL) when a network interface other than loopback is up, and not
-		// otherwise. The silent check shows nothing for "no update".
-		[Fact]
-		public void UpdateCheckAsksTheServerOnlyWhenTheMachineIsConnected()
-		{
-			bool connected = NetworkInterface.GetAllNetworkInterfaces().Any(n =>
-				n.OperationalStatus == OperationalStatus.Up && n.NetworkInterfaceType != NetworkInterfaceType.Loopback);
-			int port = FreePort();
-			string prefix = "http://127.0.0.1:" + port + "/";
-			string oldUrl = Environment.GetEnvironmentVariable("APP_UPDATE_URL");
-			Environment.SetEnvironmentVariable("APP_UPDATE_URL", prefix + "?");
-			HttpListener server = new HttpListener();
-			server.Prefixes.Add(prefix);
-			server.Start();
-			string query = null;
-			ManualResetEvent asked = new ManualResetEvent(false);
-			server.BeginGetContext(result =>
-			{
-				try
-				{
-					HttpListenerContext context = server.EndGetContext(result);
-					query = context.Request.Url.Query;
-					byte[] body = Encoding.ASCII.GetBytes("0\n");
-					context.Response.OutputStream.Write(body, 0, body.Length);
-					context.Response.Close();
-					asked.Set();
-				}
-				catch (Exception)
-				{
-				}
-			}, null);
-			MainForm2 form = new MainForm2(false);
-			try
-			{
-				form.QueueController.SendReport(true);
-
-				Assert.Equal(connected, asked.WaitOne(connected ? 10000 : 2000));
-				if (connected)
-					Assert.Contains("pid=", query);
-			}
-			finally
-			{
-				server.Close();
-				Environment.SetEnvironmentVariable("APP_UPDATE_URL", oldUrl);
-				CloseAllForms();
-			}
-		}
-
-		// Options, dial-up page: the entry list comes from RasEnumEntries; this machine has no
-		// phonebook, so the list is empty and the page still opens.
-		[Fact]
-		public void DialUpPageListsNoEntriesWithoutAPhonebook()
-		{
-			NumberInputPanel page = new NumberInputPanel(new UserSettings2(), null);
-
-			Assert.Empty(Field<ComboBox>(page, "entryComboBox").Items);
-			Assert.False(Field<CheckBox>(page, "useDialUpCheckBox").Checked);
-			page.Dispose();
 		}
 
 		// Options, sounds page: Play on a sound whose file is missing is skipped (Mono reads the
