@@ -85,9 +85,9 @@ namespace Tests
 				Assert.Equal("http://127.0.0.1:9/media/clip.flv", Field<TextBox>(editor, "textBoxUrl").Text);
 				Assert.Equal("Clip", Field<TextBox>(editor, "textBoxFileInfo").Text);
 				Assert.Equal("k=v", Field<DownloadTask>(editor, "download").Identifier);
+				// The dialog's fill thread is waited out by polling: Thread.Join on it can crash Mono.
 				Thread worker = Field<DownloadTask>(editor, "download").Worker;
-				while(worker != null && !worker.Join(100))
-					Application.DoEvents();
+				WaitFor(() => worker == null || !worker.IsAlive);
 			}
 			finally
 			{
