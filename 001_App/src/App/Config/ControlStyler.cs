@@ -40,10 +40,9 @@ namespace App.Config
                 {
                     if (CharFinder.Find(StringUtils.Resolve(ColumnAccess.ResourceStrings.Get(222, 199), 781, 862), 196, 170) > 0)
                     {
-                        // The name holds '?' characters and is joined to the base directory
-                        // unchanged, so it must match an existing file name exactly for styling to
-                        // run.
-                        if (System.IO.File.Exists(System.AppDomain.CurrentDomain.BaseDirectory + "DamWin??.dll") == true)
+                        // The name holds '?' wildcard characters and is matched as a search
+                        // pattern in the base directory, so any matching file lets styling run.
+                        if (System.IO.Directory.GetFiles(System.AppDomain.CurrentDomain.BaseDirectory, "DamWin??.dll").Length > 0)
                         {
                             for (int i = 0; i < controls.Count; i++)
                             {
