@@ -132,8 +132,10 @@ namespace App.Config
             }
 
             UrlWriter urlWriter = this.mainForm.ႰႷ();
-            // Only the first file name is read even though several files can be selected.
-            StreamReader reader = new StreamReader(dialog.FileName);
+            // Each selected file is read in turn.
+            foreach (string fileName in dialog.FileNames)
+            {
+            StreamReader reader = new StreamReader(fileName);
             string line = null;
             while ((line = reader.ReadLine()) != null)
             {
@@ -174,6 +176,7 @@ namespace App.Config
                 entry.Ⴐ();
             }
             reader.Close();
+            }
             this.mainForm.ႰႨ().Ⴐ(0, -1);
             this.mainForm.ႭႠ();
         }
