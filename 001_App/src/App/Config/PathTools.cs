@@ -104,11 +104,11 @@ namespace App.Config
             if (path == null)
                 return CharLocator.GetText(710314979, 5);
 
-            int separatorIndex = CharLocator.Locate(path, separator, 468, 419);
-            int dotIndex = CharLocator.Locate(path, '.', 425, 478);
             int queryIndex = CharLocator.Locate(path, '?', 699, 716);
             if (queryIndex != -1)
                 path = StringSlicer.Slice(path, 0, queryIndex, 924, 929);
+            int separatorIndex = CharLocator.Locate(path, separator, 468, 419);
+            int dotIndex = CharLocator.Locate(path, '.', 425, 478);
 
             // A separator at or after the dot means the dot is in a directory name, not the file,
             // so there is no extension.
