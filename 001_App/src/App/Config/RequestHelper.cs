@@ -357,7 +357,13 @@ namespace App.Config
 
                 // A relative Location is resolved against the current url before the next pass.
                 if (PathTools.HasScheme(URL))
+                {
+                    Uri target;
+                    if (!Uri.TryCreate(URL, UriKind.Absolute, out target) ||
+                        (target.Scheme != Uri.UriSchemeHttp && target.Scheme != Uri.UriSchemeHttps && target.Scheme != Uri.UriSchemeFtp))
+                        return Result;
                     url = URL;
+                }
                 else
                     url = PathTools.CombinePaths(PathTools.GetParentPath(url), PathTools.ToSafeFileNameRaw(url, '/'), URL);
 
