@@ -48,6 +48,9 @@ int nHeightEllipse
 
         [DllImport("user32.dll", CharSet = CharSet.Auto)]
         public extern static bool DestroyIcon(IntPtr handle);
+
+        [DllImport("Gdi32.dll")]
+        private static extern bool DeleteObject(IntPtr hObject);
         
         
         
@@ -64,8 +67,11 @@ int nHeightEllipse
             _Right = _Control.ClientRectangle.Right;
             _Bottom = _Control.ClientRectangle.Bottom;
             // Region.FromHrgn copies the native region; the handle returned by CreateRoundRectRgn
-            // is not deleted here.
-            return Region.FromHrgn(CreateRoundRectRgn(_Left, _Top, _Right, _Bottom, _Width, _Height));
+            // is deleted here once copied.
+            IntPtr hRgn = CreateRoundRectRgn(_Left, _Top, _Right, _Bottom, _Width, _Height);
+            Region region = Region.FromHrgn(hRgn);
+            DeleteObject(hRgn);
+            return region;
         }
          
     }
