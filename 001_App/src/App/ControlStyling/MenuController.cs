@@ -41,7 +41,7 @@ namespace App.ControlStyling {
 
         Host.wj.Show();
       } else {
-        Host.wj.Hide();
+        if (Host.wj != null) Host.wj.Hide();
       }
     }
 
