@@ -45,10 +45,10 @@ namespace App.ControlStyling {
 		 {
 		    MenuItemHelper.SetChecked(item,!MenuItemHelper.IsChecked(item,352,271),467,487);
 		 } 
-		 // Runs before the null test, so hiding needs FloatingWindow to exist already.
+		 // Runs before the creation step, so hiding skips a FloatingWindow that does not exist yet.
 		 if (!MenuItemHelper.IsChecked(item,883,796)) 
 		 {
-		     this.Owner.FloatingWindow.Hide();
+		     if (this.Owner.FloatingWindow!=null) this.Owner.FloatingWindow.Hide();
 		     return;
 		 }
 		  // The window is created once, on first show, and placed by saved layout when there is
