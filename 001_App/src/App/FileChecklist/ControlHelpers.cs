@@ -17,6 +17,9 @@ namespace App.FileChecklist
 		[DllImport("user32.dll", EntryPoint = "DestroyIcon", CharSet = CharSet.Auto)]
 		public static extern bool DestroyIcon(IntPtr handle);
 
+		[DllImport("Gdi32.dll", EntryPoint = "DeleteObject")]
+		private static extern bool DeleteObject(IntPtr handle);
+
 		/// <summary>
 		/// Builds a rounded region matching the control's client area, for assignment to
 		/// Control.Region.
@@ -32,7 +35,15 @@ namespace App.FileChecklist
 			// Bottom comes from the client rectangle read directly, while left, top and right come
 			// through the helper calls.
 			bounds = control.ClientRectangle;
-			return Region.FromHrgn(CreateRoundRectRgn(left, top, right, bounds.Bottom, ellipseWidth, ellipseHeight));
+			IntPtr regionHandle = CreateRoundRectRgn(left, top, right, bounds.Bottom, ellipseWidth, ellipseHeight);
+			try
+			{
+				return Region.FromHrgn(regionHandle);
+			}
+			finally
+			{
+				DeleteObject(regionHandle);
+			}
 		}
 
 		internal static string GetControlText(Control control, int seed, int key)
