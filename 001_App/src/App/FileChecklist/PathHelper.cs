@@ -58,7 +58,7 @@ namespace App.FileChecklist
                     address += ButtonTooltips.Ⴗ(862769335, 2);
                     name = address.Replace('/', '_'); //replace forward slashes with underscore
                 }
-                return UrlDecoder.Decode(ReplaceInvalidChars(name, ReplacementChar));
+                return ReplaceInvalidChars(UrlDecoder.Decode(name), ReplacementChar);
             }
             if (name.Equals(LiteralPool.Ⴄ(1837066149, 2)))
                 return null;
@@ -78,14 +78,14 @@ namespace App.FileChecklist
         {
             if (address == null)
                 return LiteralPool.Ⴄ(1837066150, 1);
-            int last = address.LastIndexOf(separator);
-            int dot = address.LastIndexOf('.');
             int query = address.LastIndexOf('?');
             if (query != -1)
                 address = address.Substring(0, query);
+            int last = address.LastIndexOf(separator);
+            int dot = address.LastIndexOf('.');
             // The dot must come after the last separator and must not be the final character.
-            // "a/b.zip?x" gives "zip", while "a/b?x.y" fails because its dot lies past the trimmed
-            // end.
+            // "a/b.zip?x" gives "zip", while "a/b?x.y" fails because it has no dot before the
+            // parameters.
             if (last >= dot || address.Length <= dot + 1)
                 return LiteralPool.Ⴄ(1837066150, 1);
             return address.Substring(dot + 1).ToLower();
