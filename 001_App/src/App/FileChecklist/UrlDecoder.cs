@@ -169,15 +169,26 @@ namespace App.FileChecklist
 						{
 							try
 							{
+								int code;
 								if (text[1] == 'x' || text[1] == 'X')
 								{
 									// "&#x41;" and "&#X41;" give 'A' through the hex path. "&#65;"
 									// gives 'A' through the decimal path.
-									c = (char)int.Parse(text.Substring(2), NumberStyles.AllowHexSpecifier);
+									code = int.Parse(text.Substring(2), NumberStyles.AllowHexSpecifier);
 								}
 								else
 								{
-									c = (char)int.Parse(text.Substring(1));
+									code = int.Parse(text.Substring(1));
+								}
+								if (code > 0xFFFF)
+								{
+									string pair = char.ConvertFromUtf32(code);
+									output.Write(pair[0]);
+									c = pair[1];
+								}
+								else
+								{
+									c = (char)code;
 								}
 								i = j;
 							}
@@ -186,6 +197,10 @@ namespace App.FileChecklist
 								i++;
 							}
 							catch (ArgumentException)
+							{
+								i++;
+							}
+							catch (OverflowException)
 							{
 								i++;
 							}
