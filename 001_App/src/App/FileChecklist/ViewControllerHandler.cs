@@ -69,7 +69,10 @@ namespace App.FileChecklist
 			}
 			// Hiding needs an existing panel; if the item was never checked, host.Panel is still
 			// null here.
-			host.Panel.Hide();
+			if (host.Panel != null)
+			{
+				host.Panel.Hide();
+			}
 		}
 
 		/// <summary>
