@@ -158,9 +158,10 @@ namespace App
             soundList.Items[e.Index].Selected = true;
             if (e.NewValue == CheckState.Checked)
             {
-                // Turning an event on immediately asks for a file; cancelling that dialog unchecks
-                // the item again, so an enabled event is not left without a chosen path.
-                this.OnBrowseClick(null, null);
+                // Turning an event on asks for a file once the check has been applied; cancelling
+                // that dialog unchecks the item again, so an enabled event is not left without a
+                // chosen path.
+                this.BeginInvoke(new EventHandler(this.OnBrowseClick), new object[] { null, EventArgs.Empty });
             }
         }
 
