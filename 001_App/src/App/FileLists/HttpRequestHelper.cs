@@ -358,7 +358,7 @@ namespace App.FileLists
                 }
                 part = part.Trim();
                 fileName = null;
-                if (part.StartsWith("charset="))
+                if (part.StartsWith("filename="))
                 {
                     if (part.Length > 9 && part[9] != '=')
                     {
