@@ -13,6 +13,9 @@ namespace App.Helpers
         [DllImport("user32.dll", EntryPoint = "DestroyIcon", CharSet = CharSet.Auto)]
         public static extern bool DestroyIcon(IntPtr handle);
 
+        [DllImport("Gdi32.dll", EntryPoint = "DeleteObject")]
+        private static extern bool DeleteObject(IntPtr hObject);
+
         /// <summary>
         /// Builds a rounded-corner region for a control; ellipseWidth and ellipseHeight are the
         /// corner ellipse diameters in pixels.
@@ -28,9 +31,17 @@ namespace App.Helpers
             // The bottom edge comes from the client rectangle, while left, top and right are
             // derived through ControlBounds, so the four edges need not share one rectangle.
             bounds = control.ClientRectangle;
-            // Region.FromHrgn copies the GDI region, so the handle from CreateRoundRectRgn is not
-            // released here; each call leaves one native region behind.
-            return Region.FromHrgn(CreateRoundRectRgn(left, top, right, bounds.Bottom, ellipseWidth, ellipseHeight));
+            // Region.FromHrgn copies the GDI region, so the handle from CreateRoundRectRgn is
+            // deleted once the copy has been made.
+            IntPtr hrgn = CreateRoundRectRgn(left, top, right, bounds.Bottom, ellipseWidth, ellipseHeight);
+            try
+            {
+                return Region.FromHrgn(hrgn);
+            }
+            finally
+            {
+                DeleteObject(hrgn);
+            }
         }
 
         internal static ListView.ListViewItemCollection GetListViewItems(ListView listView, int key1, int key2)
