@@ -113,8 +113,8 @@ namespace App
             {
                 rangeTo = -1;
             }
-            string name = "bytes";
-            string value = string.Format("{0}-{1}", rangeFrom, rangeTo == -1 ? "" : rangeTo.ToString());
+            string name = "Range";
+            string value = string.Format("bytes={0}-{1}", rangeFrom, rangeTo == -1 ? "" : rangeTo.ToString());
             // Uses the reflected header method, so the value is added directly to the collection.
             addHeaderMethod.Invoke(request.Headers, new object[2] { name, value });
         }
@@ -290,6 +290,17 @@ namespace App
                 }
                 catch (Exception ex)
                 {
+                    WebException webException = ex as WebException;
+                    if (webException != null && webException.Response != null)
+                    {
+                        try
+                        {
+                            webException.Response.Close();
+                        }
+                        catch
+                        {
+                        }
+                    }
                     if (request == null)
                     {
                         return null;
