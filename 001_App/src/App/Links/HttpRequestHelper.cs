@@ -83,7 +83,7 @@ namespace App.Links
 				to = -1;
 
 			string headerName = ConfigStrings.Get(1525181505, 4);
-			string headerValue = string.Concat(StringJoiner.Get(1489061058, 5), from,
+			string headerValue = string.Concat(StringJoiner.Get(1489061058, 5), from, "-",
 					to == -1L ? FlagNameTable.Get(791392181, 0) : to.ToString());
 
 			// The header is set through a non-public method because the public indexer rejects
