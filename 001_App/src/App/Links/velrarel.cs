@@ -159,9 +159,12 @@ namespace App.Links
                 Host.ShellPanelWindow.Show();
                 return;
             }
-            // Hiding assumes the panel was created earlier; unchecking before any show would find
-            // it null.
-            Host.ShellPanelWindow.Hide();
+            // Hiding is skipped when the panel was never created, as when unchecking before any
+            // show.
+            if (Host.ShellPanelWindow != null)
+            {
+                Host.ShellPanelWindow.Hide();
+            }
         }
 
         public void RefreshItems(object selected)
