@@ -352,7 +352,7 @@ namespace App.Settings
 
         public static DialogResult ShowMessageWithDetails(IWin32Window owner, Icon icon, string title, string message, string detail, string cancelText, string buttonText)
         {
-            return MessageDialog.ShowMessageDialog(owner, icon, title, message, detail, cancelText, null, false, 0);
+            return MessageDialog.ShowMessageDialog(owner, icon, title, message, detail, cancelText, buttonText, false, 0);
         }
 
         /// <summary>
@@ -432,13 +432,13 @@ namespace App.Settings
                     // 33 per second, so the bar reaches 99 after three seconds; total = 7 adds 14,
                     // reaching 98. Total is above zero here because the thread only starts when
                     // seconds > 0.
-                    progressBar.Value = progressBar.Value + 100 / total;
+                    this.Invoke(new MethodInvoker(delegate { progressBar.Value = progressBar.Value + 100 / total; }));
                     remaining--;
                 }
                 // When the countdown ends it closes the dialog through the cancel-side button, as
                 // if the user had clicked it. The returned result then depends on that button's
                 // DialogResult and its handlers.
-                this.CancelButton.PerformClick();
+                this.Invoke(new MethodInvoker(delegate { this.CancelButton.PerformClick(); }));
             }
             catch (Exception)
             {
