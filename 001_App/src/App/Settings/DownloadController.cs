@@ -57,6 +57,7 @@ namespace App.Settings
 					layout.statusLabel.Text = AboutForm.DecodeString(2059393842, 1);
 
 				layout.stopButton.Text = FontHelper.ColumnWidthSetter.GetString(703790036, 5);
+				layout.stopButton.Enabled = true;
 				return;
 			}
 
