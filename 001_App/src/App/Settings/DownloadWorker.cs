@@ -326,8 +326,6 @@ namespace App.Settings
 				}
 
 				task.ModifiedAt = RegistrySnapshot.GetCurrentTime(499, 458);
-				stopRequested = false;
-				finished = false;
 
 				// Saved ranges are merged and restarted. Without them, a single range covering the
 				// whole file is created first.
@@ -452,8 +450,10 @@ namespace App.Settings
 				if(task.Queue != null)
 					task.Queue.StopButton.Enabled = true;
 
+				finished = false;
 				task.Worker.Start();
 			}catch(Exception){
+				finished = true;
 				HandleFailure();
 			}
 		}
@@ -461,7 +461,7 @@ namespace App.Settings
 		public void Cancel(){
 			stopRequested = true;
 			// This blocks the caller until ThreadMain sets finished. The flag is reasserted each
-			// time round because ThreadMain clears it when it starts.
+			// time round.
 			while(!finished){
 				stopRequested = true;
 				Thread.Sleep(150);
@@ -631,7 +631,8 @@ namespace App.Settings
 					if (dialog.ShowDialog(form) == DialogResult.OK) {
 						task.Cookie = dialog.FileName;
 						task.Referrer = PathHelper.SanitizeFileName(dialog.FileName, '\\');
-					}
+					} else
+						keep = false;
 				} else {
 					// Yes removes the existing target so the move below can take its place.
 					File.Delete(task.Cookie);
