@@ -181,7 +181,7 @@ namespace App.Settings
 						{
 							name.Append((char)buffer[index]);
 						}
-						if ( name.ToString(name.Length-4,4).ToLower()==":::" )
+						if ( name.ToString(name.Length-4,4).ToLower()==".url" )
 						{
 							title=name.ToString(0,name.Length-4);
 						}
