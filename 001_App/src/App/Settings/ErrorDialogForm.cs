@@ -254,6 +254,8 @@ namespace App.Settings
                 new EventHandler(OnOkClicked),
                 new EventHandler(OnCancelClicked));
 
+            dialog.CancelButton = dialog.ExitButton;
+
             return dialog;
         }
 
