@@ -396,10 +396,12 @@ namespace App.Settings
          ushort retries = DownloadWorker.RetryLimit;
          var retry = false;
 
+         var asyncResult = FontHelper.BeginRead(responseStream, buffer, 0, FileDownloader.BufferSize, null, null, 550, 594);
+         state = new FileDownloader.ReadState(responseStream, asyncResult);
          do
          {
-            var asyncResult = FontHelper.BeginRead(responseStream, buffer, 0, FileDownloader.BufferSize, null, null, 550, 594);
-            state = new FileDownloader.ReadState(responseStream, asyncResult);
+            state.Result = 0;
+            state.Done.Reset();
 
             // BeginRead has no timeout of its own, so a one-shot wait on its handle sets Result to
             // -1 after ReceiveTimeoutMs. The thread then blocks on Done until either the read or
@@ -437,7 +439,8 @@ namespace App.Settings
             try
             {
                // If EndRead throws, Result keeps its initial 0. The caller then sees a normal end
-               // of stream rather than an error.
+               // of stream rather than an error; stopping a download that cannot resume closes
+               // its response and relies on this.
                state.Result = EntryList.EndRead(state.InputStream, state.AsyncResult, 84, 65);
             }
             catch {}
@@ -514,9 +517,9 @@ namespace App.Settings
                      FontHelper.GraphicsAccessor.PrepareFile(Request.FilePath);
                      fileStream = FontHelper.GraphicsAccessor.OpenFile(ref Request.FilePath, ref fileHandle, FileAccess.ReadWrite, FileMode.OpenOrCreate, FileShare.ReadWrite);
 
-                     // Seeks to this segment's resume offset and sets the file length to that
-                     // position. Bytes past the offset are cut, and writes always land at the
-                     // segment's own place in the shared file.
+                     // Seeks to this segment's resume offset and sets the position there again
+                     // (these keys set Position, not the length). Bytes past the offset are kept,
+                     // and writes always land at the segment's own place in the shared file.
                      PreviewLauncher.SetStreamLength(fileStream, ItemMatcher.SeekStream(fileStream, CurrentSegment.ReceivedBytes + CurrentSegment.SkippedBytes, SeekOrigin.Begin, 297, 316), 982, 950);
 
                      buffer = new byte[BufferSize];
