@@ -14,6 +14,7 @@ namespace App.Settings
 		private Button browseButton;
 		private Button playButton;
 		private SettingsStore settingsStore;
+		private bool fileChosen;
 		private Container components = null;		
 
 		public FileSelectorPanel(SettingsStore store)
@@ -103,6 +104,10 @@ namespace App.Settings
 				// Ticking a box asks for a file right away; a cancelled dialog unticks the row
 				// again, so a ticked row is never left without a chosen file.
 				this.OnBrowseClick(null, null);
+				if (!this.fileChosen)
+				{
+					e.NewValue = CheckState.Unchecked;
+				}
 			}
 		}
 		private void OnBrowseClick(object sender, EventArgs e)
@@ -119,7 +124,8 @@ namespace App.Settings
 			// The index is taken before the dialog is shown, so the result goes to the row that
 			// was selected when it opened.
 			int index = this.listView.SelectedIndices[0];
-			if (dialog.ShowDialog(this) == DialogResult.OK)
+			this.fileChosen = dialog.ShowDialog(this) == DialogResult.OK;
+			if (this.fileChosen)
 			{
 				this.listView.Items[index].SubItems[1].Text = dialog.FileName;
 			}
