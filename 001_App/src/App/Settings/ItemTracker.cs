@@ -348,7 +348,7 @@ namespace App.Settings
 				ComponentSelector.ClearList(Removed, 286, 379);
 				return;
 			}
-			foreach (DownloadTask item in Items)
+			foreach (DownloadTask item in new ArrayList(Items))
 			{
 				if (item.State == state)
 				{
