@@ -51,7 +51,7 @@ Host = host;}
 					            }
 					            Host.SearchPanelControl.Show();
 					        }
-					        else
+					        else if (Host.SearchPanelControl != null)
 					            Host.SearchPanelControl.Hide();
 					        return;
 					}
