@@ -382,7 +382,8 @@ namespace App.Settings
 
 		/// <summary>
 		/// The name is made unique across every row added so far, including rows updated later. It
-		/// is then recorded in checkedLinks, so a name is never reused even if its row changes.
+		/// is then recorded in checkedLinks, so no two rows share a name. A row being resolved
+		/// gives up its old name first.
 		/// </summary>
 		private void SetItem(int index, ProfileRecord record, bool update, string name)
 		{
@@ -430,7 +431,10 @@ namespace App.Settings
 			if (update)
 				item = firelinks.Items[index];
 			else
-				item = new ListViewItem(new string[] { name, typeName, DownloadTask.FormatBytes(size), record.Path, GetDestination(record.Path, ref name), record.Password });
+			{
+				string destination = GetDestination(record.Path, ref name);
+				item = new ListViewItem(new string[] { name, typeName, DownloadTask.FormatBytes(size), record.Path, destination, record.Password });
+			}
 
 			if (!update)
 			{
@@ -463,7 +467,7 @@ namespace App.Settings
 				}
 				else
 				{
-					firelinks.SmallImageList.Images[index] = icon;
+					firelinks.SmallImageList.Images[item.ImageIndex] = icon;
 
 					string destination = GetDestination(record.Path, ref name);
 					item.SubItems[0].Text = name;
@@ -546,41 +550,64 @@ namespace App.Settings
 		{
 			try
 			{
+				ArrayList rows = new ArrayList();
+				ArrayList urls = new ArrayList();
+				string firstUrl = null;
+
+				// The rows are read on the UI thread, which owns the list view.
+				this.Invoke(new MethodInvoker(delegate
+				{
+					if (firelinks.Items.Count != 0)
+						firstUrl = firelinks.Items[0].SubItems[3].Text;
+
+					foreach (ListViewItem row in firelinks.Items)
+					{
+						// Rows that already have a task are skipped, so they are never re-queried.
+						if (row.Tag is DownloadTask)
+							continue;
+
+						rows.Add(row);
+						urls.Add(row.SubItems[3].Text);
+					}
+				}));
+
 				// Cookies are registered once, keyed on the first link's URL cut at '/', before
 				// any request is made.
-				if (mode == ViewMode.Standard && firelinks.Items.Count != 0 && cookies != null)
-					FileDownloader.SetCookies(PathHelper.TakeUntilChar(firelinks.Items[0].SubItems[3].Text, '/'), cookies);
+				if (mode == ViewMode.Standard && firstUrl != null && cookies != null)
+					FileDownloader.SetCookies(PathHelper.TakeUntilChar(firstUrl, '/'), cookies);
 
-				for (int i = 0; i < firelinks.Items.Count; i++)
+				for (int i = 0; i < rows.Count; i++)
 				{
-					ListViewItem item = firelinks.Items[i];
-
-					// Rows that already have a task are skipped, so they are never re-queried.
-					if (item.Tag is DownloadTask)
-						continue;
-
-					string url = item.SubItems[3].Text;
+					ListViewItem item = (ListViewItem) rows[i];
 					DownloadTask task = new DownloadTask();
-					task.Url = url;
+					task.Url = (string) urls[i];
 
 					bool changed = false;
 
 					if (!FileDownloader.FetchTaskInfo(task, main, false, ref changed))
 						continue;
 
-					item.Text = task.Referrer;
+					this.Invoke(new MethodInvoker(delegate
+					{
+						if (item.Tag is DownloadTask)
+							return;
 
-					if (task.TotalBytes != -1)
-						item.SubItems[2].Text = DownloadTask.FormatBytes(task.TotalBytes);
+						// The row's current name is freed so the row may keep it.
+						checkedLinks.Remove(item.Text);
+						item.Text = task.Referrer;
 
-					// This passes update set to true, which rewrites the existing row instead of
-					// appending a new one, and passes the resolved name in place of the
-					// path-derived one.
-					this.SetItem(i, new ProfileRecord(task.Url, item.SubItems[5].Text), true, task.Referrer);
-					item.Tag = task;
+						if (task.TotalBytes != -1)
+							item.SubItems[2].Text = DownloadTask.FormatBytes(task.TotalBytes);
+
+						// This passes update set to true, which rewrites the existing row instead of
+						// appending a new one, and passes the resolved name in place of the
+						// path-derived one.
+						this.SetItem(item.Index, new ProfileRecord(task.Url, item.SubItems[5].Text), true, task.Referrer);
+						item.Tag = task;
+					}));
 				}
 
-				firelinks.Refresh();
+				this.Invoke(new MethodInvoker(delegate { firelinks.Refresh(); }));
 			}
 			catch (Exception) { }
 		}
@@ -1603,20 +1630,20 @@ namespace App.Settings
 				ListViewItem first = (ListViewItem) x;
 				ListViewItem second = (ListViewItem) y;
 
-				// Two rows without tags compare equal on every column.
-				if (first.Tag == null && second.Tag == null)
+				// Two rows without tags compare equal on the size column.
+				if (sortColumn == 2 && first.Tag == null && second.Tag == null)
 					return 0;
 
 				int result = 0;
 
 				// Column 2 is sorted by the size held in the Tag, and a missing Tag counts as -1.
-				// Equal sizes return -1, never 0.
+				// Equal sizes return 0.
 				if (sortColumn == 2)
 				{
 					long firstSize = first.Tag == null ? -1 : (first.Tag is long ? (long) first.Tag : ((DownloadTask) first.Tag).TotalBytes);
 					long secondSize = second.Tag == null ? -1 : (second.Tag is long ? (long) second.Tag : ((DownloadTask) second.Tag).TotalBytes);
 
-					result = firstSize > secondSize ? 1 : -1;
+					result = firstSize > secondSize ? 1 : (firstSize < secondSize ? -1 : 0);
 				}
 				else
 				{
