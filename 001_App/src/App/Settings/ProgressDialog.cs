@@ -87,14 +87,12 @@ namespace App.Settings
         
 		private void OnConfirmClick(object sender, System.EventArgs e)
 		{
-			DialogResult = System.Windows.Forms.DialogResult.OK;
-			Close();
+			CloseWith(System.Windows.Forms.DialogResult.OK);
 		}
 
 		private void OnCancelClick(object sender, System.EventArgs e)
 		{
-			DialogResult = System.Windows.Forms.DialogResult.Cancel;
-			Close();
+			CloseWith(System.Windows.Forms.DialogResult.Cancel);
 		}
         
 		private void RunCountdown()
@@ -103,10 +101,10 @@ namespace App.Settings
 			try
 			{
 				// Counts 10 down to 1 with one second per step, about 10 seconds in all. The
-				// finally block below then confirms whether or not the loop finished.
-				for(seconds=10;seconds>=1;seconds--)
+				// finally block below then confirms unless the popup was already closed.
+				for(seconds=10;seconds>=1 && !closed;seconds--)
 				{
-					okButton.Text = string.Concat(IconHelper.DecodeStringA(523395331, 3), seconds);
+					Invoke(new MethodInvoker(delegate { okButton.Text = string.Concat(IconHelper.DecodeStringA(523395331, 3), seconds); }));
 					Thread.Sleep(1000);
 				}
 			}
@@ -116,7 +114,15 @@ namespace App.Settings
 			{
 				// Confirms with OK when the countdown runs out, just as a click on the OK button
 				// would.
-				OnConfirmClick(null, null);
+				if (!closed)
+				{
+					try
+					{
+						BeginInvoke(new System.EventHandler(this.OnConfirmClick), new object[] { null, System.EventArgs.Empty });
+					}
+					catch
+					{}
+				}
 			}
 		}
         
@@ -257,7 +263,7 @@ namespace App.Settings
 				// int.MaxValue - 1 so that the loop bound 1 + retries cannot overflow. For
 				// example, a setting of 3 gives 4 dial attempts.
 				int retries = model.TreeArea.ZoomLevel > 0 ? model.TreeArea.ZoomLevel : int.MaxValue - 1;
-                for (int attempt = 0; attempt < 1 + retries; attempt++)
+                for (int attempt = 0; attempt < 1 + retries && !closed; attempt++)
                 {
                     ShowState(model.TreeArea.LastFilePath, 
 						FontHelper.ColumnWidthSetter.Ⴐ(703790949, 1), 
@@ -291,7 +297,7 @@ namespace App.Settings
                     int countdown = model.TreeArea.RefreshInterval;
                     // The check attempt < retries skips the wait after the last attempt. The loop
                     // then ends and Finish runs without any countdown.
-                    while (!this.stopRequested && attempt < retries && countdown > 0)
+                    while (!this.stopRequested && !closed && attempt < retries && countdown > 0)
                     {
                         ShowState(model.TreeArea.LastFilePath, 
 							AboutForm.DecodeString(2059392092, 8), 
