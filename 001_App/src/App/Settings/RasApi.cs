@@ -68,7 +68,7 @@ namespace App.Settings
 		public struct EntryName
 		{
 			public int Size;
-			[MarshalAs(UnmanagedType.ByValTStr, SizeConst = 21)]
+			[MarshalAs(UnmanagedType.ByValTStr, SizeConst = 257)]
 			public string EntryName2;
 		}
 
