@@ -340,9 +340,6 @@ namespace App.Settings
 			else result = new string [4];
 
 			if( numeric ) {
-				// 10 to the power of the digit count is the threshold for padding. With 3 digits
-				// the limit is 1000.
-				int limit = (int) DownloadController.Power(10, digits, 775, 824);
 				int current = from;
 
 				while ( current <= to ) {
@@ -354,19 +351,13 @@ namespace App.Settings
 					}
 
 					int zeros = 0;
-					// Zero gets the full digit count in zeros, since the scaling loop below would
-					// never end for it.
+					// Zero gets the full digit count in zeros.
 					if( current == 0 ) {
 						zeros = digits;
 					} else {
-						int scaled = current;
-						// Counts how many times the value must be multiplied by ten to reach the
-						// limit. With digits 3, the value 7 goes 7, 70, 700, 7000, giving zeros 3.
-						// A value of 1234 already exceeds the limit and gets 0.
-						while (scaled / limit <= 0) {
-							scaled *= 10;
-							zeros++;
-						}
+						// Follows from the number of characters in the value. With digits 3, the
+						// value 7 gets zeros 3, and 1234 gets 0.
+						zeros = digits + 1 - current.ToString().Length;
 					}
 
 					string text = MessageDialog.DecryptString(299653663, 8);
@@ -421,14 +412,14 @@ namespace App.Settings
 		}
 
 		/// <summary>
-		/// Builds the full series from the dialog values. Both letter boxes must hold at least one
-		/// character, since their first character is read even in number mode.
+		/// Builds the full series from the dialog values. An empty letter box counts as 'a', since
+		/// its first character is read even in number mode.
 		/// </summary>
 		public string [] BuildPatterns() {
 			return ExpandPattern( UserSettings2.GetControlText(urlTextBox, 158, 199), '*',
 				NumberInputPanel.IsChecked(numbersRadioButton, 443, 436), HardwareInfo.ConvertToInt(PathHelper.GetNumericValue(fromNumeric, 222, 219), 18, 55),
 				HardwareInfo.ConvertToInt(PathHelper.GetNumericValue(toNumeric, 20, 17), 698, 671), (int) digitsNumeric.Value,
-				fromLetterTextBox.Text[0], toLetterTextBox.Text[0], false );
+				fromLetterTextBox.Text.Length > 0 ? fromLetterTextBox.Text[0] : 'a', toLetterTextBox.Text.Length > 0 ? toLetterTextBox.Text[0] : 'a', false );
 		}
 
 		private void OnOkClick( object sender, System.EventArgs e ) {
@@ -470,7 +461,13 @@ namespace App.Settings
 			if( Helpers.IndexOfChar(UserSettings2.GetControlText(urlTextBox, 983, 910), ':', 983, 1002) == -1 ) return;
 			if( Helpers.IndexOfChar(UserSettings2.GetControlText(urlTextBox, 327, 286), '*', 396, 433) == -1 ) return;
 
-			string[] patterns = ExpandPattern(UserSettings2.GetControlText(urlTextBox, 186, 227), '*', NumberInputPanel.IsChecked(numbersRadioButton, 957, 946), HardwareInfo.ConvertToInt(PathHelper.GetNumericValue(fromNumeric, 941, 936), 772, 801), HardwareInfo.ConvertToInt(PathHelper.GetNumericValue(toNumeric, 208, 213), 270, 299), HardwareInfo.ConvertToInt(PathHelper.GetNumericValue(digitsNumeric, 463, 458), 604, 633), FlatStyler.GetCharAt(UserSettings2.GetControlText(fromLetterTextBox, 980, 909), 0, 472, 397), FlatStyler.GetCharAt(UserSettings2.GetControlText(toLetterTextBox, 486, 447), 0, 415, 458), true);
+			string fromLetters = UserSettings2.GetControlText(fromLetterTextBox, 980, 909);
+			string toLetters = UserSettings2.GetControlText(toLetterTextBox, 486, 447);
+			bool numeric = NumberInputPanel.IsChecked(numbersRadioButton, 957, 946);
+			// An empty letter box skips the preview in letter mode; number mode ignores the letters.
+			if( !numeric && (fromLetters.Length == 0 || toLetters.Length == 0) ) return;
+			if( fromNumeric.Value > int.MaxValue || toNumeric.Value > int.MaxValue ) return;
+			string[] patterns = ExpandPattern(UserSettings2.GetControlText(urlTextBox, 186, 227), '*', numeric, HardwareInfo.ConvertToInt(PathHelper.GetNumericValue(fromNumeric, 941, 936), 772, 801), HardwareInfo.ConvertToInt(PathHelper.GetNumericValue(toNumeric, 208, 213), 270, 299), HardwareInfo.ConvertToInt(PathHelper.GetNumericValue(digitsNumeric, 463, 458), 604, 633), fromLetters.Length > 0 ? FlatStyler.GetCharAt(fromLetters, 0, 472, 397) : 'a', toLetters.Length > 0 ? FlatStyler.GetCharAt(toLetters, 0, 415, 458) : 'a', true);
 			if( patterns != null ) {
 				if( patterns.Length > 0 ) {
 					firstTextBox.Text = patterns[0];
