@@ -38,6 +38,19 @@ void *CreateRoundRectRgn(int left, int top, int right, int bottom, int ellipseWi
 	return region;
 }
 
+/* Gdi32: deletes a region made by CreateRoundRectRgn. */
+int DeleteObject(void *region)
+{
+	typedef int (*delete_region)(void *region);
+	static delete_region release;
+	if (!release) {
+		void *gdiplus = dlopen("libgdiplus.so.0", RTLD_LAZY);
+		if (gdiplus)
+			release = (delete_region)dlsym(gdiplus, "GdipDeleteRegion");
+	}
+	return release && release(region) == 0;
+}
+
 /* user32: Mono's icon handles are not Windows icons, so nothing is destroyed: the call fails. */
 int DestroyIcon(void *icon)
 {

@@ -392,7 +392,7 @@ namespace App.Settings
 			switch (key2 ^ key1)
 			{
 			case 60:
-				return control.Bounds;
+				return control.ClientRectangle;
 			case 61:
 				return Screen.GetBounds(control);
 			}

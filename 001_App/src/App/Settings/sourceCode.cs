@@ -75,13 +75,15 @@ namespace App.Settings
         [DllImport("Gdi32.dll", EntryPoint = "CreateRoundRectRgn")]
         public static extern IntPtr CreateRoundRectRgn(int left, int top, int right, int bottom, int ellipseWidth, int ellipseHeight);
 
+        [DllImport("Gdi32.dll", EntryPoint = "DeleteObject")]
+        private static extern bool DeleteObject(IntPtr handle);
+
         [DllImport("user32.dll", EntryPoint = "DestroyIcon", CharSet = CharSet.Auto)]
         public static extern bool DestroyIcon(IntPtr handle);
 
         /// <summary>
-        /// Left, top and right come from the control's bounds, but the bottom comes from its client
-        /// rectangle. For bounds at (10, 20) sized 100 wide, right is 110, while bottom is the
-        /// client height.
+        /// Left, top, right and bottom all come from the control's client rectangle, as a region
+        /// is in the control's own coordinates.
         /// </summary>
         public static Region CreateRoundedRegion(Control control, int ellipseWidth, int ellipseHeight)
         {
@@ -94,7 +96,16 @@ namespace App.Settings
             bounds = control.ClientRectangle;
             // The corners are ellipses ellipseWidth by ellipseHeight pixels, so larger values give
             // rounder corners.
-            return Region.FromHrgn(CreateRoundRectRgn(left, top, right, bounds.Bottom, ellipseWidth, ellipseHeight));
+            // Region.FromHrgn copies the native region, so its handle is deleted once copied.
+            IntPtr regionHandle = CreateRoundRectRgn(left, top, right, bounds.Bottom, ellipseWidth, ellipseHeight);
+            try
+            {
+                return Region.FromHrgn(regionHandle);
+            }
+            finally
+            {
+                DeleteObject(regionHandle);
+            }
         }
 
         internal static char GetCurrentChar(CharEnumerator enumerator, int key1, int key2)
