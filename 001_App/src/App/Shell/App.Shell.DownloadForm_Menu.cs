@@ -150,12 +150,16 @@ namespace App.Shell
 					{
 						DownloadQueue				queue		= owner.GetDownloadQueue();
 						string				line		= null;
-						StreamReader		reader		= new StreamReader(dialog.FileName);
+						StreamReader		reader		= null;
 						
 						bool			startNow,
 										accept,
 										applyToAll; 
 						DownloadItem			item;
+
+						foreach (string fileName in dialog.FileNames)
+						{
+						reader		= new StreamReader(fileName);
 
 						while (null != (line = reader.ReadLine()))
 						{
@@ -205,6 +209,7 @@ namespace App.Shell
 						};
 
 						reader.Close();
+						};
 
 						// Sorting is turned off after the import.
 						owner.GetListView().SetSort(DownloadListView.SortField.None, -1);
