@@ -16,6 +16,9 @@ namespace App.Shell
         [DllImport("user32.dll", EntryPoint = "DestroyIcon", CharSet = CharSet.Auto)]
         public static extern bool DestroyIcon(IntPtr handle);
 
+        [DllImport("Gdi32.dll", EntryPoint = "DeleteObject")]
+        private static extern bool DeleteObject(IntPtr handle);
+
         /// <summary>
         /// Builds a rounded-corner region from the control's client rectangle; the region's bottom
         /// edge is the client rectangle's Bottom.
@@ -31,7 +34,15 @@ namespace App.Shell
             rectangle = control.ClientRectangle;
             // The ellipse sizes set the corner curvature; for example 20 and 20 give corners with
             // a radius of 10.
-            return Region.FromHrgn(UiHelpers.CreateRoundRectRgn(left, top, right, rectangle.Bottom, ellipseWidth, ellipseHeight));
+            IntPtr regionHandle = UiHelpers.CreateRoundRectRgn(left, top, right, rectangle.Bottom, ellipseWidth, ellipseHeight);
+            try
+            {
+                return Region.FromHrgn(regionHandle);
+            }
+            finally
+            {
+                DeleteObject(regionHandle);
+            }
         }
 
         internal static ManagementObjectCollection QueryInstances(ManagementClass managementClass, int key1, int key2)
