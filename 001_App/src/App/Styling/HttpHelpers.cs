@@ -76,7 +76,7 @@ namespace App.Styling
                 FieldInfo flagField;
                 // get object type
                 settingsType = settings.GetType();
-                flagField = settingsType.GetField("isImmutable", BindingFlags.Instance | BindingFlags.NonPublic);
+                flagField = settingsType.GetField("useUnsafeHeaderParsing", BindingFlags.Instance | BindingFlags.NonPublic);
                 // set the value
                 flagField.SetValue(settings, enabled);
             }
@@ -108,7 +108,7 @@ namespace App.Styling
                 to = -1;
             }
             string name = "Range";
-            string value = string.Format("{0}-{1}", (object)from, to == -1 ? "" : to.ToString());
+            string value = string.Format("bytes={0}-{1}", (object)from, to == -1 ? "" : to.ToString());
             // add directly to Headers, bypassing the restricted header check
             headerSetMethod.Invoke(request.Headers, new object[] { name, value });
         }
@@ -196,7 +196,7 @@ namespace App.Styling
                 }
 
                 // optional range of the document can be read starting from offset
-                if (offset != 0 && length != 0)
+                if (offset != 0)
                 {
                     if (offset < 0)
                     {
@@ -386,10 +386,10 @@ namespace App.Styling
                         value = part.Substring(9);
                     }
                 }
-                else if (part.StartsWith("path", StringComparison.Ordinal))
+                else if (part.StartsWith("path", StringComparison.Ordinal) && part.Length >= 10)
                 {
-                    // A part starting with "path" must be at least 10 characters long, or
-                    // Substring throws.
+                    // A part starting with "path" is used only when it is at least 10 characters
+                    // long.
                     value = part.Substring(10);
                     int quoteIndex = value.IndexOf('\'');
                     // When two single quotes appear together, only the text after them is kept.
