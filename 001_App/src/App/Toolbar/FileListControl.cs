@@ -217,7 +217,7 @@ namespace App.Toolbar
             {
                 // Cancelling unchecks the row. That raises ItemCheck again with Unchecked, which
                 // opens no dialog, so it cannot loop.
-                listView.Items[index].Checked = false;
+                this.BeginInvoke(new MethodInvoker(delegate { listView.Items[index].Checked = false; }));
                 return;
             }
 
