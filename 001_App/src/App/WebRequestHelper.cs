@@ -257,6 +257,11 @@ namespace App
 				}
 				catch (Exception ex2)
 				{
+					WebException webException = ex2 as WebException;
+					if (webException != null && webException.Response != null)
+					{
+						webException.Response.Close();
+					}
 					if (request == null)
 					{
 						return null;
