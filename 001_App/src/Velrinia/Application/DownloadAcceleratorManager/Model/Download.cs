@@ -433,7 +433,8 @@ namespace Velrinia.Application.DownloadAcceleratorManager.Model
                 if (regKey == null) return;
 
                 // unload the DownloadSegmentlist from registry				
-                regKey.DeleteSubKeyTree(REGISTRY_KEY_NAME_DOWNLOAD_SEGMENTS);
+                try { regKey.DeleteSubKeyTree(REGISTRY_KEY_NAME_DOWNLOAD_SEGMENTS); }
+                catch (ArgumentException) { }
 
                 RegistryKey dlSegmentsKey = regKey.CreateSubKey(REGISTRY_KEY_NAME_DOWNLOAD_SEGMENTS);
                 RegistryKey receivedKey = dlSegmentsKey.CreateSubKey("R");
