@@ -356,12 +356,13 @@ namespace Velrinia.Application.DownloadAcceleratorManager.View
 
 
 			long size = Link.getSizeInLong(link.size);
+			string saveTo = isUpdate ? null : getDownloadTo(link.url, ref fileName);
 			ListViewItem item = isUpdate ? listViewUrls.Items[index] : new ListViewItem(new string[]{
 				fileName, 
 				fileType, 
 				Download.getFriendlySizeString(size), 
 				link.url, 
-				getDownloadTo(link.url, ref fileName),
+				saveTo,
 				link.info
 			});
 			
@@ -485,45 +486,67 @@ namespace Velrinia.Application.DownloadAcceleratorManager.View
 		{
 			try
 			{
-				// For batch downloads, the cookie is registered for the folder of the first URL
-				// before any request is made.
-				if(type == Type.AddBatchDownload && listViewUrls.Items.Count != 0 && cookie != null)
-				{
-					Downloader.setCookies(Uri.getFolder(listViewUrls.Items[0].SubItems[3].Text, '/'), this.cookie);
-				}
+				ListViewItem[] items = (ListViewItem[])this.Invoke(new PendingItemsReader(this.getPendingItems));
 
-				for(int i = 0; i < listViewUrls.Items.Count; i++)
+				foreach(ListViewItem item in items)
 				{
-					ListViewItem item = listViewUrls.Items[i];
-
-					if(item.Tag == null || !(item.Tag is Download))
+					string url = (string)this.Invoke(new PendingUrlReader(this.getPendingUrl), new object[]{item});
+					if(url != null)
 					{
-						string url = item.SubItems[3].Text;
 						Download d = new Download();
 						d.url = url;
 						bool b = false;
 						if(Downloader.initializeDownload(d, mainApp, false, ref b))
 						{
-							item.Text = d.fileName;
-
-							if(d.size != -1)
-							{
-								item.SubItems[2].Text = Download.getFriendlySizeString(d.size);
-							}
-
-							url = d.url;
-							// Passing isUpdate true rewrites the existing row, its icon and its
-							// Save to path under the name the server reported.
-							initLink(i, new Link(d.url, item.SubItems[5].Text), true, d.fileName);
-							item.Tag = d;
+							this.Invoke(new ResolvedItemUpdater(this.updateResolvedItem), new object[]{item, d});
 						}
 					}
 				}
-				listViewUrls.Refresh();
+				this.Invoke(new MethodInvoker(listViewUrls.Refresh));
 			}
 			catch(Exception)
 			{
 			}
+		}
+
+		private delegate ListViewItem[] PendingItemsReader();
+		private delegate string PendingUrlReader(ListViewItem item);
+		private delegate void ResolvedItemUpdater(ListViewItem item, Download d);
+
+		private ListViewItem[] getPendingItems()
+		{
+			// For batch downloads, the cookie is registered for the folder of the first URL
+			// before any request is made.
+			if(type == Type.AddBatchDownload && listViewUrls.Items.Count != 0 && cookie != null)
+			{
+				Downloader.setCookies(Uri.getFolder(listViewUrls.Items[0].SubItems[3].Text, '/'), this.cookie);
+			}
+
+			ListViewItem[] items = new ListViewItem[listViewUrls.Items.Count];
+			listViewUrls.Items.CopyTo(items, 0);
+			return items;
+		}
+
+		private string getPendingUrl(ListViewItem item)
+		{
+			return item.Tag == null || !(item.Tag is Download) ? item.SubItems[3].Text : null;
+		}
+
+		private void updateResolvedItem(ListViewItem item, Download d)
+		{
+			if(item.Tag is Download) return;
+
+			item.Text = d.fileName;
+
+			if(d.size != -1)
+			{
+				item.SubItems[2].Text = Download.getFriendlySizeString(d.size);
+			}
+
+			// Passing isUpdate true rewrites the existing row, its icon and its
+			// Save to path under the name the server reported.
+			initLink(item.Index, new Link(d.url, item.SubItems[5].Text), true, d.fileName);
+			item.Tag = d;
 		}
 
 		/// <summary>
