@@ -433,14 +433,10 @@ namespace Velrinia.Application.DownloadAcceleratorManager.View {
 						zeroCount = wildcardSize;
 					} else {
 						int numTmp = i;
-						// Pads to wildcardSize digits by counting how many times i must be
-						// multiplied by 10 to reach 10^wildcardSize. With size 3: 7 needs 3 steps
-						// and gives "007", 42 gives "042", 123 gives "123", and 1234 needs none,
-						// so it stays unpadded.
-						while (numTmp / wildcardMax <= 0) {
-							numTmp *= 10;
-							zeroCount++;
-						}
+						// Pads to wildcardSize digits from the digit count of i; zeroCount is one
+						// more than the zeros added. With size 3: 7 gives "007", 42 gives "042",
+						// 123 gives "123", and 1234 stays unpadded.
+						zeroCount = wildcardSize - numTmp.ToString().Length + 1;
 					}
 					string replace = "";
 					for (; zeroCount > 1; zeroCount--) {
@@ -454,7 +450,7 @@ namespace Velrinia.Application.DownloadAcceleratorManager.View {
 
 				// For a descending range the preview drops the ascending second entry. After the
 				// reversal below, 100 down to 1 shows 100, 99, 1.
-				if (reverse && urls.Length == 4) {
+				if (reverse && firstTwoAndLast && urls.Length == 4) {
 					string[] tmp = {urls[0], urls[2], urls[3]};
 					urls = tmp;
 				}
@@ -516,6 +512,8 @@ namespace Velrinia.Application.DownloadAcceleratorManager.View {
 				return;
 			// getUrlsByPattern reads Text[0] of both letter boxes.
 			if (this.textBoxFromLetter.Text.Length == 0 || this.textBoxToLetter.Text.Length == 0)
+				return;
+			if (this.numericUpDownFromNumber.Value > int.MaxValue || this.numericUpDownToNumber.Value > int.MaxValue)
 				return;
 			string[] tmp = getUrlsByPattern(this.textBoxUrl.Text, '*', this.radioButtonReplaceWithNumbers.Checked, (int)this.numericUpDownFromNumber.Value, (int)this.numericUpDownToNumber.Value, (int)this.numericUpDownWildcardSize.Value, this.textBoxFromLetter.Text[0], this.textBoxToLetter.Text[0], true);
 			if (tmp != null && tmp.Length > 0) {
