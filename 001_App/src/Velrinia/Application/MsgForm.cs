@@ -242,6 +242,7 @@ namespace Velrinia.Application
 							                 null,
 							                 new EventHandler (returnDialogResultOk),
 							                 new EventHandler (returnDialogResultCancel));											                 
+			msgForm.CancelButton = msgForm.buttonRightTwo;
 			return msgForm;
 		}
 
