@@ -155,7 +155,7 @@ namespace Velrinia.Net
 					}
 					if (isHttpWebRequest)
 					{
-						((HttpWebRequest)webRequest).AddRange((int)fromByte);
+						((HttpWebRequest)webRequest).AddRange(fromByte);
 					}
 					else
 					{
@@ -240,6 +240,10 @@ namespace Velrinia.Net
 				}
 				catch(Exception exc)
 				{
+					if (exc is WebException && ((WebException)exc).Response != null)
+					{
+						((WebException)exc).Response.Close();
+					}
 					if (webRequest == null)
 					{
 						//aborted by user?
