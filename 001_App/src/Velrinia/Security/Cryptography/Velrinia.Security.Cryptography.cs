@@ -68,6 +68,13 @@ namespace Velrinia.Security.Cryptography
 			return ASCIIEncoding.ASCII.GetBytes(sTemp);
 		}
 
+		private byte[] getLegalIV(byte[] bytesKey)
+		{
+			byte[] bytesIV = new byte[mobjCryptoService.BlockSize / 8];
+			Array.Copy(bytesKey, bytesIV, Math.Min(bytesKey.Length, bytesIV.Length));
+			return bytesIV;
+		}
+
 
 		public string encrypt(string Source,  string Key)
 		{
@@ -82,7 +89,7 @@ namespace Velrinia.Security.Cryptography
 						
 			// set the private key
 			mobjCryptoService.Key = bytesKey;
-			mobjCryptoService.IV = bytesKey;
+			mobjCryptoService.IV = getLegalIV(bytesKey);
 	
 			// Create Crypto Stream that Encrypts the data
 			ICryptoTransform encryptor = mobjCryptoService.CreateEncryptor();
@@ -107,7 +114,7 @@ namespace Velrinia.Security.Cryptography
 						
 			// set the private key
 			mobjCryptoService.Key = bytesKey;
-			mobjCryptoService.IV = bytesKey;
+			mobjCryptoService.IV = getLegalIV(bytesKey);
 	
 			// Create Crypto Stream that Decrypts the data
 			ICryptoTransform encryptor = mobjCryptoService.CreateDecryptor();
