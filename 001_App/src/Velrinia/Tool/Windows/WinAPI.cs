@@ -18,8 +18,8 @@ namespace Velrinia.Tool.Windows
 		{
 			WindowsIdentity id=WindowsIdentity.GetCurrent();
 			WindowsPrincipal p=new WindowsPrincipal(id); 
-			// Checks membership by group name.
-			return p.IsInRole(@"BUILTIN\Administrators");
+			// Checks membership by the built-in role, independent of language.
+			return p.IsInRole(WindowsBuiltInRole.Administrator);
 		}
 	}
 }
