@@ -181,7 +181,7 @@ namespace Downloader
           {
             string pair = pairs[index];
             string[] parts = UrlPaths.SplitString(pair, new char[] { '=' }, 156, 226);
-            RequestParser.AddCookie(cookies, new System.Net.Cookie(parts[0], parts[1], TrayController.LookupString(1607457974, 6), url), 697, 706);
+            RequestParser.AddCookie(cookies, new System.Net.Cookie(parts[0].Trim(), parts[1], TrayController.LookupString(1607457974, 6), new Uri(url).Host), 697, 706);
           }
         }
         catch (Exception) { }
@@ -285,8 +285,13 @@ namespace Downloader
             if (state.Error != null)
               throw state.Error;
           }
-          catch (Exception)
+          catch (Exception error)
           {
+            // An error status (not found, server error) comes back as its response, so the
+            // caller sees the status.
+            System.Net.WebException webError = error as System.Net.WebException;
+            if (webError != null && webError.Response is System.Net.HttpWebResponse)
+              return (System.Net.HttpWebResponse)webError.Response;
             // retries starts at 0, so --retries gives -1 on the first failure and the loop breaks;
             // the delay and continue path never runs, and attempts is never decremented, so one
             // failed request ends the loop.
