@@ -74,7 +74,7 @@ namespace Downloader
             {
                 return LoadState.Loading;
             }
-            else if (source[dot + 1] == 'w' && (source[dot + 2] == 'm' || (source[dot + 3] == 'b' && source[dot + 4] == 'm')))
+            else if (source[dot + 1] == 'w' && (source[dot + 2] == 'm' || (source[dot + 3] == 'b' && dot + 4 < source.Length && source[dot + 4] == 'm')))
             {
                 return LoadState.Loading;
             }
