@@ -64,12 +64,13 @@ namespace Downloader
 
 			url = Server.ClientConnection.TrimChars(url, new char[] { '/' }, 97, 88);
 			// +3 is enough to eat the "://"
-			int start = MediaLink.IndexOfChar(url, ':', 289, 281) + 3;
+			int colon = MediaLink.IndexOfChar(url, ':', 289, 281);
+			int start = colon == -1 ? 0 : Math.Min(colon + 3, FormLayout.StringLength(url, 63, 34));
 			// The same start rule as in GetHost applies: skip past "://", or search from 0 if
 			// start overruns the string.
 			int slash = MessageDialog.IndexOfChar(url, '/', start < FormLayout.StringLength(url, 63, 34) ? start : 0, 480, 425);
 
-			if (slash == -1)
+			if (slash < start)
 			{
 				return url.Substring(start);
 			}
