@@ -293,7 +293,7 @@ namespace Velrinia.Application.MediaGrabber.Controller
 			foreach (string cookiePair in cookiePairs)
 			{
 				string[] nameValue = cookiePair.Split(new char[]{'='});
-				cookieContainer.Add(new Cookie(nameValue[0], nameValue[1], "/", domain));
+				cookieContainer.Add(new Cookie(nameValue[0].Trim(), nameValue[1], "/", domain));
 			}
         }
         catch (Exception)
@@ -302,8 +302,9 @@ namespace Velrinia.Application.MediaGrabber.Controller
       }
 
       /// <summary>
-      /// Redirects are not followed, so a 3xx response comes back to the caller as is. Returns null
-      /// once a request fails and its retry budget is spent.
+      /// Redirects are not followed, so a 3xx response comes back to the caller as is, as does an
+      /// error status response. Returns null once a request fails without any response and its
+      /// retry budget is spent.
       /// </summary>
       public static HttpWebResponse getHttpWebResponse(string url, string userAgent, string referer, string cookie)
       {
@@ -326,7 +327,7 @@ namespace Velrinia.Application.MediaGrabber.Controller
           wr.CookieContainer = cookieContainer;
           if (cookie != null && !cookie.Equals(""))
           {
-		    addCookiesToCookieContainer(url, cookie);
+		    addCookiesToCookieContainer(wr.RequestUri.Host, cookie);
           }
           if (referer != null && !referer.Equals(""))
             wr.Referer = referer;
@@ -337,8 +338,11 @@ namespace Velrinia.Application.MediaGrabber.Controller
           {
             webResponse = (HttpWebResponse)wr.GetResponse();
           }
-          catch (Exception)
+          catch (Exception e)
           {
+            WebException we = e as WebException;
+            if (we != null && we.Response is HttpWebResponse)
+              return (HttpWebResponse)we.Response;
             // trys starts at 0, so the first failure already drives it to -1 and leaves the loop
             // without sleeping or retrying.
             --trys;
