@@ -84,9 +84,9 @@ namespace Velrinia.Application.MediaGrabber.Model
 			{
 				RegistryKey key=MediaGrabber.regKeyApp;
 
-				// Position and size are skipped while maximized so the restored size is kept
-				// instead of the full-screen bounds.
-				if(mainApp.WindowState!=FormWindowState.Maximized)
+				// Position and size are skipped while maximized or minimized so the restored size
+				// is kept instead of the full-screen or minimized bounds.
+				if(mainApp.WindowState==FormWindowState.Normal)
 				{
 					key.SetValue("x",mainApp.Location.X);
 					key.SetValue("y",mainApp.Location.Y);
