@@ -310,6 +310,11 @@ namespace App.Settings
                 }
                 catch (Exception ex)
                 {
+                    WebException webException = ex as WebException;
+                    if (webException != null && webException.Response != null)
+                    {
+                        webException.Response.Close();
+                    }
                     if (request == null)
                     {
                         return null;
@@ -365,6 +370,10 @@ namespace App.Settings
                 // current url before the next pass.
                 if (PathHelper.HasUrlScheme(location))
                 {
+                    Uri target;
+                    if (!Uri.TryCreate(location, UriKind.Absolute, out target) ||
+                        (target.Scheme != Uri.UriSchemeHttp && target.Scheme != Uri.UriSchemeHttps && target.Scheme != Uri.UriSchemeFtp))
+                        return response;
                     url = location;
                 }
                 else
