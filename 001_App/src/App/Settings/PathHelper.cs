@@ -101,13 +101,13 @@ namespace App.Settings
 		{
 			if (path != null)
 			{
-				int num = path.LastIndexOf(separator);
-				int num2 = path.LastIndexOf('.');
 				int num3 = path.LastIndexOf('?');
 				if (num3 != -1)
 				{
 					path = path.Substring(0, num3);
 				}
+				int num = path.LastIndexOf(separator);
+				int num2 = path.LastIndexOf('.');
 				// The dot must follow the last separator and not end the path, so a dot in a
 				// folder name or a trailing dot yields the fallback.
 				if (num < num2 && path.Length > num2 + 1)
