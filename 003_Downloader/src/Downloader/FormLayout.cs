@@ -109,9 +109,9 @@ namespace Downloader
             {
                 key = MainForm.SettingsKey;
 
-                // A maximized window's bounds are not saved, so the last normal position and size
-                // survive and are restored after un-maximizing.
-                if (form.WindowState != FormWindowState.Maximized)
+                // A maximized or minimized window's bounds are not saved, so the last normal
+                // position and size survive and are restored after un-maximizing.
+                if (form.WindowState == FormWindowState.Normal)
                 {
                     key.SetValue(ControlLayout.LookupString(137166072, 1), form.Location.X);
                     key.SetValue(ControlLayout.LookupString(137166075, 6), form.Location.Y);
