@@ -165,7 +165,7 @@ namespace App.Config {
 			index = ListViewSettings.GetSelectedIndices(listView, 240, 210)[0];
 
 			if (DialogRunner.ShowDialog(dialog, this, 716, 740) != DialogResult.OK) {
-				listView.Items[index].Checked = false;
+				this.BeginInvoke(new System.Windows.Forms.MethodInvoker(delegate { listView.Items[index].Checked = false; }));
 			} else {
 				listView.Items[index].SubItems[1].Text = dialog.FileName;
 			}
