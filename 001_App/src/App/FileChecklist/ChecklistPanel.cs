@@ -181,7 +181,7 @@ namespace App.FileChecklist
 				itemListView.Items[index].SubItems[1].Text = ((System.Windows.Forms.FileDialog)dialog).FileName;
 				return;
 			}
-			itemListView.Items[index].Checked = false;
+			this.BeginInvoke(new System.Windows.Forms.MethodInvoker(delegate { itemListView.Items[index].Checked = false; }));
 		}
 
 		private void OnOpenClick(object sender, System.EventArgs e)
