@@ -106,16 +106,16 @@ namespace App.ControlStyling
 
             if (path == null) return CaptionText.Decode(425190704, 2);
 
-            // These indices come from the path before the query is cut. If the last dot lies in
-            // the removed query, the length check below returns the fallback.
-            separatorIndex = path.LastIndexOf(separator);
-            dotIndex = path.LastIndexOf('.');
             queryIndex = path.LastIndexOf('?');
 
             if (queryIndex != -1)
             {
                 path = path.Substring(0, queryIndex);
             }
+            // These indices come from the path after the query is cut, so a dot in the query is
+            // never taken for the extension.
+            separatorIndex = path.LastIndexOf(separator);
+            dotIndex = path.LastIndexOf('.');
 
             if (separatorIndex >= dotIndex) return CaptionText.Decode(425190704, 2);
             if (path.Length <= dotIndex + 1) return CaptionText.Decode(425190704, 2);
