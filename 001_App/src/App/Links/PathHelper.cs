@@ -134,15 +134,15 @@ namespace App.Links
             {
                 return FlagNameTable.ႨႤ(791392182, 3);
             }
-            int colon = path.LastIndexOf(separator);
-            // Dot and separator positions are taken before the query is removed, so a dot inside
-            // the query can still be picked as the extension start.
-            int peek = path.LastIndexOf('.');
             int question = path.LastIndexOf('?');
             if (question != -1)
             {
                 path = ControlStyler.ExtractSubstring(path, 0, question, 228, 191);
             }
+            // Dot and separator positions are taken after the query is removed, so a dot inside
+            // the query is never picked as the extension start.
+            int colon = path.LastIndexOf(separator);
+            int peek = path.LastIndexOf('.');
             // A dot that comes before the last separator belongs to a directory name, not the
             // file, so no extension is returned; this also covers no dot at all.
             if (colon >= peek)
