@@ -231,8 +231,14 @@ namespace Tests
 		// Mono's message box: its OK button.
 		static MethodInvoker PressOk(Form form)
 		{
+			return PressButton(form, "OK");
+		}
+
+		// Mono's message box: the button with that text.
+		static MethodInvoker PressButton(Form form, string text)
+		{
 			foreach (Control control in form.Controls)
-				if (control is Button && control.Text == "OK")
+				if (control is Button && control.Text == text)
 					return ((Button)control).PerformClick;
 			return null;
 		}
@@ -347,6 +353,25 @@ namespace Tests
 			}
 		}
 
+		// A paused download whose one range is all fetched: its data "0123456789" waits beside
+		// the target.
+		static DownloadTask AddFetched(Window window, string url)
+		{
+			DownloadTask task = AddPaused(window, url);
+			task.FilePath = task.Cookie + ".part";
+			File.WriteAllText(task.FilePath, "0123456789");
+			window.Keep(task);
+			task.TotalBytes = 10;
+			task.DownloadedBytes = 10;
+			task.IsResumable = true;
+			DownloadProgress range = new DownloadProgress();
+			range.TotalBytes = 9;
+			range.SkippedBytes = 10;
+			task.AddSegment(range);
+			window.Select(task);
+			return task;
+		}
+
 		// Resume rule: a download whose ranges are all finished is not fetched again; resume
 		// moves its data to the target and finishes it.
 		[Fact]
@@ -354,24 +379,30 @@ namespace Tests
 		{
 			using (Window window = new Window())
 			{
-				DownloadTask task = AddPaused(window, "http://127.0.0.1:9/whole.bin");
-				task.FilePath = task.Cookie + ".part";
-				File.WriteAllText(task.FilePath, "0123456789");
-				window.Keep(task);
-				task.TotalBytes = 10;
-				task.DownloadedBytes = 10;
-				task.IsResumable = true;
-				DownloadProgress range = new DownloadProgress();
-				range.TotalBytes = 9;
-				range.SkippedBytes = 10;
-				task.AddSegment(range);
-				window.Select(task);
+				DownloadTask task = AddFetched(window, "http://127.0.0.1:9/whole.bin");
 
 				window.Main.StatusBarMenuItem.PerformClick();
 
 				Assert.Equal(DownloadTask.TaskState.Cancelled, task.State);
 				Assert.Equal("0123456789", File.ReadAllText(task.Cookie));
 				Assert.False(File.Exists(task.FilePath));
+			}
+		}
+
+		// A finished download whose target file already exists asks first; No opens the save
+		// dialog, and cancelling it keeps the existing target as it was.
+		[Fact]
+		public void NoThenCancelKeepsTheExistingTarget()
+		{
+			using (Window window = new Window())
+			{
+				DownloadTask task = AddFetched(window, "http://127.0.0.1:9/kept.bin");
+				File.WriteAllText(task.Cookie, "kept");
+				window.Answer(form => PressButton(form, form.GetType().Name == "MessageBoxForm" ? "No" : "Cancel"));
+
+				window.Main.StatusBarMenuItem.PerformClick();
+
+				Assert.Equal("kept", File.ReadAllText(task.Cookie));
 			}
 		}
 

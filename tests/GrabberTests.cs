@@ -221,7 +221,8 @@ namespace Tests
 		}
 
 		// The probe asks the server for each listed link: a found one gets its size and type, one
-		// the server redirects (redirects are not followed; a status above 299) is dropped.
+		// the server redirects (redirects are not followed; a status above 299) or does not find
+		// is dropped.
 		[Fact]
 		public void ProbeTakesSizeAndTypeFromTheServerAndDropsMissingLinks()
 		{
@@ -241,6 +242,8 @@ namespace Tests
 							call.Response.ContentLength64 = 300000;
 							try { call.Response.OutputStream.Write(new byte[300000], 0, 300000); } catch(Exception) { }
 						}
+						else if(call.Request.Url.AbsolutePath == "/gone.flv")
+							call.Response.StatusCode = 404;
 						else
 							call.Response.Redirect(prefix + "clip.mp4");
 						try { call.Response.Close(); } catch(Exception) { }
@@ -255,6 +258,7 @@ namespace Tests
 				WithGrabber(form => {
 					MediaLink clip = Listed(form, prefix + "clip.mp4");
 					MediaLink moved = Listed(form, prefix + "moved.flv");
+					MediaLink gone = Listed(form, prefix + "gone.flv");
 
 					WaitFor(() => form.ItemsView.Items.Count == 1 && form.ItemsView.Items[0].SubItems[2].Text == "video/mp4");
 
@@ -262,6 +266,7 @@ namespace Tests
 					Assert.Equal("300000", clip.Details.Label);
 					Assert.StartsWith("0.29", form.ItemsView.Items[0].SubItems[1].Text);
 					Assert.Equal(-1, form.Store.IndexOf(moved));
+					Assert.Equal(-1, form.Store.IndexOf(gone));
 				});
 			}
 			finally

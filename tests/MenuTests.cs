@@ -524,13 +524,24 @@ namespace Tests
 		}
 
 		// Batch URL letter expansion: each letter of the range goes through the pattern builder
-		// (the MiscHelpers.ReplaceText proxy); a reversed range comes back in reversed order.
+		// (the MiscHelpers.ReplaceText proxy); a reversed range comes back in reversed order. In
+		// the dialog, a letter box left empty while the address or the mode changes only skips
+		// the preview, which follows again once the box holds a letter.
 		[Fact]
 		public void BatchUrlLetterExpansion()
 		{
 			string[] urls = UrlRangeForm.ExpandPattern("http://127.0.0.1/file-*.zip", '*', false, 0, 0, 0, 'c', 'a', false);
 
 			Assert.Equal(new[] { "http://127.0.0.1/file-c.zip", "http://127.0.0.1/file-b.zip", "http://127.0.0.1/file-a.zip" }, urls);
+
+			using (UrlRangeForm dialog = new UrlRangeForm(null))
+			{
+				Field<TextBox>(dialog, "fromLetterTextBox").Text = "";
+				Field<TextBox>(dialog, "urlTextBox").Text = "http://127.0.0.1/file-*.zip";
+				Field<RadioButton>(dialog, "lettersRadioButton").Checked = true;
+				Field<TextBox>(dialog, "fromLetterTextBox").Text = "b";
+				Assert.Equal("http://127.0.0.1/file-b.zip", Field<TextBox>(dialog, "firstTextBox").Text);
+			}
 		}
 
 		// Category matching by file type: the extension is taken lowercased without the query,
