@@ -26,6 +26,9 @@ namespace App
         /// <summary>
         /// Releases an icon handle made from a bitmap; call it once per handle.
         /// </summary>
+        [DllImport("Gdi32.dll", EntryPoint = "DeleteObject")]
+        private static extern bool DeleteObject(IntPtr handle);
+
         [DllImport("user32.dll", EntryPoint = "DestroyIcon", CharSet = CharSet.Auto)]
         public extern static bool DestroyIcon(IntPtr handle); 
 
@@ -39,10 +42,17 @@ namespace App
             int left = RectangleValues.Ⴈ(ref bounds, 990, 955);
             bounds = ControlBounds.ႠႣ(control, 288, 330);
             int top = RectangleValues.Ⴈ(ref bounds, 338, 308);
-            // Region.FromHrgn builds a new Region from the handle; the GDI handle itself is not
-            // deleted here.
+            // Region.FromHrgn builds a new Region from the handle; the GDI handle itself is
+            // deleted here once copied.
             IntPtr region = CreateRoundRectRgn(left, top, ControlBounds.ႠႣ(control, 447, 469).Right, control.ClientRectangle.Bottom, ellipseWidth, ellipseHeight);
-            return Region.FromHrgn(region);
+            try
+            {
+                return Region.FromHrgn(region);
+            }
+            finally
+            {
+                DeleteObject(region);
+            }
         }
 
         internal static void AddPopupHandler(ContextMenu menu, EventHandler handler, int key, int check)
