@@ -18,6 +18,9 @@ namespace App.Links
 		/// <summary>
 		/// Returns false when the icon handle cannot be destroyed.
 		/// </summary>
+		[DllImport("Gdi32.dll", EntryPoint = "DeleteObject")]
+		private static extern bool DeleteObject(IntPtr handle);
+
 		[DllImport("user32.dll", EntryPoint = "DestroyIcon", CharSet = CharSet.Auto)]
 		public static extern bool DestroyIcon(IntPtr handle);
 
@@ -35,7 +38,15 @@ namespace App.Links
 			rectangle = TrustAllCertificatePolicy.GetClientRectangle(control, 639, 625);
 			int right = rectangle.Right;
 			rectangle = control.ClientRectangle;
-			return Region.FromHrgn(CreateRoundRectRgn(left, top, right, rectangle.Bottom, widthEllipse, heightEllipse));
+			IntPtr regionHandle = CreateRoundRectRgn(left, top, right, rectangle.Bottom, widthEllipse, heightEllipse);
+			try
+			{
+				return Region.FromHrgn(regionHandle);
+			}
+			finally
+			{
+				DeleteObject(regionHandle);
+			}
 		}
 
 		internal static void CloseRegistryKey(RegistryKey key, int token1, int token2)
