@@ -17,6 +17,9 @@ namespace App
             int nWidthEllipse,
             int nHeightEllipse
         );
+        [DllImport("Gdi32.dll")]
+        private static extern bool DeleteObject(IntPtr handle);
+
         [DllImport("user32.dll", CharSet = System.Runtime.InteropServices.CharSet.Auto)]
         public static extern bool DestroyIcon(IntPtr handle);
         /// <summary>
@@ -34,7 +37,15 @@ namespace App
             // The bottom edge comes from the client rectangle, while the other three edges come
             // from the helper calls above.
             bounds = control.ClientRectangle;
-            return global::System.Drawing.Region.FromHrgn(CreateRoundRectRgn(left, top, right, bounds.Bottom, ellipseWidth, ellipseHeight));
+            IntPtr regionHandle = CreateRoundRectRgn(left, top, right, bounds.Bottom, ellipseWidth, ellipseHeight);
+            try
+            {
+                return global::System.Drawing.Region.FromHrgn(regionHandle);
+            }
+            finally
+            {
+                DeleteObject(regionHandle);
+            }
         }
         internal static void ActivateForm(System.Windows.Forms.Form form, int key1, int key2)
         {
