@@ -10,6 +10,9 @@ namespace App.FileLists
         [DllImport("Gdi32.dll", EntryPoint = "CreateRoundRectRgn")]
         public static extern IntPtr CreateRoundRectRgn(int left, int top, int right, int bottom, int widthEllipse, int heightEllipse);
 
+        [DllImport("Gdi32.dll", EntryPoint = "DeleteObject")]
+        private static extern bool DeleteObject(IntPtr handle);
+
         [DllImport("user32.dll", EntryPoint = "DestroyIcon", CharSet = CharSet.Auto)]
         public static extern bool DestroyIcon(IntPtr handle);
 
@@ -27,9 +30,17 @@ namespace App.FileLists
             bounds = ControlBounds.Ⴐ(control, 591, 586);
             int right = bounds.Right;
             bounds = control.ClientRectangle;
-            // Region.FromHrgn copies the GDI region and leaves the handle from CreateRoundRectRgn
-            // open; nothing here releases that handle.
-            return Region.FromHrgn(CreateRoundRectRgn(left, top, right, bounds.Bottom, widthEllipse, heightEllipse));
+            // Region.FromHrgn copies the GDI region, so the handle from CreateRoundRectRgn is
+            // deleted once copied.
+            IntPtr regionHandle = CreateRoundRectRgn(left, top, right, bounds.Bottom, widthEllipse, heightEllipse);
+            try
+            {
+                return Region.FromHrgn(regionHandle);
+            }
+            finally
+            {
+                DeleteObject(regionHandle);
+            }
         }
 
 
