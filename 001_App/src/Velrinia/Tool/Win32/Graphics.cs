@@ -10,6 +10,9 @@ namespace Velrinia.Tool.Win32
 		[DllImport("Gdi32.dll")] 
 		public static extern IntPtr CreateRoundRectRgn(int nLeftRect,int nTopRect,int nRightRect, int nBottomRect, int nWidthEllipse, int nHeightEllipse); 
 
+		[DllImport("Gdi32.dll")]
+		private static extern bool DeleteObject(IntPtr hObject);
+
 		[DllImport("user32.dll", CharSet=System.Runtime.InteropServices.CharSet.Auto)] 
 		public static extern bool DestroyIcon(IntPtr handle);
 		
@@ -19,15 +22,21 @@ namespace Velrinia.Tool.Win32
 		/// </summary>
 		public static System.Drawing.Region createRoundRegion(Control c, int widthEllipse, int heightEllipse)
 		{
-			return System.Drawing.Region.FromHrgn(
-				Velrinia.Tool.Win32.Graphics.CreateRoundRectRgn(c.ClientRectangle.Left, 
+			IntPtr hRgn = Velrinia.Tool.Win32.Graphics.CreateRoundRectRgn(c.ClientRectangle.Left, 
 				c.ClientRectangle.Top, 
 				c.ClientRectangle.Right, 
 				c.ClientRectangle.Bottom, 
 				widthEllipse, 
 				heightEllipse
-				)
 				);
+			try
+			{
+				return System.Drawing.Region.FromHrgn(hRgn);
+			}
+			finally
+			{
+				DeleteObject(hRgn);
+			}
 
 
 		}
