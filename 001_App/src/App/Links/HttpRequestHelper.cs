@@ -224,6 +224,9 @@ namespace App.Links
 							throw state.Error;
 					}
 				} catch (Exception ex) {
+					WebException webException = ex as WebException;
+					if (webException != null && webException.Response != null)
+						webException.Response.Close();
 					// A null request here means the timeout callback cleared it, so a timeout
 					// returns without retrying.
 					if (request == null)
@@ -266,9 +269,13 @@ namespace App.Links
 
 				// An absolute target replaces the URL, while a relative one is resolved against
 				// the directory of the current URL.
-				if (PathHelper.IsSchemeBeforeQuery(location))
+				if (PathHelper.IsSchemeBeforeQuery(location)) {
+					Uri target;
+					if (!Uri.TryCreate(location, UriKind.Absolute, out target) ||
+						(target.Scheme != Uri.UriSchemeHttp && target.Scheme != Uri.UriSchemeHttps && target.Scheme != Uri.UriSchemeFtp))
+						return response;
 					url = location;
-				else
+				} else
 					url = PathHelper.CombineUrl(PathHelper.GetDirectory(url), PathHelper.ResolveStrict(url, '/'), location);
 
 				redirectsLeft--;
