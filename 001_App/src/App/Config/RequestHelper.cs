@@ -317,6 +317,8 @@ namespace App.Config
                 }
                 catch (Exception Ex)
                 {
+                    WebException webException = Ex as WebException;
+                    if (webException != null && webException.Response != null) webException.Response.Close();
                     if (request == null) return null;
 
                     // retries counts extra attempts: with retries = 2 a request is tried three
