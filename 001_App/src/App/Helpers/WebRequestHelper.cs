@@ -219,6 +219,10 @@ namespace App.Helpers {
                     }
                 }
                 catch (Exception responseError) {
+                    WebException webException = responseError as WebException;
+                    if (webException != null && webException.Response != null) {
+                        webException.Response.Close();
+                    }
                     // A null request here leaves nothing to retry against, so the method gives up
                     // without setting the error text.
                     if (request == null) {
@@ -263,6 +267,10 @@ namespace App.Helpers {
 
                 string redirectUrl;
                 if (UrlUtilities.IsAbsoluteUri(location)) {
+                    Uri target;
+                    if (!Uri.TryCreate(location, UriKind.Absolute, out target) ||
+                        (target.Scheme != Uri.UriSchemeHttp && target.Scheme != Uri.UriSchemeHttps && target.Scheme != Uri.UriSchemeFtp))
+                        return response;
                     redirectUrl = location;
                 }
                 else {
