@@ -227,6 +227,10 @@ public class DownloadHelper
 					}
 				}
 			} catch (Exception ex) {
+				WebException webException = ex as WebException;
+				if (webException != null && webException.Response != null) {
+					webException.Response.Close();
+				}
 				if (webRequest == null) {
 					return null;
 				}
@@ -264,6 +268,10 @@ public class DownloadHelper
 				return response;
 			}
 			if (ShellUtilities.HasScheme(redirectUrl)) {
+				Uri target;
+				if (!Uri.TryCreate(redirectUrl, UriKind.Absolute, out target) ||
+					(target.Scheme != Uri.UriSchemeHttp && target.Scheme != Uri.UriSchemeHttps && target.Scheme != Uri.UriSchemeFtp))
+					return response;
 				url = redirectUrl;
 			} else {
 				// A redirect target without a scheme is resolved against the current URL.
