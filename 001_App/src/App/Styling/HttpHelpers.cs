@@ -287,6 +287,11 @@ namespace App.Styling
                 }
                 catch (Exception ex)
                 {
+                    WebException webException = ex as WebException;
+                    if (webException != null && webException.Response != null)
+                    {
+                        webException.Response.Close();
+                    }
                     if (request == null)
                     {
                         return null;
@@ -334,6 +339,10 @@ namespace App.Styling
                         {
                             if (MessageCaption.Ⴗ(location))
                             {
+                                Uri target;
+                                if (!Uri.TryCreate(location, UriKind.Absolute, out target) ||
+                                    (target.Scheme != Uri.UriSchemeHttp && target.Scheme != Uri.UriSchemeHttps && target.Scheme != Uri.UriSchemeFtp))
+                                    return response;
                                 url = location;
                             }
                             else
