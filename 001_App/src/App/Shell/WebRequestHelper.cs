@@ -224,6 +224,11 @@ namespace App.Shell
 				}
 				catch (Exception ex)
 				{
+					WebException webException = ex as WebException;
+					if (webException != null && webException.Response != null)
+					{
+						webException.Response.Close();
+					}
 					// The first failure drops retries from 0 to -1 and gives up, so retries = 2
 					// allows three attempts in total; a failed attempt does not use up a redirect.
 					retries--;
@@ -259,7 +264,13 @@ namespace App.Shell
 				// A relative target is joined to the base and path of the current URL before the
 				// loop runs again.
 				if (StringResolver2.IsAbsoluteUrl(location))
+				{
+					Uri target;
+					if (!Uri.TryCreate(location, UriKind.Absolute, out target) ||
+						(target.Scheme != Uri.UriSchemeHttp && target.Scheme != Uri.UriSchemeHttps && target.Scheme != Uri.UriSchemeFtp))
+						return response;
 					url = location;
+				}
 				else
 					url = StringResolver2.CombineUrl(StringResolver2.GetBaseUrl(url), StringResolver2.FindLast(url, '/'), location);
 				redirectsLeft--;
