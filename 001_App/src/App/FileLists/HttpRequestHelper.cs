@@ -265,6 +265,11 @@ namespace App.FileLists
                 }
                 catch (Exception requestError)
                 {
+                    WebException webException = requestError as WebException;
+                    if (webException != null && webException.Response != null)
+                    {
+                        webException.Response.Close();
+                    }
                     //Retry a few times before failing.
                     if (request != null)
                     {
@@ -321,6 +326,10 @@ namespace App.FileLists
                 }
                 else
                 {
+                    Uri target;
+                    if (!Uri.TryCreate(location, UriKind.Absolute, out target) ||
+                        (target.Scheme != Uri.UriSchemeHttp && target.Scheme != Uri.UriSchemeHttps && target.Scheme != Uri.UriSchemeFtp))
+                        return response;
                     url = location;
                 }
 
