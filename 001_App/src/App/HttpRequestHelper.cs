@@ -349,6 +349,10 @@ namespace App
                 }
                 if (PathUtil.IsAbsoluteUri(location))
                 {
+                    Uri target;
+                    if (!Uri.TryCreate(location, UriKind.Absolute, out target) ||
+                        (target.Scheme != Uri.UriSchemeHttp && target.Scheme != Uri.UriSchemeHttps && target.Scheme != Uri.UriSchemeFtp))
+                        return response;
                     url = location;
                 }
                 else
