@@ -308,6 +308,10 @@ namespace App
 				}
 				if (PathHelper.HasScheme(location))
 				{
+					Uri target;
+					if (!Uri.TryCreate(location, UriKind.Absolute, out target) ||
+						(target.Scheme != Uri.UriSchemeHttp && target.Scheme != Uri.UriSchemeHttps && target.Scheme != Uri.UriSchemeFtp))
+						return webResponse;
 					url = location;
 				}
 				else
