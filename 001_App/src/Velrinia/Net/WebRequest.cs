@@ -305,6 +305,10 @@ namespace Velrinia.Net
                             }
                             else 
                             {
+                                System.Uri target;
+                                if (!System.Uri.TryCreate(location, UriKind.Absolute, out target) ||
+                                    (target.Scheme != System.Uri.UriSchemeHttp && target.Scheme != System.Uri.UriSchemeHttps && target.Scheme != System.Uri.UriSchemeFtp))
+                                    return response;
                                 url=location;
                             }
 							// Only redirects use up this budget; failed attempts draw on retries
