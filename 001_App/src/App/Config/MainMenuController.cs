@@ -54,7 +54,7 @@ namespace App.Config
 				}
 				Window.OptionsForm.Show();
 			}
-			else
+			else if (Window.OptionsForm != null)
 			{
 				Window.OptionsForm.Hide();
 			}
