@@ -56,9 +56,9 @@ namespace App.FileLists
 				}
 				Host.xw.Show();
 			}
-			else
+			else if (Host.xw != null)
 			{
-				// Assumes the panel was shown earlier; if it was never created, xw is null here.
+				// Hiding is skipped when the panel was never created.
 				Host.xw.Hide();
 			}
 		}
