@@ -56,8 +56,8 @@ namespace App
 			}
 			if (item.Checked)
 			{
-				// The window is created lazily on first show and reused afterwards. Hiding assumes
-				// it has already been created.
+				// The window is created lazily on first show and reused afterwards. Hiding skips
+				// it when it has not been created yet.
 				if (this.owner.IconWindow == null)
 				{
 					this.owner.IconWindow = new IconForm(this.owner);
@@ -66,7 +66,10 @@ namespace App
 				this.owner.IconWindow.Show();
 				return;
 			}
-			this.owner.IconWindow.Hide();
+			if (this.owner.IconWindow != null)
+			{
+				this.owner.IconWindow.Hide();
+			}
 		}
 
 		/// <summary>
