@@ -152,7 +152,7 @@ namespace App.Ui{
                 }
                 this.mainForm.xx.Show();
             }
-            else
+            else if (this.mainForm.xx != null)
             {
                 this.mainForm.xx.Hide();
             }
