@@ -144,7 +144,7 @@ namespace App.Helpers
             // The panel window is created only on first show, and its location is set only then.
             // Later shows reuse the same window and the place it was left.
             if (NativeHelper.GetChecked(menuItem, 196, 240)) { if (owner.panelWindow == null) { owner.panelWindow = new ResourceCatalog(owner); PanelLayout.SetLocation(owner.panelWindow, owner.UseDefaultLocation() ? ControlHelper.GetDefaultLocation(owner.panelWindow) : owner.GetLayoutSettings().PanelLocation, 292, 312); } owner.panelWindow.Show(); }
-            else { owner.panelWindow.Hide(); }
+            else if (owner.panelWindow != null) { owner.panelWindow.Hide(); }
         }
         /// <summary>
         /// Unchecking every mode item must come before checking the selected one. Reversing the
