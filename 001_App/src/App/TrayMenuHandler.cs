@@ -57,9 +57,11 @@ namespace App
 				this.owner.ConditionWindow.Show();
 				return;
 			}
-			// Hiding assumes the window was created earlier; if it never was, this dereferences
-			// null.
-			this.owner.ConditionWindow.Hide();
+			// Hiding is skipped when the window was never created.
+			if (this.owner.ConditionWindow != null)
+			{
+				this.owner.ConditionWindow.Hide();
+			}
 		}
 
 		/// <summary>
