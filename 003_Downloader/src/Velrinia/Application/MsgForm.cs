@@ -249,6 +249,7 @@ namespace Velrinia.Application
 				"Don't show this message again.",
 				null, null, "Yes", "No",
 				null, new EventHandler(returnDialogResultYes), new EventHandler(returnDialogResultNo));
+			msgForm.CancelButton=msgForm.buttonRightTwo;
 			return msgForm;
 		}
 
