@@ -471,9 +471,9 @@ namespace Velrinia.Application.DownloadAcceleratorManager.View {
 		}
 
 		public string[] getUrls() {
-			// Reads the first char of both letter boxes even in number mode, so neither box may be
-			// empty here.
-			return getUrlsByPattern(this.textBoxUrl.Text, '*', this.radioButtonReplaceWithNumbers.Checked, (int)this.numericUpDownFromNumber.Value, (int)this.numericUpDownToNumber.Value, (int)this.numericUpDownWildcardSize.Value, this.textBoxFromLetter.Text[0], this.textBoxToLetter.Text[0], false);
+			// Reads the first char of both letter boxes even in number mode; an empty box counts
+			// as 'a'.
+			return getUrlsByPattern(this.textBoxUrl.Text, '*', this.radioButtonReplaceWithNumbers.Checked, (int)this.numericUpDownFromNumber.Value, (int)this.numericUpDownToNumber.Value, (int)this.numericUpDownWildcardSize.Value, this.textBoxFromLetter.Text.Length > 0 ? this.textBoxFromLetter.Text[0] : 'a', this.textBoxToLetter.Text.Length > 0 ? this.textBoxToLetter.Text[0] : 'a', false);
 		}
 
 		private void buttonOk_Click(object sender, System.EventArgs e) {
