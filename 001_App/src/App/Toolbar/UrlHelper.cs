@@ -107,16 +107,16 @@ namespace App.Toolbar
 				return StringResources.Ⴓ(1078309995, 7);
 			}
 
-			separatorIndex = url.LastIndexOf(separator);
-			dotIndex = url.LastIndexOf('.');
-
 			int queryStart = url.LastIndexOf('?');
 			if (queryStart != -1)
 			{
 				url = url.Substring(0, queryStart);
 			}
 
-			// Both indexes come from the full address. A dot counts only if it lies after the last
+			separatorIndex = url.LastIndexOf(separator);
+			dotIndex = url.LastIndexOf('.');
+
+			// Both indexes come from the address without its query. A dot counts only if it lies after the last
 			// separator and is not the final character, so "a/b.TXT" gives "txt".
 			if (separatorIndex < dotIndex && url.Length > dotIndex + 1)
 			{
