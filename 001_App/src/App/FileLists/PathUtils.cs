@@ -90,13 +90,13 @@ namespace App.FileLists
 			{
 				return MainWindow.LookupString(1983017887, 8);
 			}
-			int num = IconHelper.LastIndexOfChar(url, separator, 520, 521);
-			int num2 = IconHelper.LastIndexOfChar(url, '.', 510, 511);
 			int num3 = IconHelper.LastIndexOfChar(url, '?', 63, 62);
 			if (num3 != -1)
 			{
 				url = SettingsStore.Entry.Slice(url, 0, num3, 132, 201);
 			}
+			int num = IconHelper.LastIndexOfChar(url, separator, 520, 521);
+			int num2 = IconHelper.LastIndexOfChar(url, '.', 510, 511);
 			// If the separator comes at or after the last dot, that dot belongs to an earlier
 			// segment, not to the file name; this also covers neither being found (-1 >= -1).
 			if (num >= num2)
