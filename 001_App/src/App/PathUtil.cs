@@ -82,11 +82,11 @@ namespace App
     {
       if (url == null)
         return StringTable.Ⴄ(537784236, 1);
-      int separatorIndex = ႭႷ.Ⴅ(url, separator, 908, 996);
-      int dotIndex = ႭႷ.Ⴅ(url, '.', 474, 434);
       int queryIndex = ႭႷ.Ⴅ(url, '?', 886, 798);
       if (queryIndex != -1)
         url = SettingsStore.SubstringOf(url, 0, queryIndex, 36, 20);
+      int separatorIndex = ႭႷ.Ⴅ(url, separator, 908, 996);
+      int dotIndex = ႭႷ.Ⴅ(url, '.', 474, 434);
       if (separatorIndex >= dotIndex || IconUtilities.GetTextLength(url, 1001, 1020) <= dotIndex + 1)
         return StringTable.Ⴄ(537784236, 1);
       else
