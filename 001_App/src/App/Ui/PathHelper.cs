@@ -100,13 +100,13 @@ namespace App.Ui
 			{
 				return Layout.Ⴜ(1171164845, 4);
 			}
-			int num = url.LastIndexOf(separator);
-			int num2 = url.LastIndexOf('.');
 			int num3 = url.LastIndexOf('?');
 			if (num3 != -1)
 			{
 				url = url.Substring(0, num3);
 			}
+			int num = url.LastIndexOf(separator);
+			int num2 = url.LastIndexOf('.');
 			// No extension when the last dot falls before the last separator, as in "a.b/c", or
 			// ends the address, as in "c.".
 			if (num >= num2 || url.Length <= num2 + 1)
