@@ -92,13 +92,12 @@ namespace App.Helpers
 				{
 					if(url == null)
 						return ControlLayout.ႤႨ(908630374, 4);
-					int separatorIndex = CharSearch.Ⴜ(url, separator, 58, 17);
-					int dot = url.LastIndexOf('.');
 					int question = CharSearch.Ⴜ(url, '?', 554, 513);
-					// The dot index was taken before the query was cut, so a dot inside the query
-					// can point past the cut string.
+					// The query is cut before the indexes are taken, so a dot inside it is not used.
 					if(question != -1)
 						url = url.Substring(0, question);
+					int separatorIndex = CharSearch.Ⴜ(url, separator, 58, 17);
+					int dot = url.LastIndexOf('.');
 					if(separatorIndex >= dot)
 						return ControlLayout.ႤႨ(908630374, 4);
 					if(url.Length <= dot + 1)
