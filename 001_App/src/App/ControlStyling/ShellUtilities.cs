@@ -102,13 +102,12 @@ namespace App.ControlStyling
         {
             if (url == null)
                 return ResourceStrings.Caption(1229392319, 1);
-            int separatorIndex = CharIndexer.Find(url, separator, 216, 171);
-            int dotIndex = CharIndexer.Find(url, '.', 589, 574);
             int queryIndex = CharIndexer.Find(url, '?', 353, 274);
             if (queryIndex != -1)
                 url = StringCutter.Cut(url, 0, queryIndex, 987, 945);
-            // The indexes are taken before the query is cut, but the length check uses the
-            // shortened url. When neither the separator nor the dot is found, -1 >= -1 gives the
+            int separatorIndex = CharIndexer.Find(url, separator, 216, 171);
+            int dotIndex = CharIndexer.Find(url, '.', 589, 574);
+            // The indexes are taken after the query is cut. When neither the separator nor the dot is found, -1 >= -1 gives the
             // fallback.
             if (separatorIndex >= dotIndex || StringJoiner.LengthOf(url, 747, 715) <= dotIndex + 1)
                 return ResourceStrings.Caption(1229392319, 1);
