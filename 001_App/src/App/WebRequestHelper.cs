@@ -257,6 +257,11 @@ namespace App
 				}
 				catch (Exception ex2)
 				{
+					WebException webException = ex2 as WebException;
+					if (webException != null && webException.Response != null)
+					{
+						webException.Response.Close();
+					}
 					if (request == null)
 					{
 						return null;
@@ -303,6 +308,10 @@ namespace App
 				}
 				if (PathHelper.HasScheme(location))
 				{
+					Uri target;
+					if (!Uri.TryCreate(location, UriKind.Absolute, out target) ||
+						(target.Scheme != Uri.UriSchemeHttp && target.Scheme != Uri.UriSchemeHttps && target.Scheme != Uri.UriSchemeFtp))
+						return webResponse;
 					url = location;
 				}
 				else

@@ -317,6 +317,8 @@ namespace App.Config
                 }
                 catch (Exception Ex)
                 {
+                    WebException webException = Ex as WebException;
+                    if (webException != null && webException.Response != null) webException.Response.Close();
                     if (request == null) return null;
 
                     // retries counts extra attempts: with retries = 2 a request is tried three
@@ -357,7 +359,13 @@ namespace App.Config
 
                 // A relative Location is resolved against the current url before the next pass.
                 if (PathTools.HasScheme(URL))
+                {
+                    Uri target;
+                    if (!Uri.TryCreate(URL, UriKind.Absolute, out target) ||
+                        (target.Scheme != Uri.UriSchemeHttp && target.Scheme != Uri.UriSchemeHttps && target.Scheme != Uri.UriSchemeFtp))
+                        return Result;
                     url = URL;
+                }
                 else
                     url = PathTools.CombinePaths(PathTools.GetParentPath(url), PathTools.ToSafeFileNameRaw(url, '/'), URL);
 

@@ -155,7 +155,7 @@ namespace Velrinia.Net
 					}
 					if (isHttpWebRequest)
 					{
-						((HttpWebRequest)webRequest).AddRange((int)fromByte);
+						((HttpWebRequest)webRequest).AddRange(fromByte);
 					}
 					else
 					{
@@ -240,6 +240,10 @@ namespace Velrinia.Net
 				}
 				catch(Exception exc)
 				{
+					if (exc is WebException && ((WebException)exc).Response != null)
+					{
+						((WebException)exc).Response.Close();
+					}
 					if (webRequest == null)
 					{
 						//aborted by user?
@@ -301,6 +305,10 @@ namespace Velrinia.Net
                             }
                             else 
                             {
+                                System.Uri target;
+                                if (!System.Uri.TryCreate(location, UriKind.Absolute, out target) ||
+                                    (target.Scheme != System.Uri.UriSchemeHttp && target.Scheme != System.Uri.UriSchemeHttps && target.Scheme != System.Uri.UriSchemeFtp))
+                                    return response;
                                 url=location;
                             }
 							// Only redirects use up this budget; failed attempts draw on retries
