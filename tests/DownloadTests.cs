@@ -210,7 +210,7 @@ namespace Tests
 			List<DownloadTask> tasks = new List<DownloadTask>();
 			foreach (DownloadTask task in main.GetCatalog().Items)
 				tasks.Add(task);
-			foreach (DownloadTask task in main.GetCatalog().GetByState(DownloadTask.TaskState.Cancelled))
+			foreach (DownloadTask task in main.GetCatalog().GetByState(DownloadTask.TaskState.Completed))
 				tasks.Add(task);
 			return tasks;
 		}
@@ -250,7 +250,7 @@ namespace Tests
 			task.Url = url;
 			task.Referrer = url.Substring(url.LastIndexOf('/') + 1);
 			task.Cookie = Path.Combine(Path.GetTempPath(), "downloads-" + Guid.NewGuid().ToString("N") + ".bin");
-			window.Main.GetCatalog().MoveToState(DownloadTask.TaskState.Completed, task);
+			window.Main.GetCatalog().MoveToState(DownloadTask.TaskState.Paused, task);
 			window.Main.GetNavigator().AddTask(task);
 			task.Save();
 			return task;
@@ -289,14 +289,14 @@ namespace Tests
 				window.Until(() => task.DownloadedBytes > 1500000, 60, "a third of the file");
 				window.Select(task);
 				window.Click(window.Main.ToolbarMenuItem);
-				window.Until(() => task.State == DownloadTask.TaskState.Completed, 30, "the stop");
+				window.Until(() => task.State == DownloadTask.TaskState.Paused, 30, "the stop");
 				long kept = task.DownloadedBytes;
 				Assert.True(task.Segments.Count >= 2);
 				window.Close();
 
 				window.Open();
 				DownloadTask loaded = Find(window.Main, server.Url);
-				Assert.Equal(DownloadTask.TaskState.Completed, loaded.State);
+				Assert.Equal(DownloadTask.TaskState.Paused, loaded.State);
 				Assert.Equal(kept, loaded.DownloadedBytes);
 				window.Select(loaded);
 				ListView list = Field<ListView>(window.Main.GetNavigator(), "listView");
@@ -305,7 +305,7 @@ namespace Tests
 				Assert.NotNull(progress);
 				long sentBefore = server.Sent;
 				progress.StopButton.PerformClick();
-				window.Until(() => loaded.State == DownloadTask.TaskState.Cancelled, 60, "the resumed download to finish");
+				window.Until(() => loaded.State == DownloadTask.TaskState.Completed, 60, "the resumed download to finish");
 
 				Assert.Equal(server.Data, File.ReadAllBytes(loaded.Cookie));
 				Assert.InRange(server.Sent - sentBefore, server.Data.Length - kept, server.Data.Length - kept + 400000);
@@ -326,7 +326,7 @@ namespace Tests
 				DownloadTask done = AddPaused(window, "http://127.0.0.1:9/done.bin");
 				File.WriteAllText(done.Cookie, "done");
 				window.Keep(done);
-				main.GetCatalog().Transition(done, DownloadTask.TaskState.Cancelled);
+				main.GetCatalog().Transition(done, DownloadTask.TaskState.Completed);
 				main.GetNavigator().RefreshTask(done);
 
 				window.Select(paused);
@@ -383,7 +383,7 @@ namespace Tests
 
 				window.Main.StatusBarMenuItem.PerformClick();
 
-				Assert.Equal(DownloadTask.TaskState.Cancelled, task.State);
+				Assert.Equal(DownloadTask.TaskState.Completed, task.State);
 				Assert.Equal("0123456789", File.ReadAllText(task.Cookie));
 				Assert.False(File.Exists(task.FilePath));
 			}
@@ -435,7 +435,7 @@ namespace Tests
 
 					window.Main.StatusBarMenuItem.PerformClick();
 
-					window.Until(() => task.State == DownloadTask.TaskState.Cancelled, 60, "the FTP download to finish");
+					window.Until(() => task.State == DownloadTask.TaskState.Completed, 60, "the FTP download to finish");
 					Assert.Equal(data, File.ReadAllBytes(task.Cookie));
 					Assert.Equal(data.Length, task.TotalBytes);
 				}
@@ -455,12 +455,12 @@ namespace Tests
 			using (Window window = new Window())
 			{
 				string[] names = { "failed", "done", "scheduled", "paused", "queued", "running", "moving" };
-				DownloadTask.TaskState[] states = { DownloadTask.TaskState.Failed, DownloadTask.TaskState.Cancelled, DownloadTask.TaskState.Completed,
-					DownloadTask.TaskState.Completed, DownloadTask.TaskState.Starting, DownloadTask.TaskState.Downloading, DownloadTask.TaskState.Paused };
+				DownloadTask.TaskState[] states = { DownloadTask.TaskState.Failed, DownloadTask.TaskState.Completed, DownloadTask.TaskState.Paused,
+					DownloadTask.TaskState.Paused, DownloadTask.TaskState.Queued, DownloadTask.TaskState.Downloading, DownloadTask.TaskState.Assembling };
 				for (int i = 0; i < names.Length; i++)
 				{
 					DownloadTask task = AddPaused(window, "http://127.0.0.1:9/" + names[i]);
-					task.IsPaused = names[i] == "scheduled";
+					task.IsScheduled = names[i] == "scheduled";
 					task.State = states[i];
 				}
 
@@ -492,8 +492,8 @@ namespace Tests
 
 				window.Main.ToolsRootMenuItem.PerformClick();
 
-				window.Until(() => scheduled.State == DownloadTask.TaskState.Cancelled, 30, "the scheduled download to finish");
-				Assert.Equal(DownloadTask.TaskState.Completed, other.State);
+				window.Until(() => scheduled.State == DownloadTask.TaskState.Completed, 30, "the scheduled download to finish");
+				Assert.Equal(DownloadTask.TaskState.Paused, other.State);
 			}
 		}
 	}

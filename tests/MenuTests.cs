@@ -120,7 +120,7 @@ namespace Tests
 			task.Referrer = name;
 			task.Cookie = Path.GetTempPath() + "menus\\" + name;
 			task.TotalBytes = size;
-			main.GetCatalog().MoveToState(DownloadTask.TaskState.Completed, task);
+			main.GetCatalog().MoveToState(DownloadTask.TaskState.Paused, task);
 			main.GetNavigator().AddTask(task);
 			return task;
 		}

@@ -154,7 +154,7 @@ namespace Tests
 				main.GetCatalog().MoveToState(DownloadTask.TaskState.Downloading, new DownloadTask());
 				DownloadTask task = new DownloadTask();
 				task.Url = "http://127.0.0.1:9/night.bin";
-				main.GetCatalog().MoveToState(DownloadTask.TaskState.Completed, task);
+				main.GetCatalog().MoveToState(DownloadTask.TaskState.Paused, task);
 				DateTime now = DateTime.Now;
 				string[] days = { "sundayCheckBox", "mondayCheckBox", "tuesdayCheckBox", "wednesdayCheckBox", "thursdayCheckBox", "fridayCheckBox", "saturdayCheckBox" };
 				Control page = null;
@@ -173,9 +173,9 @@ namespace Tests
 				main.ToolsFiveMenuItem.PerformClick();
 
 				Assert.IsType<SettingsPanel>(page);
-				Assert.True(Pump(() => task.State == DownloadTask.TaskState.Starting, 8000));
+				Assert.True(Pump(() => task.State == DownloadTask.TaskState.Queued, 8000));
 				// Stopping takes it out of the queue.
-				Assert.True(Pump(() => task.State != DownloadTask.TaskState.Starting, 9000));
+				Assert.True(Pump(() => task.State != DownloadTask.TaskState.Queued, 9000));
 				Assert.NotEqual(DownloadTask.TaskState.Downloading, task.State);
 			}
 			finally

@@ -201,9 +201,8 @@ namespace App.Settings
 				((Control)control).Enabled = enabled;
 			else if (control is MenuItem)
 				((MenuItem)control).Enabled = enabled;
-			// Cancelled is this version's finished state.
 			if (checkBox != null)
-				checkBox.Enabled = enabled || task.State != DownloadTask.TaskState.Cancelled;
+				checkBox.Enabled = enabled || task.State != DownloadTask.TaskState.Completed;
 		}
 
 		public static void Ⴃ(object control, CheckBox checkBox, DownloadTask task)

@@ -61,14 +61,14 @@ namespace App.Settings
 				return;
 			}
 
-			if (task.State == DownloadTask.TaskState.Paused)
+			if (task.State == DownloadTask.TaskState.Assembling)
 			{
 				layout.statusLabel.Text = IconHelper.DecodeStringB(604084699, 7);
 				layout.stopButton.Enabled = false;
 				return;
 			}
 
-			if (task.State == DownloadTask.TaskState.Cancelled)
+			if (task.State == DownloadTask.TaskState.Completed)
 			{
 				layout.statusLabel.Text = IconHelper.DecodeStringA(523398824, 0);
 				layout.stopButton.Enabled = false;
@@ -210,7 +210,7 @@ namespace App.Settings
 
             // Applied after the percentage so a cancelled task always shows a full bar, whatever
             // the byte counts gave.
-            if(task.State == DownloadTask.TaskState.Cancelled)
+            if(task.State == DownloadTask.TaskState.Completed)
                 layout.progressBar.Value = layout.progressBar.Maximum;
 			
 			if(task.Queue != null && task.Queue.HasChanges())

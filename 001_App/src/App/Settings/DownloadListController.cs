@@ -77,7 +77,7 @@ namespace App.Settings
 
 		public bool FilterFinished()
 		{
-			ArrayList tasks = mainForm.GetCatalog().GetByState(DownloadTask.TaskState.Starting);
+			ArrayList tasks = mainForm.GetCatalog().GetByState(DownloadTask.TaskState.Queued);
 			bool result = FilterItems(tasks);
 			tasks = mainForm.GetCatalog().GetByState(DownloadTask.TaskState.Downloading);
 			result = FilterItems(tasks);
@@ -91,7 +91,7 @@ namespace App.Settings
 
 		/// <summary>
 		/// With startAll false, only as many tasks start as there are free parallel slots. The rest
-		/// are moved to the Starting state, in reverse order.
+		/// are moved to the Queued state, in reverse order.
 		/// </summary>
 		internal static void RemoveItems(IList tasks, MainForm2 form, bool startAll)
 		{
@@ -115,7 +115,7 @@ namespace App.Settings
 				// -1 bound then ends the loop at the first item.
 				for (int index = tasks.Count - 1; index > -1 && index >= count; index--)
 				{
-					form.GetCatalog().Transition(tasks[index] as DownloadTask, DownloadTask.TaskState.Starting);
+					form.GetCatalog().Transition(tasks[index] as DownloadTask, DownloadTask.TaskState.Queued);
 				}
 			}
 			// Tasks are started in list order, so the earliest entries get the free slots.
@@ -128,7 +128,7 @@ namespace App.Settings
 
 		public void RemoveCompleted()
 		{
-			ArrayList stopped = mainForm.GetCatalog().GetByState(DownloadTask.TaskState.Completed);
+			ArrayList stopped = mainForm.GetCatalog().GetByState(DownloadTask.TaskState.Paused);
 			ArrayList arrayList = new ArrayList();
 			IEnumerator enumerator = MenuCommandHandler.GetItemEnumerator(stopped, 372, 282);
 			try
@@ -136,9 +136,9 @@ namespace App.Settings
 				while (enumerator.MoveNext())
 				{
 					DownloadTask task = (DownloadTask)enumerator.Current;
-					// Paused tasks stay stopped. Only stopped tasks that are not paused are
+					// Scheduled tasks stay stopped. Only stopped tasks that are not scheduled are
 					// resumed.
-					if (!task.IsPaused)
+					if (!task.IsScheduled)
 					{
 						ListHelper.AddItem(arrayList, task, 89, 82);
 					}
@@ -166,7 +166,7 @@ namespace App.Settings
 					return;
 				}
 			}
-			ArrayList finished = mainForm.GetCatalog().GetByState(DownloadTask.TaskState.Cancelled);
+			ArrayList finished = mainForm.GetCatalog().GetByState(DownloadTask.TaskState.Completed);
 			IEnumerator enumerator = MenuCommandHandler.GetItemEnumerator(finished, 93, 51);
 			try
 			{
@@ -186,7 +186,7 @@ namespace App.Settings
 					disposable.Dispose();
 				}
 			}
-			mainForm.GetCatalog().RemoveByState(DownloadTask.TaskState.Cancelled);
+			mainForm.GetCatalog().RemoveByState(DownloadTask.TaskState.Completed);
 			// The visible list is rebuilt with the current filter and sort column, so removed rows
 			// disappear.
 			mainForm.GetNavigator().ShowItems(mainForm.GetCatalog().Query(mainForm.GetDownloadList().GetSelectedKind(), mainForm.GetDownloadList().GetSelectedItem()));

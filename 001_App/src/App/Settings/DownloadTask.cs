@@ -25,7 +25,7 @@ namespace App.Settings {
         public long DownloadedBytes = 0L;
         public bool IsResumable;
         public bool IsVerified;
-        public bool IsPaused = false;
+        public bool IsScheduled = false;
         public DateTime CreatedAt;
         public DateTime ModifiedAt;
         public string Comment;
@@ -135,7 +135,7 @@ namespace App.Settings {
 
         /// <summary>
         /// This returns null when the key is missing or any value fails to read or convert. A
-        /// missing state value defaults to 5 (Completed), and a missing resumable flag defaults to
+        /// missing state value defaults to 5 (Paused), and a missing resumable flag defaults to
         /// true.
         /// </summary>
         public static DownloadTask Load(string key) {
@@ -429,9 +429,9 @@ namespace App.Settings {
         }
 
         /// <summary>
-        /// The order of checks matters. IsPaused is consulted only after Downloading, Paused,
-        /// Cancelled, Starting and Failed, so it changes the text only for Stopped, Connecting and
-        /// Completed.
+        /// The order of checks matters. IsScheduled is consulted only after Downloading, Assembling,
+        /// Completed, Queued and Failed, so it changes the text only for Stopped, Connecting and
+        /// Paused.
         /// </summary>
         public string GetStatusText() {
             if (State == DownloadTask.TaskState.Downloading) {
@@ -444,22 +444,22 @@ namespace App.Settings {
                 }
                 return FlatStyler.DecodeString(1343915277, 6);
             }
-            if (State == DownloadTask.TaskState.Paused) {
+            if (State == DownloadTask.TaskState.Assembling) {
                 return FontHelper.ColumnWidthSetter.DecodeString(703787094, 2);
             }
-            if (State == DownloadTask.TaskState.Cancelled) {
+            if (State == DownloadTask.TaskState.Completed) {
                 return MenuController.GetPooledString(1057610144, 7);
             }
-            if (State == DownloadTask.TaskState.Starting) {
+            if (State == DownloadTask.TaskState.Queued) {
                 return FontHelper.ColumnWidthSetter.DecodeString(703787044, 4);
             }
             if (State == DownloadTask.TaskState.Failed) {
                 return MenuController.GetPooledString(1057610157, 6);
             }
-            if (IsPaused) {
+            if (IsScheduled) {
                 return FlatStyler.DecodeString(1343915278, 8);
             }
-            if (State == DownloadTask.TaskState.Completed) {
+            if (State == DownloadTask.TaskState.Paused) {
                 return IconHelper.DecodeStringA(523398651, 5);
             }
             return MenuController.GetPooledString(1057608394, 3);
@@ -576,13 +576,13 @@ namespace App.Settings {
 
         public enum TaskState : byte {
             Stopped,
-            Starting,
+            Queued,
             Connecting,
             Downloading,
+            Assembling,
             Paused,
-            Completed,
             Failed,
-            Cancelled,
+            Completed,
         }
     }
 }

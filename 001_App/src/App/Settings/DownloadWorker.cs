@@ -371,17 +371,17 @@ namespace App.Settings
 		public static Boolean CanStartJob(DownloadTask task, MainForm2 form){
 
 			// This returns false while the number of active downloads is below the limit, meaning
-			// the job may start now. Otherwise the task is marked Starting and waits.
+			// the job may start now. Otherwise the task is marked Queued and waits.
 			if(form.GetCatalog().CountByState(DownloadTask.TaskState.Downloading) < form.GetAppModel().StatusBar.Version)
 				return false;
 
-			if(task.State != DownloadTask.TaskState.Starting){
-				form.GetCatalog().Transition(task, DownloadTask.TaskState.Starting);
+			if(task.State != DownloadTask.TaskState.Queued){
+				form.GetCatalog().Transition(task, DownloadTask.TaskState.Queued);
 			}
             return true;
 		}
 		protected static void InitializeWorker(MainForm2 form){
-			DownloadTask f = form.GetCatalog().FindFirstWithState(DownloadTask.TaskState.Starting);
+			DownloadTask f = form.GetCatalog().FindFirstWithState(DownloadTask.TaskState.Queued);
 			if(f == null)
 				return;
 			if(f.Checkpoint == null)
@@ -436,10 +436,10 @@ namespace App.Settings
 				if(!force && CanStartJob(task, form))
 					return;
 
-				if(task.State != DownloadTask.TaskState.Paused && form.GetAppModel().ListPanel.ToolbarVisible)
+				if(task.State != DownloadTask.TaskState.Assembling && form.GetAppModel().ListPanel.ToolbarVisible)
 					ControlLayout.ShowWindow(task, form);
 				ProgressBar2.UpdateSegments(task);
-				if(task.State != DownloadTask.TaskState.Paused)
+				if(task.State != DownloadTask.TaskState.Assembling)
 					form.GetCatalog().Transition(task, DownloadTask.TaskState.Downloading);
 
 				task.Worker = new Thread(new ThreadStart(ThreadMain));
@@ -481,7 +481,7 @@ namespace App.Settings
 			Cancel();
 
 			// Stopping waits while the task is paused, checking every 1.5 seconds.
-			while(task.State == DownloadTask.TaskState.Paused)
+			while(task.State == DownloadTask.TaskState.Assembling)
 				Thread.Sleep(1500);
 
 			Boolean result = true;
@@ -491,8 +491,8 @@ namespace App.Settings
 			}
 
 			if(result){
-				if(task.State != DownloadTask.TaskState.Paused)
-					form.GetCatalog().Transition(task, DownloadTask.TaskState.Completed);
+				if(task.State != DownloadTask.TaskState.Assembling)
+					form.GetCatalog().Transition(task, DownloadTask.TaskState.Paused);
 				if(task.Queue != null)
 					task.Queue.ProgressView.Run();
 			}
@@ -580,7 +580,7 @@ namespace App.Settings
 		public void HandleState(FileDownloader downloader, ref Boolean restarted) {
 			restarted = false;
 			if (downloader != null) {
-				if (stopRequested || task.State == DownloadTask.TaskState.Cancelled)
+				if (stopRequested || task.State == DownloadTask.TaskState.Completed)
 					return;
 
 				if (task.TotalBytes != -1) {
@@ -608,7 +608,7 @@ namespace App.Settings
 
 				if (!stopRequested)
 					Cancel();
-				if (task.State == DownloadTask.TaskState.Paused)
+				if (task.State == DownloadTask.TaskState.Assembling)
 					return;
 			}
 
@@ -616,7 +616,7 @@ namespace App.Settings
 			// Both the downloaded data and the target file exist, so the user chooses to
 			// overwrite, rename or discard.
 			if (File.Exists(task.FilePath) && File.Exists(task.Cookie)) {
-				form.GetCatalog().Transition(task, DownloadTask.TaskState.Paused);
+				form.GetCatalog().Transition(task, DownloadTask.TaskState.Assembling);
 				InvokeOnForm(form);
 
 				ControlLayout owner = null;
@@ -651,7 +651,7 @@ namespace App.Settings
 			task.Segments.Clear();
 			task.DeleteRegistryKey();
 			task.Checkpoint.Items.Clear();
-			form.GetCatalog().Transition(task, DownloadTask.TaskState.Cancelled);
+			form.GetCatalog().Transition(task, DownloadTask.TaskState.Completed);
 			// An unknown size takes the byte count, and a known size forces the counter to the
 			// full size.
 			if (task.TotalBytes == -1)

@@ -160,7 +160,7 @@ namespace App.Settings {
 
         private bool isDownloadRunning(){
             if ((download.State == DownloadTask.TaskState.Downloading) ||
-               (download.State == DownloadTask.TaskState.Starting)){
+               (download.State == DownloadTask.TaskState.Queued)){
                 return true;
             } else{
                 return false;
@@ -760,8 +760,7 @@ namespace App.Settings {
             this.cleanupInitialization();
 
             formToModel();
-            // Completed is this version's paused state.
-            modelToApp(DownloadTask.TaskState.Completed);
+            modelToApp(DownloadTask.TaskState.Paused);
             download.Save();
 
             // A download that finished during initialization is still passed to completion
@@ -776,7 +775,7 @@ namespace App.Settings {
         }
 
         private void buttonStartDownload_Click(object sender, System.EventArgs e){
-            // Read before modelToApp changes the status to Starting, which would make this test
+            // Read before modelToApp changes the status to Queued, which would make this test
             // always true.
             bool wasDownloading = this.isDownloadRunning();
             formToModel();
@@ -788,7 +787,7 @@ namespace App.Settings {
                 mainApp.GetAppModel().StatusBar.Version);
 
             modelToApp((download.State == DownloadTask.TaskState.Failed) ?
-                DownloadTask.TaskState.Failed : DownloadTask.TaskState.Starting);
+                DownloadTask.TaskState.Failed : DownloadTask.TaskState.Queued);
 
             download.Save();
 
@@ -799,9 +798,9 @@ namespace App.Settings {
                 return;
             }
 
-            // A download that is already complete (Cancelled in this version) skips the transfer
+            // A download that is already complete skips the transfer
             // and goes straight to the completion handling.
-            if ((download.State == DownloadTask.TaskState.Cancelled) ||
+            if ((download.State == DownloadTask.TaskState.Completed) ||
                 ((download.Checkpoint != null) && (download.Checkpoint.HasPendingSegments()))){
                 bool hasSizeChanged = false;
                 download.Checkpoint.HandleState(null, ref hasSizeChanged);
@@ -866,7 +865,7 @@ namespace App.Settings {
         /// Sets the flag and then goes through the same pause-and-save path as "Download later".
         /// </summary>
         private void buttonScheduleDownload_Click(object sender, System.EventArgs e){
-            download.IsPaused = true;
+            download.IsScheduled = true;
             this.buttonDownloadLater_Click(null, null);
         }
 

@@ -131,7 +131,7 @@ public class EntryDialog : System.Windows.Forms.Form
 		// checkbox. The handler does not read its arguments.
 		OnLoginCheckedChanged(null, null);
 		// Resume is only offered for cancelled downloads.
-		startButton.Enabled = task.State == DownloadTask.TaskState.Cancelled;
+		startButton.Enabled = task.State == DownloadTask.TaskState.Completed;
 		titleTextBox.Hide();
 		// With no title, or a title equal to this string, the title box stays hidden and no layout
 		// changes.

@@ -74,7 +74,7 @@ namespace App.Settings
             }
             else
             {
-                if (this.task.State == DownloadTask.TaskState.Cancelled)
+                if (this.task.State == DownloadTask.TaskState.Completed)
                 {
                     this.Close();
                 }

@@ -268,7 +268,7 @@ namespace App.Settings
                     updateListViewItem(item, d);
                 }
                 if (d.State == DownloadTask.TaskState.Downloading ||
-                    d.State == DownloadTask.TaskState.Paused)
+                    d.State == DownloadTask.TaskState.Assembling)
                 {
                     runningDownloadListViewItems.Add(item);
                 }
@@ -319,7 +319,7 @@ namespace App.Settings
                 return;
             }
             refreshRunningDownloadListViewItem(lvi);
-            if (d.State == DownloadTask.TaskState.Cancelled)
+            if (d.State == DownloadTask.TaskState.Completed)
             {
                 // Once the download is complete, the size column shows the bytes actually
                 // received.
@@ -703,7 +703,7 @@ namespace App.Settings
             {
                 switch (d.State)
                 {
-                    case DownloadTask.TaskState.Paused:
+                    case DownloadTask.TaskState.Assembling:
                         {
                             return StatusOrder.Assembling;
                         }
@@ -711,21 +711,21 @@ namespace App.Settings
                         {
                             return StatusOrder.Downloading;
                         }
-                    case DownloadTask.TaskState.Starting:
+                    case DownloadTask.TaskState.Queued:
                         {
                             return StatusOrder.Queued;
                         }
-                    case DownloadTask.TaskState.Completed:
+                    case DownloadTask.TaskState.Paused:
                         {
                             // A paused download that is scheduled ranks as Scheduled, just after
                             // plain Paused, instead of sharing its place.
-                            return d.IsPaused ? StatusOrder.Scheduled : StatusOrder.Paused;
+                            return d.IsScheduled ? StatusOrder.Scheduled : StatusOrder.Paused;
                         }
                     case DownloadTask.TaskState.Failed:
                         {
                             return StatusOrder.Failed;
                         }
-                    case DownloadTask.TaskState.Cancelled:
+                    case DownloadTask.TaskState.Completed:
                         {
                             return StatusOrder.Completed;
                         }

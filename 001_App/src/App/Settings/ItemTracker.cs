@@ -26,7 +26,7 @@ namespace App.Settings
 			}
 			foreach (DownloadTask item in source)
 			{
-				if (!item.IsPaused)
+				if (!item.IsScheduled)
 				{
 					continue;
 				}
@@ -35,7 +35,7 @@ namespace App.Settings
 		}
 
 		/// <summary>
-		/// Returns the tasks marked scheduled (IsPaused); when none is marked or Items is empty, all
+		/// Returns the tasks marked scheduled (IsScheduled); when none is marked or Items is empty, all
 		/// of Items is returned instead.
 		/// </summary>
 		public ArrayList GetItems()
@@ -150,13 +150,13 @@ namespace App.Settings
 		}
 
 		/// <summary>
-		/// For Cancelled this hands back the live Removed list itself, so changes made to it by the
+		/// For Completed this hands back the live Removed list itself, so changes made to it by the
 		/// caller reach the tracker; every other state gets a new list.
 		/// </summary>
 		public ArrayList GetByState(DownloadTask.TaskState state)
 		{
 			ArrayList arrayList = null;
-			if (state == DownloadTask.TaskState.Cancelled)
+			if (state == DownloadTask.TaskState.Completed)
 			{
 				return Removed;
 			}
@@ -197,7 +197,7 @@ namespace App.Settings
 
 		/// <summary>
 		/// The task is only added to a list here; the caller must already have taken it out of the
-		/// other one. Cancelled tasks go to Removed, all others to Items.
+		/// other one. Completed tasks go to Removed, all others to Items.
 		/// </summary>
 		public void MoveToState(DownloadTask.TaskState state, DownloadTask task)
 		{
@@ -207,7 +207,7 @@ namespace App.Settings
 				Pending.Add(task);
 			}
 			task.State = state;
-			if (state == DownloadTask.TaskState.Cancelled)
+			if (state == DownloadTask.TaskState.Completed)
 			{
 				Removed.Add(task);
 				return;
@@ -216,7 +216,7 @@ namespace App.Settings
 		}
 
 		/// <summary>
-		/// For Cancelled the head of Removed is taken; for any other state, the first matching task
+		/// For Completed the head of Removed is taken; for any other state, the first matching task
 		/// in Items. The task is returned as Stopped and is no longer in either list; null when
 		/// nothing matches.
 		/// </summary>
@@ -224,7 +224,7 @@ namespace App.Settings
 		{
 			ArrayList arrayList = Items;
 			int num = -1;
-			if (state == DownloadTask.TaskState.Cancelled)
+			if (state == DownloadTask.TaskState.Completed)
 			{
 				arrayList = Removed;
 				if (ControlUtilities.GetListCount(arrayList, 910, 922) <= 0)
@@ -263,7 +263,7 @@ namespace App.Settings
 			try
 			{
 				ArrayList arrayList2;
-				if (task.State != DownloadTask.TaskState.Cancelled)
+				if (task.State != DownloadTask.TaskState.Completed)
 				{
 					ArrayList arrayList = Items;
 					arrayList2 = arrayList;
@@ -304,15 +304,15 @@ namespace App.Settings
 			{
 				Pending.Remove(task);
 			}
-			if (state == DownloadTask.TaskState.Cancelled)
+			if (state == DownloadTask.TaskState.Completed)
 			{
 				Items.Remove(task);
-				task.State = DownloadTask.TaskState.Cancelled;
+				task.State = DownloadTask.TaskState.Completed;
 				MoveToState(state, task);
 			}
-			// This check reads the state as it stands after the Cancelled branch above may have
+			// This check reads the state as it stands after the Completed branch above may have
 			// set it, so the order of these two blocks matters.
-			if (task.State == DownloadTask.TaskState.Cancelled)
+			if (task.State == DownloadTask.TaskState.Completed)
 			{
 				Removed.Remove(task);
 				task.State = state;
@@ -323,7 +323,7 @@ namespace App.Settings
 
 		public DownloadTask FindFirstWithState(DownloadTask.TaskState state)
 		{
-			if (state == DownloadTask.TaskState.Cancelled)
+			if (state == DownloadTask.TaskState.Completed)
 			{
 				if (ControlUtilities.GetListCount(Removed, 862, 842) <= 0)
 				{
@@ -343,7 +343,7 @@ namespace App.Settings
 
 		public void RemoveByState(DownloadTask.TaskState state)
 		{
-			if (state == DownloadTask.TaskState.Cancelled)
+			if (state == DownloadTask.TaskState.Completed)
 			{
 				ComponentSelector.ClearList(Removed, 286, 379);
 				return;
@@ -360,7 +360,7 @@ namespace App.Settings
 
 		public int CountByState(DownloadTask.TaskState state)
 		{
-			if (state == DownloadTask.TaskState.Cancelled)
+			if (state == DownloadTask.TaskState.Completed)
 			{
 				return ControlUtilities.GetListCount(Removed, 440, 428);
 			}
@@ -382,7 +382,7 @@ namespace App.Settings
 		{
 			foreach (DownloadTask item in Items)
 			{
-				if (item.State == DownloadTask.TaskState.Completed && !item.IsPaused)
+				if (item.State == DownloadTask.TaskState.Paused && !item.IsScheduled)
 				{
 					return true;
 				}
@@ -431,7 +431,7 @@ namespace App.Settings
 			{
 				// CountByState runs while this lock is held; Monitor locks can be re-entered by
 				// the same thread, so this does not block.
-				if (ControlUtilities.GetListCount(Pending, 932, 944) != 0 || CountByState(DownloadTask.TaskState.Starting) > 0)
+				if (ControlUtilities.GetListCount(Pending, 932, 944) != 0 || CountByState(DownloadTask.TaskState.Queued) > 0)
 				{
 					result = true;
 				}

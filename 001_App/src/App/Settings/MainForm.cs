@@ -171,9 +171,9 @@ namespace App.Settings
 				{
 					if (isAccepted)
 					{
-						// The isActive flag picks the initial state: true gives Completed, false
+						// The isActive flag picks the initial state: true gives Paused, false
 						// gives Failed.
-						tracker.MoveToState((isActive ? DownloadTask.TaskState.Completed : DownloadTask.TaskState.Failed), task);
+						tracker.MoveToState((isActive ? DownloadTask.TaskState.Paused : DownloadTask.TaskState.Failed), task);
 						task.Save();
 					}
 				}
@@ -257,13 +257,13 @@ namespace App.Settings
 				foreach (DownloadTask item in changedItems)
 				{
 					item.Save();
-					if (item.IsPaused)
+					if (item.IsScheduled)
 					{
 						PreviewLauncher.AppendText(sb, item.StorageKey, 1017, 1008);
 						UpdateChecker2.AppendChar(sb, ' ', 596, 613);
 					}
 				}
-				// Paused items are written as one space-separated list of storage keys, with the
+				// Scheduled items are written as one space-separated list of storage keys, with the
 				// trailing space trimmed, so keys "a" and "b" give "a b". If GetChanged returns
 				// null, this value is not written at all.
 				RegistryHelper.SetRegistryValue(MainForm2.AppSettingsKey, FontHelper.ColumnWidthSetter.GetString(703790070, 1), PreviewLauncher.TrimText(MenuController.FinishStringBuilder(sb, 909, 1020), new char[0], 1023, 1019), 233, 135);

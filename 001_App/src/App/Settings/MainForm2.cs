@@ -754,15 +754,15 @@ namespace App.Settings
 				if(task==null)
 					continue;
 				if(excluded!=null && excluded.Contains(name))
-					task.IsPaused=true;
-				// A task saved while starting, downloading, paused or in the default state is
-				// restored as Completed, not resumed.
-				if(task.State==DownloadTask.TaskState.Starting
+					task.IsScheduled=true;
+				// A task saved while queued, downloading, assembling or in the default state is
+				// restored as Paused, not resumed.
+				if(task.State==DownloadTask.TaskState.Queued
 					|| task.State==DownloadTask.TaskState.Downloading
-					|| task.State==DownloadTask.TaskState.Paused
+					|| task.State==DownloadTask.TaskState.Assembling
 					|| task.State==default(DownloadTask.TaskState))
 				{
-					task.State=DownloadTask.TaskState.Completed;
+					task.State=DownloadTask.TaskState.Paused;
 				}
 				itemTracker.MoveToState(task.State,task);
 				if(loaded.Contains(name))
@@ -1751,7 +1751,7 @@ namespace App.Settings
 					? MessageDialog.DecryptString(299653649,6)
 					: MessageDialog.DecryptString(299651744,0)+speed+CategoryController.DecodeString(1952356191,7),
 				IconHelper.DecodeStringA(523396075,8),
-				itemTracker.CountByState((DownloadTask.TaskState)1),
+				itemTracker.CountByState(DownloadTask.TaskState.Queued),
 				AboutForm.DecodeString(2059393475,6)});
 			// NotifyIcon.Text throws on text of 64 characters or more, so the text is cut to 63.
 			TrayIcon.Text=text.Length<64?text:text.Substring(0,63);

@@ -38,9 +38,9 @@ namespace App.Settings
             ControlHelper.SetEnabled(form.ViewCategoriesMenuItem, true, 537, 590);
             ControlHelper.SetEnabled(form.ViewDetailsMenuItem, true, 434, 485);
             ControlHelper.SetEnabled(form.ViewRefreshMenuItem, true, 165, 242);
-            // The check mark follows the task's paused flag, but the item is then disabled; only
-            // the Failed and Completed branches turn it back on.
-            FeedbackForm.SetChecked(form.ViewSortMenuItem, task.IsPaused, 1004, 906);
+            // The check mark follows the task's scheduled flag, but the item is then disabled; only
+            // the Failed and Paused branches turn it back on.
+            FeedbackForm.SetChecked(form.ViewSortMenuItem, task.IsScheduled, 1004, 906);
             ControlHelper.SetEnabled(form.ViewSortMenuItem, false, 922, 973);
             if (form.GetDownloadList().IsDefaultKind())
             {
@@ -48,24 +48,24 @@ namespace App.Settings
                 ControlHelper.SetEnabled(form.HelpRootMenuItem, true, 201, 158);
             }
 
-            if (task.State == DownloadTask.TaskState.Cancelled)
+            if (task.State == DownloadTask.TaskState.Completed)
             {
                 ControlHelper.SetEnabled(form.SidebarMenuItem, true, 5, 82);
                 ControlHelper.SetEnabled(form.ViewGridMenuItem, true, 590, 537);
                 ControlHelper.SetEnabled(form.ViewIconsMenuItem, true, 460, 411);
             }
-            else if (task.State == DownloadTask.TaskState.Downloading || task.State == DownloadTask.TaskState.Starting)
+            else if (task.State == DownloadTask.TaskState.Downloading || task.State == DownloadTask.TaskState.Queued)
             {
                 ControlHelper.SetEnabled(form.ToolbarMenuItem, true, 978, 901);
                 // These branches can disable an item enabled above, so the unconditional enables
                 // must run before the state checks.
                 ControlHelper.SetEnabled(form.ViewDetailsMenuItem, false, 539, 588);
-                if (task.State == DownloadTask.TaskState.Starting)
+                if (task.State == DownloadTask.TaskState.Queued)
                 {
                     ControlHelper.SetEnabled(form.DownloadsRootMenuItem, true, 337, 262);
                 }
             }
-            else if (task.State == DownloadTask.TaskState.Paused)
+            else if (task.State == DownloadTask.TaskState.Assembling)
             {
                 ControlHelper.SetEnabled(form.ViewDetailsMenuItem, false, 564, 611);
             }
@@ -78,9 +78,9 @@ namespace App.Settings
             }
             else
             {
-                // Any state not matched above falls through here; only Completed also gets the
+                // Any state not matched above falls through here; only Paused also gets the
                 // grid and sort items.
-                if (task.State == DownloadTask.TaskState.Completed)
+                if (task.State == DownloadTask.TaskState.Paused)
                 {
                     form.ViewGridMenuItem.Enabled = true;
                     form.ViewSortMenuItem.Enabled = true;
@@ -110,8 +110,8 @@ namespace App.Settings
             ItemTracker catalog = form.GetCatalog();
             // Counts tasks in two numeric states as one condition; either non-zero count enables
             // the "all" filter.
-            bool hasAny = catalog.CountByState((DownloadTask.TaskState)3) != 0 || catalog.CountByState((DownloadTask.TaskState)1) != 0;
-            bool hasDone = catalog.CountByState((DownloadTask.TaskState)7) != 0;
+            bool hasAny = catalog.CountByState(DownloadTask.TaskState.Downloading) != 0 || catalog.CountByState(DownloadTask.TaskState.Queued) != 0;
+            bool hasDone = catalog.CountByState(DownloadTask.TaskState.Completed) != 0;
             bool hasDeleted = catalog.HasDeletedItems();
 
             // Filter items are only ever enabled here, never disabled, because the loop above has

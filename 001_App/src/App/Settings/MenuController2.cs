@@ -96,7 +96,7 @@ namespace App.Settings
 				DownloadTask task = (DownloadTask)TunnelResponse.GetItemTag(selected[0], 232, 193);
 				// A cancelled download goes to the message box helper and returns early. Only
 				// other states reach the call below.
-				if (task.State == DownloadTask.TaskState.Cancelled)
+				if (task.State == DownloadTask.TaskState.Completed)
 				{
 					MessageBoxHelper.OpenFile(mainForm, task.Cookie, task.FilePath);
 					return;

@@ -12,8 +12,6 @@ namespace App.Settings
 	/// Move to top, Move to bottom, Scheduled, Remove, Force, Redownload, Check file,
 	/// Properties), the same commands from the list's context menu and the toolbar, and the
 	/// start and stop of one download that the other controllers use.
-	/// States as this program uses them: Starting is queued, Downloading running, Paused moving
-	/// the finished data, Completed stopped by the user, Failed failed, Cancelled finished.
 	/// </summary>
 	public partial class MessageBoxHelper : IChangeNotifier
 	{
@@ -172,14 +170,14 @@ namespace App.Settings
 		}
 
 		/// <summary>
-		/// Turns the scheduler flag (IsPaused) of the selected download on or off.
+		/// Turns the scheduler flag (IsScheduled) of the selected download on or off.
 		/// </summary>
 		public void ToggleScheduled()
 		{
 			DownloadTask task = mainForm.GetSelectedItem();
 			if (task == null)
 				return;
-			task.IsPaused = !task.IsPaused;
+			task.IsScheduled = !task.IsScheduled;
 			task.Save();
 			mainForm.GetNavigator().RefreshTask(task);
 			mainForm.UpdateDownloadState();
@@ -226,7 +224,7 @@ namespace App.Settings
 		static bool IsActive(DownloadTask task)
 		{
 			return task.State == DownloadTask.TaskState.Downloading || task.State == DownloadTask.TaskState.Connecting
-				|| task.State == DownloadTask.TaskState.Starting || task.State == DownloadTask.TaskState.Paused;
+				|| task.State == DownloadTask.TaskState.Queued || task.State == DownloadTask.TaskState.Assembling;
 		}
 
 		public static void StartTask(DownloadTask task, MainForm2 form)
@@ -243,7 +241,7 @@ namespace App.Settings
 		public static void StartTask(DownloadTask task, MainForm2 form, bool force)
 		{
 			if (task.State == DownloadTask.TaskState.Downloading || task.State == DownloadTask.TaskState.Connecting
-				|| task.State == DownloadTask.TaskState.Paused || task.State == DownloadTask.TaskState.Cancelled)
+				|| task.State == DownloadTask.TaskState.Assembling || task.State == DownloadTask.TaskState.Completed)
 				return;
 			// Offline with dial-up on: the download waits for the dial window, which dials and redials.
 			int flags = 0, error = 0;
@@ -277,9 +275,9 @@ namespace App.Settings
 		/// </summary>
 		public static bool StopTask(DownloadTask task, MainForm2 form)
 		{
-			if (task.State == DownloadTask.TaskState.Starting)
+			if (task.State == DownloadTask.TaskState.Queued)
 			{
-				form.GetCatalog().Transition(task, DownloadTask.TaskState.Completed);
+				form.GetCatalog().Transition(task, DownloadTask.TaskState.Paused);
 				return true;
 			}
 			if (task.Checkpoint == null || (task.State != DownloadTask.TaskState.Downloading && task.State != DownloadTask.TaskState.Connecting))
@@ -309,7 +307,7 @@ namespace App.Settings
 		/// </summary>
 		static void Restart(DownloadTask task, MainForm2 form)
 		{
-			form.GetCatalog().Transition(task, DownloadTask.TaskState.Completed);
+			form.GetCatalog().Transition(task, DownloadTask.TaskState.Paused);
 			task.Reset();
 			task.Save();
 			form.GetNavigator().RefreshTask(task);

@@ -827,14 +827,14 @@ namespace App.Settings
 				if (task.Identifier == null)
 					task.Identifier = plsPathMask.Text == MessageDialog.DecryptString(299653653, 2) ? null : plsPathMask.Text;
 
-				task.IsPaused = action == ProfileAction.Export;
+				task.IsScheduled = action == ProfileAction.Export;
 
 				if (item.Tag is long)
 					task.TotalBytes = (long) item.Tag;
 
 				// Connect moves tasks into the starting state, and the other actions use the
 				// completed state. Export also marks the task as paused just above.
-				catalog.MoveToState(action == ProfileAction.Connect ? DownloadTask.TaskState.Starting : DownloadTask.TaskState.Completed, task);
+				catalog.MoveToState(action == ProfileAction.Connect ? DownloadTask.TaskState.Queued : DownloadTask.TaskState.Paused, task);
 				main.GetNavigator().AddTask(task);
 				tasks.Add(task);
 			}
@@ -854,7 +854,7 @@ namespace App.Settings
 					}
 					else
 					{
-						main.GetCatalog().Transition(task, DownloadTask.TaskState.Paused);
+						main.GetCatalog().Transition(task, DownloadTask.TaskState.Assembling);
 					}
 				}
 			}
