@@ -1689,10 +1689,10 @@ namespace App.Settings
 				}
 			}
 
-			// This branch runs when IsAlreadyRunning is false. A link is forwarded to the existing
+			// This branch runs when another instance holds the mutex. A link is forwarded to the existing
 			// window, or that window is shown, and this process then exits without building a
 			// form.
-			if(!SingleInstance.IsAlreadyRunning())
+			if(!SingleInstance.IsFirstInstance())
 			{
 				if(link!=null)
 				{

@@ -10,16 +10,14 @@ namespace App.Settings
 
 		public static void RunSingle(Form form)
 		{
-			// The name reads inverted: a true result means this process acquired the mutex, and
-			// only then does the form run.
-			if (!IsAlreadyRunning())
+			if (!IsFirstInstance())
 				return;
 
 			Application.ApplicationExit += new EventHandler(OnApplicationExit);
 			Application.Run(form);
 		}
 
-		public static bool IsAlreadyRunning()
+		public static bool IsFirstInstance()
 		{
 			if (instanceMutex == null)
 				instanceMutex = new Mutex(false, HelpStrings.Ⴐ(703789846, 6));			
