@@ -42,10 +42,9 @@ namespace App.Settings
             this.SetStyle(ControlStyles.UserPaint, true);
             this.SetStyle(ControlStyles.AllPaintingInWmPaint, true);
             this.SetStyle(ControlStyles.DoubleBuffer, true);
-            // Mouse movement updates the hot button and mouse down updates the pressed button,
-            // whatever the handler names say.
-            this.MouseMove += new MouseEventHandler(this.HandleMouseDown);
-            this.MouseDown += new MouseEventHandler(this.HandleMouseMove);
+            // Mouse movement updates the hot button and mouse down updates the pressed button.
+            this.MouseMove += new MouseEventHandler(this.HandleMouseMove);
+            this.MouseDown += new MouseEventHandler(this.HandleMouseDown);
             this.MouseUp += new MouseEventHandler(this.HandleMouseUp);
             this.MouseLeave += new EventHandler(this.HandleMouseLeave);
         }
@@ -75,7 +74,7 @@ namespace App.Settings
         /// Wired to MouseMove. It repaints only when the button under the cursor changes, so moving
         /// within one button costs no redraw.
         /// </summary>
-        protected void HandleMouseDown(Object sender, MouseEventArgs e)
+        protected void HandleMouseMove(Object sender, MouseEventArgs e)
         {
             ToolBarButton button = HitTestButton(e.X);
             if (button == this.hotButton)
@@ -90,7 +89,7 @@ namespace App.Settings
         /// Wired to MouseDown. It records the button under the cursor as pressed and repaints only
         /// if that differs from the current one.
         /// </summary>
-        protected void HandleMouseMove(Object sender, MouseEventArgs e)
+        protected void HandleMouseDown(Object sender, MouseEventArgs e)
         {
             ToolBarButton button = HitTestButton(e.X);
             if (button == this.pressedButton)
