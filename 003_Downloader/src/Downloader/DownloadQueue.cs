@@ -547,9 +547,9 @@ namespace Downloader
         ArrayList data;
         string found;
         // A link that already has a URL is not fetched. It counts as resolved only when that URL
-        // is invalid.
+        // is not the marker of a failed resolution.
         if (link.HasUrl())
-          return link.IsUrlValid() == false;
+          return link.IsUrlMarkedFailed() == false;
         System.Net.HttpWebResponse response = null;
         try
         {
@@ -608,7 +608,7 @@ namespace Downloader
               if (failed == null)
                 failed = new ArrayList();
               UrlPaths.AddItem(failed, link, 456, 401);
-              if (link.HasUrl() && !link.IsUrlValid())
+              if (link.HasUrl() && !link.IsUrlMarkedFailed())
                 break;
             }
           }
@@ -676,10 +676,10 @@ namespace Downloader
                 }
               }
             }
-            // Removes failed entries that were never given a URL, or whose URL is now valid.
+            // Removes failed entries that were never given a URL, or whose URL is the failure marker.
             foreach (MediaLink entry in failed)
             {
-              if (entry.Url == null || (entry.HasUrl() && entry.IsUrlValid()))
+              if (entry.Url == null || (entry.HasUrl() && entry.IsUrlMarkedFailed()))
                 form.Store.Items.Remove(entry);
             }
           }
@@ -723,20 +723,20 @@ namespace Downloader
       private void CheckLink()
       {
         bool unresolved = false;
-        bool reachable;
+        bool unreachable;
         System.Net.HttpWebResponse response = null;
         try
         {
           if (MainForm.IsUnresolved(job))
             unresolved = true;
           response = GetResponse(job.Details.Root, job.Header, job.Details.Address, job.Details.Token);
-          reachable = false;
+          unreachable = false;
           if (response != null)
           {
             if (((int)ListIndexer.ႥႠ(response, 87, 65)) > 299)
-              reachable = true;
+              unreachable = true;
           }
-          if (reachable)
+          if (unreachable)
           {
             form.DropItem(job);
           }

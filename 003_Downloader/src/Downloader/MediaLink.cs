@@ -115,7 +115,7 @@ namespace Downloader
             return Url != null;
         }
 
-        public bool IsUrlValid()
+        public bool IsUrlMarkedFailed()
         {
             // Calling this without a Url throws rather than returning false.
             if (Url == null)
