@@ -256,6 +256,14 @@ namespace Tests
 					// before the record is removed.
 					for (DateTime settle = DateTime.Now.AddSeconds(2); DateTime.Now < settle; Thread.Sleep(50))
 						Application.DoEvents();
+					// A download that cannot resume has no downloader for the stop to end: its
+					// connection goes on until the server stops. That happens while the window still
+					// answers, and the download that then fails is left paused, so no retry starts it
+					// once the window is gone.
+					server.Stop();
+					for (DateTime settle = DateTime.Now.AddSeconds(10); DateTime.Now < settle && task.State != DownloadTask.TaskState.Failed; Thread.Sleep(50))
+						Application.DoEvents();
+					task.State = DownloadTask.TaskState.Paused;
 					task.Cleanup();
 				}
 			}
