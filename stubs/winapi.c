@@ -20,6 +20,13 @@
 #define ERROR_NOT_CONNECTED 2250
 #define INTERNET_CONNECTION_LAN 0x02
 
+/* A function of libgdiplus, the library Mono's System.Drawing stands on; NULL without it. */
+static void *GdiplusFunction(const char *name)
+{
+	void *gdiplus = dlopen("libgdiplus.so.0", RTLD_LAZY);
+	return gdiplus ? dlsym(gdiplus, name) : NULL;
+}
+
 /* gdi32: the region is the rectangle the code asks for (no rounded corners). Mono's
    Region.FromHrgn takes a libgdiplus region, so the region is made there. */
 void *CreateRoundRectRgn(int left, int top, int right, int bottom, int ellipseWidth, int ellipseHeight)
@@ -28,11 +35,8 @@ void *CreateRoundRectRgn(int left, int top, int right, int bottom, int ellipseWi
 	static create_region create;
 	int rect[4] = { left, top, right - left, bottom - top };
 	void *region = NULL;
-	if (!create) {
-		void *gdiplus = dlopen("libgdiplus.so.0", RTLD_LAZY);
-		if (gdiplus)
-			create = (create_region)dlsym(gdiplus, "GdipCreateRegionRectI");
-	}
+	if (!create)
+		create = (create_region)GdiplusFunction("GdipCreateRegionRectI");
 	if (!create || create(rect, &region) != 0)
 		return NULL;
 	return region;
@@ -43,11 +47,8 @@ int DeleteObject(void *region)
 {
 	typedef int (*delete_region)(void *region);
 	static delete_region release;
-	if (!release) {
-		void *gdiplus = dlopen("libgdiplus.so.0", RTLD_LAZY);
-		if (gdiplus)
-			release = (delete_region)dlsym(gdiplus, "GdipDeleteRegion");
-	}
+	if (!release)
+		release = (delete_region)GdiplusFunction("GdipDeleteRegion");
 	return release && release(region) == 0;
 }
 
