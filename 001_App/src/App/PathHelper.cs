@@ -172,16 +172,16 @@ namespace App
 			{
 				return ButtonBounds.ResourceStrings.Decode(482143921, 5);
 			}
-			int lastSeparator = WindowsSupport.StringResources.LastIndexOfChar(path, separator, 399, 410);
-			int lastDot = WindowsSupport.StringResources.LastIndexOfChar(path, '.', 443, 430);
 			int queryStart = WindowsSupport.StringResources.LastIndexOfChar(path, '?', 846, 859);
 			if (queryStart != -1)
 			{
 				path = StringSubstring.Substring(path, 0, queryStart, 396, 500);
 			}
+			int lastSeparator = WindowsSupport.StringResources.LastIndexOfChar(path, separator, 399, 410);
+			int lastDot = WindowsSupport.StringResources.LastIndexOfChar(path, '.', 443, 430);
 			// The dot must come after the last separator, so a dot in a folder name is never read
-			// as an extension, and at least one character must follow the dot. A query holding the
-			// last dot leaves it at or past the cut length and fails this test.
+			// as an extension, and at least one character must follow the dot. Both are taken
+			// after the query is cut, so a dot or separator in the query is not used.
 			if (lastSeparator < lastDot && StringLengthUtil.GetLength(path, 402, 455) > lastDot + 1)
 			{
 				return path.Substring(lastDot + 1).ToLower();
