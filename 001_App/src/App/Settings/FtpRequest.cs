@@ -240,7 +240,7 @@ namespace App.Settings {
 			do {
 				count = SiteEditForm.ReceiveBytes(dataSocket, buffer, buffer.Length, SocketFlags.None, 377, 332);
 				replyText = TunnelResponse.ConcatenatePair(replyText, PlatformHelper.ShellNative.DecodeBytes(encoding, buffer, 0, count, 975, 937), 463, 482);
-			} while (count >= buffer.Length);
+			} while (count > 0);
 
 			string[] lines = ItemMatcher.SplitText(replyText, new char[] { '\n' }, 452, 503);
 
@@ -424,6 +424,7 @@ namespace App.Settings {
 			if (!isConnected)
 				Connect();
 
+			SetTransferType(true);
 			Socket dataSocket = CreateDataSocket();
 
 			long offset = 0L;
@@ -631,7 +632,12 @@ namespace App.Settings {
 		Socket CreateDataSocket() {
 			int[] parts = new int[6];
 
-			FileDownloader.SetContentLength(this, GetFileSize(UserSettings.GetLocalPath(ConnectionSettingsControl.GetRequestUri(this, 537, 615), 781, 787)), 567, 566);
+			// A listing or a new upload names no file the server can size, so a refused size
+			// query leaves the length as it was.
+			try {
+				FileDownloader.SetContentLength(this, GetFileSize(UserSettings.GetLocalPath(ConnectionSettingsControl.GetRequestUri(this, 537, 615), 781, 787)), 567, 566);
+			} catch (IOException) {
+			}
 
 			// Let the server know that we want a passive connection
 			SendCommand(IconHelper.DecodeStringB(604083279, 5));
