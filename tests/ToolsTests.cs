@@ -190,15 +190,15 @@ namespace Tests
 		// ticked day (a week on when only today is ticked); no ticked day means never. On a set
 		// date, the start is that date at the set time. Its times are the first and last second
 		// of a day, so they are passed or ahead on any clock (the last seconds of a day are
-		// waited out).
+		// waited out). The stop rule follows.
 		[Fact]
 		public void SchedulerStartIsTheNextTickedWeekday()
 		{
 			OptionsState options = new OptionsState();
 			options.StartEnabled = true;
 			options.StartOnDate = false;
-			if (DateTime.Now.TimeOfDay > new TimeSpan(23, 59, 55))
-				Thread.Sleep(6000);
+			if (DateTime.Now.TimeOfDay > new TimeSpan(23, 59, 50))
+				Thread.Sleep(11000);
 			DateTime date = DateTime.Today;
 			int today = (int)date.DayOfWeek;
 			Func<DateTime, int[], DateTime> next = (time, ticked) =>
@@ -221,6 +221,32 @@ namespace Tests
 			options.StartOnDate = true;
 			options.StartDate = new DateTime(2031, 5, 6);
 			Assert.Equal(new DateTime(2031, 5, 6, 7, 8, 9), next(new DateTime(2030, 1, 1, 7, 8, 9), new int[0]));
+
+			// With the start off, the stop is today's stop time, or tomorrow's once it has passed.
+			options.StartEnabled = false;
+			options.StopEnabled = true;
+			Func<IntervalScheduler> built = () =>
+			{
+				IntervalScheduler scheduler = new IntervalScheduler(options, null, null, null);
+				scheduler.stopMonitoring();
+				return scheduler;
+			};
+			options.StopTime = later;
+			Assert.Equal(later, built().computeStopDateTime());
+			options.StopTime = earlier;
+			Assert.Equal(date.AddDays(1), built().computeStopDateTime());
+
+			// A tick that comes after the start's three-second window (a busy window, a sleep)
+			// moves the start on to the next ticked day, which the stop follows.
+			options.StartEnabled = true;
+			options.StartOnDate = false;
+			options.Weekdays = 127;
+			options.StartTime = DateTime.Now.AddSeconds(1);
+			options.StopTime = later;
+			IntervalScheduler late = built();
+			Thread.Sleep(4500);
+			typeof(IntervalScheduler).GetMethod("monitorEvent", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(late, new object[] { null, null });
+			Assert.Equal(later.AddDays(1), late.computeStopDateTime());
 		}
 
 		// Help > About shows the program's name and version.

@@ -53,6 +53,12 @@ namespace App.Settings
 					this.startDateTime = this.computeStartDateTime();
 				}
 			}
+			// A tick that came after the start's window (a busy window, a sleep) moves a
+			// recurring start on to its next time.
+			else if (this.schedulerOptions.StartEnabled && !this.schedulerOptions.StartOnDate && DateTime.Now.Subtract(this.startDateTime).TotalMilliseconds > IntervalScheduler.MONITOR_TIMER_INTERVAL)
+			{
+				this.startDateTime = this.computeStartDateTime();
+			}
 			
 			// not an if - else (if else then we perform start event and compute stop 
 			// event within less than the monitor interval)
@@ -63,6 +69,10 @@ namespace App.Settings
 				{
 					this.stopDateTime = this.computeStopDateTime();
 				}
+			}
+			else if (this.schedulerOptions.StopEnabled && !this.schedulerOptions.StartOnDate && DateTime.Now.Subtract(this.stopDateTime).TotalMilliseconds > IntervalScheduler.MONITOR_TIMER_INTERVAL)
+			{
+				this.stopDateTime = this.computeStopDateTime();
 			}
 		}
 
@@ -169,9 +179,11 @@ namespace App.Settings
 				return DateTime.MinValue;
 			}
 			
-			DateTime t = IntervalScheduler.setTime(this.startDateTime, this.schedulerOptions.StopTime.Hour, this.schedulerOptions.StopTime.Minute, this.schedulerOptions.StopTime.Second);
+			// Without a start, the stop is the next stop time from now.
+			DateTime from = this.schedulerOptions.StartEnabled ? this.startDateTime : DateTime.Now;
+			DateTime t = IntervalScheduler.setTime(from, this.schedulerOptions.StopTime.Hour, this.schedulerOptions.StopTime.Minute, this.schedulerOptions.StopTime.Second);
 			
-			if (t.CompareTo(this.startDateTime) < 0)
+			if (t.CompareTo(from) < 0)
 			{
 				t = t.AddDays(1);
 			}
