@@ -1,6 +1,7 @@
 using System;
 using System.Drawing;
 using System.IO;
+using System.Linq;
 using System.Net.Sockets;
 using System.Reflection;
 using System.Threading;
@@ -45,7 +46,7 @@ namespace Tests
 
 		// Options, sounds page: Play hands the selected file to the machine's player through the
 		// PlaySound stand-in (here an aplay on PATH that notes its arguments); a missing file is
-		// not handed over, and nothing escapes.
+		// not handed over, and nothing escapes. A row ticked with none selected asks for its file.
 		[Fact]
 		public void SoundsPagePlayHandsTheFileToThePlayer()
 		{
@@ -81,6 +82,26 @@ namespace Tests
 
 				Assert.Null(escaped);
 				Assert.Equal("-q " + sound + "\n", File.ReadAllText(played));
+
+				// A row ticked while no row is selected asks for its file. (Mono keeps the tick
+				// whatever the handler answers, so the untick after Cancel is not seen here.)
+				bool asked = false;
+				System.Windows.Forms.Timer cancel = new System.Windows.Forms.Timer();
+				cancel.Interval = 300;
+				cancel.Tick += (s, e) =>
+				{
+					foreach (Form open in Application.OpenForms.Cast<Form>().ToArray())
+						if (open != form && open.Visible)
+						{
+							asked = true;
+							open.DialogResult = DialogResult.Cancel;
+						}
+				};
+				cancel.Start();
+				list.SelectedItems.Clear();
+				list.Items[2].Checked = true;
+				cancel.Dispose();
+				Assert.True(asked);
 			}
 			finally
 			{

@@ -12,6 +12,7 @@ namespace App
         private GroupBox groupBox;
         private Button playButton;
         private Container components;
+        private bool loading;
         private RegistryStore store;
         private Button browseButton;
         private ListView soundList;
@@ -59,10 +60,12 @@ namespace App
 
         public void RefreshAll()
         {
+            this.loading = true;
             for (int i = 0; i < soundList.Items.Count; i++)
             {
                 this.LoadItem(i);
             }
+            this.loading = false;
         }
 
         /// <summary>
@@ -147,9 +150,8 @@ namespace App
 
         private void OnItemCheck(object sender, ItemCheckEventArgs e)
         {
-            // The handler only acts once the user has a selection; a check toggled with nothing
-            // selected changes the box without opening the file dialog.
-            if (soundList.SelectedIndices.Count == 0)
+            // Checks that RefreshAll sets while loading open no file dialog.
+            if (this.loading)
             {
                 return;
             }

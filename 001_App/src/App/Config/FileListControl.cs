@@ -17,6 +17,7 @@ namespace App.Config {
 		/// Required designer variable.
 		/// </summary>
 		private System.ComponentModel.Container components = null;
+		private bool loading;
 
 		public FileListControl(RegistryStore registryStore) {
 			store = registryStore;
@@ -52,11 +53,13 @@ namespace App.Config {
 		}
 
 		public void RefreshAll() {
+			this.loading = true;
 			int index = 0;
 			while (index < ListViewHelper.GetItems(listView, 122, 41).Count) {
 				RefreshItem(index);
 				index++;
 			}
+			this.loading = false;
 		}
 		
 		public System.Object Commit() {
@@ -138,7 +141,7 @@ namespace App.Config {
 		}
 
 		private void OnItemCheck(object sender, ItemCheckEventArgs e) {
-			if (ListViewSettings.GetSelectedIndices(listView, 736, 706).Count == 0) {
+			if (this.loading) {
 				return;
 			}
 			ColumnAccess.ConditionHelper.SetSelected(ListViewHelper.GetItems(listView, 545, 626)[ControlBinder.GetIndex(e, 594, 529)], true, 610, 639);

@@ -18,6 +18,7 @@ namespace App.FileChecklist
 
 		private ItemStore itemStore;
 		private System.ComponentModel.Container components = null; 
+		private bool loading;
 
 		public ChecklistPanel(ItemStore store)
 		{
@@ -66,10 +67,12 @@ namespace App.FileChecklist
 
 		public void RefreshAll()
 		{
+			this.loading = true;
 			for (int index = 0; index < ListViewAccess.ႰႰ(itemListView, 84, 14).Count; index++)
 			{
 				this.RefreshItem(index);
 			}
+			this.loading = false;
 		}
 
 		public object Commit()
@@ -154,7 +157,7 @@ namespace App.FileChecklist
 
 		private void OnItemCheck(object sender, System.Windows.Forms.ItemCheckEventArgs e)
 		{
-			if (ResponseCloser.ႨႨ(itemListView, 139, 140).Count != 0)
+			if (!this.loading)
 			{
 				RectangleSizer.ႷႣ(ListViewAccess.ႰႰ(itemListView, 346, 256)[ႼႷ.Ⴜ(e, 324, 263)], true, 963, 942);
 				if (e.NewValue == System.Windows.Forms.CheckState.Checked)

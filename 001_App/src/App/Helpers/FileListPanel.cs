@@ -16,6 +16,7 @@ namespace App.Helpers {
 
 		private SettingsStore settings;
 		private System.ComponentModel.Container components = null;
+		private bool loading;
 		
 		public FileListPanel(SettingsStore store)
 		{
@@ -54,12 +55,14 @@ namespace App.Helpers {
 
 		public void RefreshItems()
 		{
+			this.loading = true;
 			int index = 0;
 			while(index < listView.Items.Count)
 			{
 				RefreshItem(index);
 				index++;
 			}
+			this.loading = false;
 		}
 		
 		public object SaveItems()
@@ -142,7 +145,7 @@ namespace App.Helpers {
 		}
 
 		private void OnItemCheck(object sender, ItemCheckEventArgs e) {
-			if(listView.SelectedIndices.Count == 0)
+			if(this.loading)
 				return;
 			listView.Items[e.Index].Selected = true;
 			if(e.NewValue == CheckState.Checked)

@@ -15,6 +15,7 @@ namespace App.Settings
 		private Button playButton;
 		private SettingsStore settingsStore;
 		private bool fileChosen;
+		private bool loading;
 		private Container components = null;		
 
 		public FileSelectorPanel(SettingsStore store)
@@ -56,10 +57,12 @@ namespace App.Settings
 		}
 		public void Reset()
 		{
+			this.loading = true;
 			for (int index = 0; index < this.listView.Items.Count; index++)
 			{
 				this.LoadItem(index);
 			}
+			this.loading = false;
 		}
 		public object Read()
 		{
@@ -89,9 +92,9 @@ namespace App.Settings
 		#region Event
 		private void OnItemCheck(object sender, ItemCheckEventArgs e)
 		{
-			// Checkbox changes that arrive with no row selected, such as those made by Reset while
-			// loading, return here, so loading never opens a file dialog.
-			if (this.listView.SelectedIndices.Count == 0)
+			// Checkbox changes that Reset makes while loading return here, so loading never opens
+			// a file dialog.
+			if (this.loading)
 			{
 				return;
 			}

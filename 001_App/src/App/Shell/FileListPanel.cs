@@ -20,6 +20,7 @@ namespace App.Shell
 
 		private SettingsStore settings;
 		private System.ComponentModel.Container components = null;
+		private bool loading;
 
 		public FileListPanel(SettingsStore store)
 		{
@@ -72,8 +73,10 @@ namespace App.Shell
 		/// </summary>
 		public void RefreshAllItems()
 		{
+			this.loading = true;
 			for (int i = 0; i < listView.Items.Count; i++)
 				DisplayOption(i);
+			this.loading = false;
 		}
 
 		/// <summary>
@@ -189,8 +192,8 @@ namespace App.Shell
 		/// </summary>
 		private void OnItemCheck(object sender, System.Windows.Forms.ItemCheckEventArgs e)
 		{
-			// Exit if there isn't an index selected.
-			if (listView.SelectedIndices.Count == 0)
+			// Exit while the saved options are being restored.
+			if (this.loading)
 				return;
 
 			listView.Items[e.Index].Selected = true;

@@ -17,6 +17,7 @@ namespace App.Toolbar
         private Button openButton;
         private SettingsStore settings;
         private Container components = null;
+        private bool loading;
 
         public FileListControl(SettingsStore settings)
         {
@@ -73,10 +74,12 @@ namespace App.Toolbar
 
         public void RefreshAllItems()
         {
+            this.loading = true;
             for (int i = 0; i < this.listView.Items.Count; i++)
             {
                 RefreshItem(i);
             }
+            this.loading = false;
         }
 
         /// <summary>
@@ -177,12 +180,12 @@ namespace App.Toolbar
         }
 
         /// <summary>
-        /// ItemCheck fires before the box changes, so e.NewValue is the state being entered. If no
-        /// row is selected yet, the check changes without a dialog.
+        /// ItemCheck fires before the box changes, so e.NewValue is the state being entered. Checks
+        /// that RefreshAllItems sets while loading change without a dialog.
         /// </summary>
         private void OnItemCheck(object sender, ItemCheckEventArgs e)
         {
-            if (this.listView.SelectedIndices.Count == 0)
+            if (this.loading)
             {
                 return;
             }
