@@ -389,6 +389,33 @@ namespace Tests
 			}
 		}
 
+		// The new-download dialog for an address the list already holds: Cancel leaves that
+		// download's data and record as they were.
+		[Fact]
+		public void CancelledDialogForAListedAddressKeepsItsDownload()
+		{
+			using (Window window = new Window())
+			{
+				DownloadTask task = AddFetched(window, "http://127.0.0.1:9/listed.bin");
+				task.Save();
+				DownloadTask again = new DownloadTask();
+				again.Url = task.Url;
+				again.TotalBytes = 10;
+				bool cancelled = false;
+				window.Answer(form => form is EditorForm && Field<DownloadTask>(form, "download") == task && !cancelled ? (MethodInvoker)delegate { cancelled = true; Press(form, "buttonCancel")(); } : null);
+
+				window.Main.OpenItemDialog(again);
+				window.Until(() => cancelled, 30, "the dialog's Cancel");
+				// The dialog's clean-up runs on a thread of its own.
+				Thread.Sleep(1000);
+				Application.DoEvents();
+
+				Assert.True(File.Exists(task.FilePath));
+				Assert.NotNull(MainForm2.AppSettingsKey.OpenSubKey(task.StorageKey));
+				Assert.Same(task, Find(window.Main, task.Url));
+			}
+		}
+
 		// A finished download whose target file already exists asks first; No opens the save
 		// dialog, and cancelling it keeps the existing target as it was.
 		[Fact]

@@ -708,8 +708,9 @@ namespace App.Settings {
         }
 		private void buttonCancel_Click(object sender, System.EventArgs e){
             // The cleanup thread is started from the UI thread of the main window, and this dialog
-            // closes without waiting for it.
-            mainApp.Invoke(new InternalCallback(cancelDownloadCleanUp), new object[]{mainApp});
+            // closes without waiting for it. An entry that was already in the list is left as it is.
+            if (shouldAddNewDownloadToProgram)
+                mainApp.Invoke(new InternalCallback(cancelDownloadCleanUp), new object[]{mainApp});
 			DialogResult = DialogResult.Cancel;
 			Close();
 		}
