@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
@@ -347,7 +348,8 @@ namespace Tests
 		}
 
 		// Categories: Add from the tree's menu makes a category under each root, selecting it
-		// shows only the downloads of its file types, Edit changes them, Remove drops it again.
+		// shows only the downloads of its file types, Edit changes them (kept at the next start),
+		// Remove drops it again.
 		[Fact]
 		public void CategoriesAreAddedEditedRemovedAndFilterTheList()
 		{
@@ -386,11 +388,15 @@ namespace Tests
 				tree.SelectNode(NavigatorPanel.NodeKind.General, -1);
 				tree.SelectNode(NavigatorPanel.NodeKind.General, (short)count);
 				Assert.Equal("b.zip", ListedNames(main, true));
+				// Saved as the program saves at exit, the edited category is there at the next start.
+				main.GetScheduler().SaveEntries();
+				Assert.Contains(EntryList.LoadFromRegistry().Entries.Cast<Category>(), c => c.Name == "Archives");
 
 				Action confirm = () => CloseDialogs(DialogResult.Yes);
 				window.Run(() => menu[5].PerformClick(), main.GetAppModel().ListPanel.RulerVisible ? new Action[] { confirm } : new Action[0]);
 				Assert.Equal(count, main.GetScheduler().Entries.Count);
 				Assert.Equal(count, tree.GetPageTree().Nodes[0].Nodes.Count);
+				main.GetScheduler().SaveEntries();
 			}
 		}
 
@@ -563,6 +569,16 @@ namespace Tests
 			Assert.True(EntryList.MatchesExtension("photo.png", category));
 			Assert.False(EntryList.MatchesExtension("photo.jpeg", category));
 			Assert.False(EntryList.MatchesExtension("jpg", category));
+
+			// A category whose key has no extensions value matches nothing, and opens for editing.
+			RegistryKey key = MainForm2.AppRegistryKey.CreateSubKey("CategoryBare");
+			key.SetValue("Namingkey", "Bare");
+			Category bare = new Category();
+			bare.LoadFromRegistry("9", key);
+			MainForm2.AppRegistryKey.DeleteSubKey("CategoryBare");
+			Assert.False(EntryList.MatchesExtension("photo.png", bare));
+			using (CategoryForm form = new CategoryForm(bare))
+				Assert.Equal("", Field<TextBox>(form, "extensionsTextBox").Text);
 		}
 
 		// Categories: Add with the name left empty shows the message and keeps the dialog open,

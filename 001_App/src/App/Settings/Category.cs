@@ -11,7 +11,7 @@ namespace App.Settings {
 
         public const byte UnsetLevel = 255;
         public string Name;
-        public string[] Extensions;
+        public string[] Extensions = new string[0];
         public string Folder;
         public NavigatorPanel.ProcessState Mode = NavigatorPanel.ProcessState.Skipped;
         public byte Level = UnsetLevel;
@@ -44,9 +44,9 @@ namespace App.Settings {
         public void SaveToRegistry() {
             RegistryKey key = null;
             try {
-                // The subkey name is built from Level, so a category whose Level is still
-                // UnsetLevel is written under "Category255".
-                key = MainForm2.AppRegistryKey.CreateSubKey(@"Category" + Level.ToString());
+                // The subkey under the categories key is named by Level, which LoadFromRegistry
+                // reads back, so a category whose Level is still UnsetLevel is written under "255".
+                key = MainForm2.AppRegistryKey.CreateSubKey(IconHelper.DecodeStringB(604085116, 8) + @"\" + Level.ToString());
                 // String.Join throws on a null Extensions array; the catch then reports it in a
                 // message box and the key stays open.
                 key.SetValue(@"Extensions", String.Join(" ", this.Extensions));
