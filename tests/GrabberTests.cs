@@ -88,6 +88,18 @@ namespace Tests
 				// The dialog's fill thread is waited out by polling: Thread.Join on it can crash Mono.
 				Thread worker = Field<DownloadTask>(editor, "download").Worker;
 				WaitFor(() => worker == null || !worker.IsAlive);
+
+				// A web page's link file (type 1) with one link: the page's referer and cookie
+				// reach that download too.
+				string page = Path.Combine(LinkHandler.LinkFolder, "page.tmp");
+				File.WriteAllText(page, "1\r\nUrl=http://127.0.0.1:9/media/page.bin\r\nReferer=http://127.0.0.1:9/page.html\r\nCookie=a=b\r\n\r\n");
+				File.Move(page, Path.Combine(LinkHandler.LinkFolder, "dampage.in"));
+				WaitFor(() => (editor = Application.OpenForms.OfType<EditorForm>().FirstOrDefault(f => Field<TextBox>(f, "textBoxUrl").Text.EndsWith("page.bin"))) != null);
+				DownloadTask fromPage = Field<DownloadTask>(editor, "download");
+				Assert.Equal("http://127.0.0.1:9/page.html", fromPage.Proxy);
+				Assert.Equal("a=b", fromPage.Identifier);
+				worker = fromPage.Worker;
+				WaitFor(() => worker == null || !worker.IsAlive);
 			}
 			finally
 			{

@@ -154,8 +154,9 @@ namespace App.Settings {
 				DownloadTask download = new DownloadTask();
 				download.Url = link.Path;
 				download.UserAgent = link.Password;
-				download.Proxy = link.ProxyAddress;
-				download.Identifier = link.UserName;
+				// A web page's link file keeps its referer and cookie in the page's values.
+				download.Proxy = link.ProxyAddress ?? refererGlobal;
+				download.Identifier = link.UserName ?? cookieGlobal;
 				download.TotalBytes = ProfileManagerForm.ProfileRecord.ParseSize(link.SizeText);
 		
 				if (link.EncodedValue != null) {
