@@ -365,9 +365,9 @@ namespace App.Styling
         // returns null if not present
         public static string ParseFileName(HttpWebResponse response)
         {
-            // The name is taken from the Set-Cookie header, and the first part that yields a value
-            // decides the result.
-            string header = response.Headers["Set-Cookie"];
+            // The name is taken from the Content-Disposition header, and the first part that yields
+            // a value decides the result.
+            string header = response.Headers["Content-Disposition"];
             if (header == null)
             {
                 return null;
@@ -386,7 +386,7 @@ namespace App.Styling
                 }
                 part = part.Trim();
                 string value = null;
-                if (part.StartsWith("version", StringComparison.Ordinal))
+                if (part.StartsWith("filename=", StringComparison.Ordinal))
                 {
                     // The value is the text after index 9, taken only when the character at index
                     // 9 is not '='.
@@ -395,10 +395,10 @@ namespace App.Styling
                         value = part.Substring(9);
                     }
                 }
-                else if (part.StartsWith("path", StringComparison.Ordinal) && part.Length >= 10)
+                else if (part.StartsWith("filename*=", StringComparison.Ordinal) && part.Length >= 10)
                 {
-                    // A part starting with "path" is used only when it is at least 10 characters
-                    // long.
+                    // A part starting with "filename*=" is used only when it is at least 10
+                    // characters long.
                     value = part.Substring(10);
                     int quoteIndex = value.IndexOf('\'');
                     // When two single quotes appear together, only the text after them is kept.
