@@ -198,10 +198,20 @@ namespace Tests
 				}
 				finally
 				{
+					WaitForProbes(form);
 					foreach(Form open in Application.OpenForms.Cast<Form>().ToArray())
 						open.Close();
 				}
 			});
+		}
+
+		// The probes of the listed links are waited out before the window stops them (Clear
+		// list, close): a probe stopped midway is aborted inside its web request, which can
+		// crash Mono.
+		static void WaitForProbes(MainForm form)
+		{
+			ArrayList workers = Field<ArrayList>(form.downloadQueue, "workers");
+			WaitFor(() => workers.Count == 0);
 		}
 
 		static System.Collections.Generic.IEnumerable<Control> All(Control parent)
@@ -309,6 +319,7 @@ namespace Tests
 			WithGrabber(form => {
 				Listed(form, "http://127.0.0.1:1/a.flv");
 				Listed(form, "http://127.0.0.1:1/b.flv");
+				WaitForProbes(form);
 
 				form.resumeMenuItem.PerformClick();
 
