@@ -149,6 +149,9 @@ namespace Tests
 			{
 				ArrayList list = window.Main.GetCatalog().Items;
 				int before = list.Count;
+				// The links window looks each link up, and Download stops that lookup. Without
+				// retries it never sleeps between tries: a lookup stopped asleep can crash Mono.
+				window.Main.GetAppModel().StatusBar.Mode = 0;
 				window.Run(() => window.Main.ImportListMenuItem.PerformClick(), () =>
 				{
 					Form range = OpenForm("UrlRangeForm");
