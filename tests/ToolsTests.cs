@@ -201,15 +201,19 @@ namespace Tests
 				Thread.Sleep(11000);
 			DateTime date = DateTime.Today;
 			int today = (int)date.DayOfWeek;
+			Func<IntervalScheduler> built = () =>
+			{
+				IntervalScheduler scheduler = new IntervalScheduler(options, null, null, null);
+				scheduler.stopMonitoring();
+				return scheduler;
+			};
 			Func<DateTime, int[], DateTime> next = (time, ticked) =>
 			{
 				options.StartTime = time;
 				options.Weekdays = 0;
 				foreach (int day in ticked)
 					options.Weekdays |= (byte)(1 << day);
-				IntervalScheduler scheduler = new IntervalScheduler(options, null, null, null);
-				scheduler.stopMonitoring();
-				return scheduler.computeStartDateTime();
+				return built().computeStartDateTime();
 			};
 			DateTime later = date.AddSeconds(86399), earlier = date;
 
@@ -225,12 +229,6 @@ namespace Tests
 			// With the start off, the stop is today's stop time, or tomorrow's once it has passed.
 			options.StartEnabled = false;
 			options.StopEnabled = true;
-			Func<IntervalScheduler> built = () =>
-			{
-				IntervalScheduler scheduler = new IntervalScheduler(options, null, null, null);
-				scheduler.stopMonitoring();
-				return scheduler;
-			};
 			options.StopTime = later;
 			Assert.Equal(later, built().computeStopDateTime());
 			options.StopTime = earlier;
